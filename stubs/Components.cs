@@ -1,0 +1,177 @@
+// Stands in for Unity's built-in components and assets; the renderer's part is printing: a TextMesh prints its text when it changes, a played clip prints its name.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+	}
+
+	public class AudioClip : Object
+	{
+	}
+
+	public class TextAsset : Object
+	{
+		readonly string content;
+
+		public TextAsset(string content)
+		{
+			this.content = content;
+		}
+
+		public string text
+		{
+			get { return content; }
+		}
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		public Color color = Color.white;
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { SetTexture("_MainTex", value); }
+		}
+
+		public Texture GetTexture(string property)
+		{
+			Texture t;
+			return textures.TryGetValue(property, out t) ? t : null;
+		}
+
+		public void SetTexture(string property, Texture texture)
+		{
+			textures[property] = texture;
+		}
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material material = new Material();
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger = true;
+	}
+
+	public class CharacterController : Collider
+	{
+		public Vector3 velocity;
+	}
+
+	public class Camera : Behaviour
+	{
+	}
+
+	public class TextMesh : Component
+	{
+		string content = "";
+
+		/// <summary>The renderer stand-in: an active text that changes is printed.</summary>
+		public string text
+		{
+			get { return content; }
+			set
+			{
+				string old = content;
+				content = value ?? "";
+				if (old != content && gameObject.active && gameObject.InScene)
+				{
+					Engine.Print(name + ": " + content.Replace("\n", " / "));
+				}
+			}
+		}
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public float pitch = 1f;
+		public float volume = 1f;
+		public bool isPlaying;
+
+		public void Play()
+		{
+			if (clip)
+			{
+				isPlaying = true;
+				Engine.Print("sound: " + clip.name);
+			}
+		}
+
+		public void PlayOneShot(AudioClip oneShot)
+		{
+			if (oneShot)
+			{
+				Engine.Print("sound: " + oneShot.name);
+			}
+		}
+
+		public void Stop()
+		{
+			isPlaying = false;
+		}
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			if (clip)
+			{
+				Engine.Print("sound: " + clip.name);
+			}
+		}
+	}
+
+	public class AnimationState
+	{
+		public float time;
+		public float speed = 1f;
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public string playing;
+
+		public AnimationState this[string clipName]
+		{
+			get
+			{
+				if (!states.ContainsKey(clipName))
+				{
+					states[clipName] = new AnimationState();
+				}
+				return states[clipName];
+			}
+		}
+
+		public bool Play()
+		{
+			playing = "default";
+			return true;
+		}
+
+		public bool Play(string clipName)
+		{
+			playing = clipName;
+			return true;
+		}
+
+		public void Stop()
+		{
+			playing = null;
+		}
+
+		public bool isPlaying
+		{
+			get { return playing != null; }
+		}
+	}
+}
