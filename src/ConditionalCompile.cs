@@ -6,4 +6,12 @@ using UnityEngine;
 public static class ConditionalCompile
 {
 	public static bool IsNetworkReachable = true;
+
+	public static void GADeviceModelAndOS()
+	{
+	}
+
+	public static void GoToGameRatingPage()
+	{
+	}
 }

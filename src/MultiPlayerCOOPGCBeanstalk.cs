@@ -556,7 +556,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 				if (playerController.HadFirstJumped)
 				{
 					float y = playerController.XForm.position.y;
-					float initialHeight = this.initialHeight;
+					float initialHeight = MultiPlayerGCBeanstalk.initialHeight;
 					float num = y - initialHeight;
 					if (num > this.heightReachedPerPlayer[playerController])
 					{

@@ -681,7 +681,7 @@ public class SinglePlayer : BaseGameMode
 		// If the level with index 8 is still locked, the player is first told about unlocking it,
 		// and the rank is only advanced when that popup is dismissed.
 		if (!PrefsWriter.GetValueCSPM <bool> ("LevelUnlocked" + 8, false)) {
-			gc.popUpSystem.AddSimpleMessage (string.Format (Language.Instance.GetText ("STORY_END_UNLOCK_BEANSTALK"), CurrentPrestigeModeTitle ()), new System.EventHandler (OnUnlockLastLevelDismissed), gc.popUpSystem.popupSimple);
+			gc.popUpSystem.AddSimpleMessage (string.Format (Language.Instance.GetText ("STORY_END_UNLOCK_BEANSTALK"), CurrentPrestigeModeTitle ()), new System.EventHandler (OnUnlockLastLevelDismissed), gc.popUpSystem.popupSimple, false);
 			gc.popUpSystem.ShowAllMessages ();
 		} else {
 			SetNextPrestigeMode ();

@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class GeneralPurposeVariables
+{
+	public static bool CanReceiveCloudUpdates;
+
+	public static bool OtherPlayerDied;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MuffinScript : MonoBehaviour
+{
+	public PlayerController Owner;
+
+	public int PoolIndex;
+
+	public MuffinSpawnPoint SpawnPoint;
+}
