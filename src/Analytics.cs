@@ -1,19 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The game's wrapper over the analytics service: the label's parts are joined with "/".
+/// </summary>
 public static class Analytics
 {
-	public static void logEvent(string string0, string string1, string string2, string string3, int int4)
+	public static void logEvent(string category, string action, string label, string value, int count)
 	{
+		AnalyticsService.TrackEvent(category, action, label + "/" + value, count);
 	}
 
-	public static void logEvent(string string0, string string1, string string2, string string3, string string4, int int5)
+	public static void logEvent(string category, string action, string label, string value, string extra, int count)
 	{
+		AnalyticsService.TrackEvent(category, action, label + "/" + value + "/" + extra, count);
 	}
 
-	public static void logPageView(string string0, string string1)
+	public static void logPageView(string page, string subpage)
 	{
+		AnalyticsService.TrackPageView(page + "/" + subpage);
 	}
 }

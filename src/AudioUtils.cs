@@ -1,19 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class AudioUtils
 {
-	public static void PlayClipAtPoint(AudioClip audioClip0, Vector3 vector1)
+	public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 	{
+		AudioSource.PlayClipAtPoint(clip, position);
 	}
 
-	public static void PlaySoundClip(AudioSource audioSource0, AudioClip audioClip1)
+	/// <summary>Plays the clip once on the source, over what it is playing.</summary>
+	public static void PlaySoundClip(AudioSource source, AudioClip clip)
 	{
+		source.PlayOneShot(clip);
 	}
 
-	public static void StopLoopingSound(AudioSource audioSource0, AudioClip audioClip1)
+	/// <summary>Stops the source if the clip it is playing is this one.</summary>
+	public static void StopLoopingSound(AudioSource source, AudioClip clip)
 	{
+		if (source.isPlaying && source.clip == clip)
+		{
+			source.Stop();
+		}
 	}
 }

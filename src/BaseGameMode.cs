@@ -4,10 +4,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// What every game mode shares: it registers itself as the running mode and runs the level's flow.
+/// What every game mode shares: it registers itself as the running mode, runs the level's flow
+/// (set-up, loading, restart, muffins) and answers what the level's objects report. The defaults
+/// here are the plain behaviour that a mode overrides where it differs.
 /// </summary>
 public class BaseGameMode : MonoBehaviour
 {
+	public GameObject chimneyLights;
+	public float chimneyBlinkTime = 0.25f;
+	public int chimneyBlinks = 4;
+
 	protected GamePlayController gc
 	{
 		get { return GamePlayController.Instance; }
@@ -26,54 +32,106 @@ public class BaseGameMode : MonoBehaviour
 
 	public int MuffinsGatheredWithoutEnemyKill { get; set; }
 
+	public virtual int MuffinsGathered { get; set; }
+
+	public virtual int XpGathered { get; set; }
+
 	protected virtual void Awake()
 	{
 		GamePlayController.Handler = this;
 	}
 
+	/// <summary>
+	/// The run's achievement checks, at death: kills per character, the enemies that died, a
+	/// flawless run, the prestige rank. The run's counters are cleared once counted.
+	/// </summary>
 	protected void AchievementsCheck()
 	{
+		AchievementManager.UpdateCharacterStats(gc.playerController);
+		AchievementManager.AchKillSpecificEnemy();
+		AchievementManager.AchMuffinsWihoutKillsCheck(MuffinsGatheredWithoutEnemyDead);
+		if (PrefsWriter.GetValueCS<int>("PrestigeMode", 0) > 0)
+		{
+			AchievementManager.AchPrestigeCheck();
+		}
+		foreach (PlayerType character in gc.playerController.characters)
+		{
+			if (character)
+			{
+				character.STATS_KILL_COUNT = 0;
+			}
+		}
+		AchievementManager.STATS_DEAD_COUNT_ENEMY_SMALL = 0;
+		AchievementManager.STATS_DEAD_COUNT_ENEMY_LARGE = 0;
+		AchievementManager.STATS_DEAD_COUNT_ENEMY_FLYING = 0;
 	}
 
-	protected void ChangeChimneyState(bool open)
+	/// <summary>The chimney's lights show where a carried gift goes.</summary>
+	protected void ChangeChimneyState(bool lightsOn)
 	{
-	}
-
-	protected string CurrentPrestigeModeTitle()
-	{
-		return "";
-	}
-
-	protected string NextPrestigeModeTitle()
-	{
-		return "";
-	}
-
-	protected void InitializeMusicManager()
-	{
-	}
-
-	protected void OnPopUpHideOnClickClicked(object sender, EventArgs args)
-	{
-	}
-
-	protected IEnumerator PlaySoundDelayed(float delay, AudioClip clip, Vector3 position)
-	{
-		yield break;
-	}
-
-	public void StartSpawningMuffins()
-	{
-	}
-
-	IEnumerator SendPlayerPrefs()
-	{
-		yield break;
+		StopCoroutine("BlinkLights");
+		if (chimneyLights)
+		{
+			chimneyLights.SetActiveRecursively(lightsOn);
+		}
 	}
 
 	IEnumerator BlinkLights()
 	{
-		yield break;
+		for (int i = 0; chimneyLights && i < chimneyBlinks * 2; i++)
+		{
+			chimneyLights.SetActiveRecursively(!chimneyLights.active);
+			yield return new WaitForSeconds(chimneyBlinkTime);
+		}
+		if (chimneyLights)
+		{
+			chimneyLights.SetActiveRecursively(true);
+		}
+	}
+
+	protected string CurrentPrestigeModeTitle()
+	{
+		return PrestigeModeTitle(gc.playerController.PrestigeModeLevel);
+	}
+
+	protected string NextPrestigeModeTitle()
+	{
+		return PrestigeModeTitle(gc.playerController.PrestigeModeLevel + 1);
+	}
+
+	static string PrestigeModeTitle(int rank)
+	{
+		return Language.Instance.GetText("PRESTIGE_TITLE_" + Mathf.Clamp(rank, 0, 4));
+	}
+
+	protected void InitializeMusicManager()
+	{
+		gc.musicManager.StopCoroutine("FadeGameplayMusic");
+		gc.musicManager.StartCoroutine("FadeGameplayMusic");
+	}
+
+	protected void OnPopUpHideOnClickClicked(object sender, EventArgs args)
+	{
+		gc.popUpSystem.HidePopUpMessage();
+	}
+
+	protected IEnumerator PlaySoundDelayed(float delay, AudioClip clip, Vector3 position)
+	{
+		yield return new WaitForSeconds(delay);
+		AudioUtils.PlayClipAtPoint(clip, position);
+	}
+
+	public void StartSpawningMuffins()
+	{
+		StopCoroutine("SpawnFirstMuffin");
+		StartCoroutine("SpawnFirstMuffin");
+	}
+
+	/// <summary>A frame later, so every pref written this frame goes to the cloud together.</summary>
+	IEnumerator SendPlayerPrefs()
+	{
+		yield return null;
+		iCloudPrefsManager.SetPlayerPrefs();
 	}
 
 	public virtual void ChangeGameSpeed(float slowdownTime, float enemySlowSpeed, bool slowedDownByPerk, int playerID = 0)
@@ -87,24 +145,35 @@ public class BaseGameMode : MonoBehaviour
 
 	protected virtual void DeactivateEnemies()
 	{
+		for (int i = inst.activeEnemies.Count - 1; i >= 0; i--)
+		{
+			inst.activeEnemies[i].SimpleDeactivate();
+		}
+		inst.activeEnemies.Clear();
 	}
 
-	public virtual List<PlayerController> EnemyTargets { get { return default(List<PlayerController>); } }
+	public virtual List<PlayerController> EnemyTargets
+	{
+		get { return new List<PlayerController>(new PlayerController[] { gc.playerController }); }
+	}
 
 	protected virtual string GetMuffinCountText()
 	{
-		return default(string);
+		return MuffinsGathered.ToString();
 	}
 
 	public virtual Vector3 GetValidMuffinSpawnPosition()
 	{
-		return default(Vector3);
+		return inst.CurrentMuffinSpawnPoint ? inst.CurrentMuffinSpawnPoint.transform.position : Vector3.zero;
 	}
 
 	public virtual float HeightReached { get; set; }
 
 	protected virtual void InitializeGamePlayController(LevelSetUp aLevelSetUp)
 	{
+		Time.timeScale = 1f;
+		AchievementManager.InitAchManager();
+		ShowGUI();
 	}
 
 	public virtual void InitializePerks()
@@ -118,12 +187,13 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual bool IsPlayerInSuddenDeathZone()
 	{
-		return default(bool);
+		return false;
 	}
 
-	public virtual int MuffinsGathered { get; set; }
-
-	public virtual int MuffinsGatheredToChangeFormation { get { return default(int); } }
+	public virtual int MuffinsGatheredToChangeFormation
+	{
+		get { return MuffinsGathered; }
+	}
 
 	public virtual void OnBananaHitPlayer(PlayerController playerController, BoomerangScript boomerangScript)
 	{
@@ -148,10 +218,13 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnbuttonQuitYesPressed(object sender, EventArgs ea)
 	{
+		Time.timeScale = 1f;
+		ApplicationTools.LoadLevelMainMenu(false);
 	}
 
 	public virtual void OnButtonRestartPressed()
 	{
+		RestartLevel();
 	}
 
 	public virtual void OnChangePlayerSpawnPosition(int i, Vector3 position)
@@ -164,6 +237,8 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnEnemyDeactivated(EnemyModel enemyModel)
 	{
+		enemyModel.SimpleDeactivate();
+		inst.activeEnemies.Remove(enemyModel);
 	}
 
 	public virtual void OnEnemyFallThroughHole(EnemyModel aEnemy)
@@ -172,10 +247,12 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnEnemyHitCollider(EnemyModel enemyModel, int newDir)
 	{
+		enemyModel.ChangeDirectionLocal(newDir);
 	}
 
 	public virtual void OnEnemyInRageMode(int enemyType, int poolIndex)
 	{
+		inst.enemyPools[enemyType][poolIndex].IsInRageMode = true;
 	}
 
 	public virtual void OnEnemyKilled(bool mustDeactivate, PlayerController pc, EnemyModel aEnemy)
@@ -184,6 +261,7 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnEnemyReceivedFatalDamage(EnemyModel enemyModel, WeaponTable.AttackInfo sendData)
 	{
+		enemyModel.Die(sendData);
 	}
 
 	public virtual void OnFinishedUpdatingXPBar(PauseMenuController pauseMenuController, int displayPlayerLevel)
@@ -200,14 +278,24 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnGodModeTimer(PlayerController player)
 	{
+		player.StopCoroutine("GodModeTimer");
+		player.StartCoroutine("GodModeTimer", 1.0f);
 	}
 
 	public virtual void OnHidePopUpMessage(PopUpSystem popUpSystem)
 	{
+		if (popUpSystem.ShowingMessage)
+		{
+			popUpSystem.WindowCurrentlyShowing.ClearAllEvents();
+			iTween.ScaleTo(popUpSystem.WindowCurrentlyShowing.gameObject, Vector3.zero, popUpSystem.fadeTime, true, popUpSystem.gameObject, "OnCompleteFadeOut");
+		}
 	}
 
 	public virtual void OnInstantiatorSpawnedEnemy(int enemyType, int enemyPoolIndex, int spawnPointIndex, bool angryEnemy)
 	{
+		int direction;
+		int spawnpointIndex = inst.GetSpawnPointIndexAndMovementDirection(spawnPointIndex, out direction);
+		inst.SpawnEnemySimple(enemyType, enemyPoolIndex, spawnpointIndex, direction, angryEnemy);
 	}
 
 	public virtual void OnLavaBallExplode(EnemyLavaBall enemyLavaBall)
@@ -220,10 +308,12 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnLevelSetupReady(LevelSetUp aLevelSetUp)
 	{
+		InitializeGamePlayController(aLevelSetUp);
 	}
 
 	public virtual void OnMineExploded(PlayerController ownerID, int PoolIndex)
 	{
+		ownerID.DetonateMine(PoolIndex);
 	}
 
 	public virtual void OnMuffinFallThroughHole(MuffinScript muffinScript)
@@ -240,14 +330,22 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnPlayerCollectedGift(PlayerController pc, SantaGiftScript gift)
 	{
+		OnPlayerTouchedGift(pc, gift);
 	}
 
 	public virtual void OnPlayerControllerSurvivedFire(PlayerController aPlayerController, Vector3 respawnPosition)
 	{
+		aPlayerController.XForm.position = respawnPosition;
+		aPlayerController.StartCoroutine("GodModeTimer", 1.0f);
 	}
 
 	public virtual void OnPlayerDeliveredGift(PlayerController pc, SantaGiftScript gift)
 	{
+		// Detached first, so the delivery counts as a muffin pickup and the next gift spawns free.
+		gift.transform.parent = gift.MainParent;
+		OnPlayerTouchedMuffin(pc, gift);
+		OnPlayerEnterChimney(pc);
+		gift.Carrier = null;
 	}
 
 	public virtual void OnPlayerDied(PlayerController aPC)
@@ -264,6 +362,7 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnPlayerFallThroughHole(PlayerController aPlayerController, Vector3 respawnPosition)
 	{
+		aPlayerController.FallInFire(respawnPosition);
 	}
 
 	public virtual void OnPlayerHasAwaken(PlayerController pc)
@@ -272,6 +371,7 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void OnPlayerHitByEnemy(EnemyModel aEnemy, PlayerController aPC)
 	{
+		aPC.TouchedByEnemy(aEnemy);
 	}
 
 	public virtual void OnPlayerShootHeavyWeapon(PlayerController aPlayer, Vector2 shakeData)
@@ -296,7 +396,11 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual List<ObjectPool<MuffinScript>> OnPopulateMuffinsPool(ObjectPool<MuffinScript> normalMuffins, ObjectPool<MuffinScript> silverMuffins, ObjectPool<MuffinScript> goldMuffins)
 	{
-		return default(List<ObjectPool<MuffinScript>>);
+		List<ObjectPool<MuffinScript>> pools = new List<ObjectPool<MuffinScript>>();
+		pools.Add(normalMuffins);
+		pools.Add(silverMuffins);
+		pools.Add(goldMuffins);
+		return pools;
 	}
 
 	public virtual void OnPumkinHitPlayer(PlayerController playerController, Pumpkin pumpkinScript)
@@ -321,15 +425,34 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void ReadyToStartLevel()
 	{
+		RestartLevel();
 	}
 
 	protected virtual void RestartLevel()
 	{
+		Time.timeScale = 1f;
+		XpGathered = 0;
+		MuffinsGathered = 0;
+		KillCount = 0;
+		MuffinsGatheredWithoutEnemyDead = 0;
+		MuffinsGatheredWithoutEnemyKill = 0;
+		gc.UnlockedCharacterIndex = -1;
+		inst.DeactivateAllMuffins();
+		gc.pauseMenuController.HidePerkSelectionMenu();
+		gc.pauseMenuController.ShowCharacterUpgradeMenu(false);
+		gc.pauseMenuController.ShowPauseMenu(false);
+		gc.pauseMenuController.pauseCamera.enabled = false;
+		gc.pauseMenuController.mainCameraGrayscaleEffect.enabled = false;
+		gc.ShowGamePlayGUI(true);
+		gc.inputController.SetPerkButtonActive(true);
+		UpdateInGameMuffinCount();
+		StartCoroutine(InitPlayers());
+		StartCoroutine(WaitToLoadPlayersCoroutine());
 	}
 
 	public virtual bool ShouldNOTSpawnNewEnemies()
 	{
-		return default(bool);
+		return !gc.playerController.gameObject.active;
 	}
 
 	public virtual void ShowGUI()
@@ -351,20 +474,24 @@ public class BaseGameMode : MonoBehaviour
 
 	public virtual void StartSpawningEnemies()
 	{
+		if (!inst.StartedSpawningEnemies)
+		{
+			inst.StartCoroutine(inst.SpawnEnemiesCR(gc.MaxEnemiesAtATime, 1.5f));
+		}
 	}
 
 	public virtual void UpdateCharacterLevels(PlayerController playerController)
 	{
+		playerController.UpdateCharacterLevelsLocal();
 	}
 
 	public virtual void UpdateInGameMuffinCount()
 	{
+		gc.inGameMuffinCount.SetText(GetMuffinCountText(), true);
 	}
 
 	protected virtual IEnumerator WaitToLoadPlayersCoroutine()
 	{
 		yield break;
 	}
-
-	public virtual int XpGathered { get; set; }
 }

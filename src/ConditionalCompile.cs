@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,9 +10,11 @@ public static class ConditionalCompile
 
 	public static void GADeviceModelAndOS()
 	{
+		Analytics.logEvent("DEVICE", "MODEL AND OS", "Console", Environment.OSVersion.ToString(), 1);
 	}
 
 	public static void GoToGameRatingPage()
 	{
+		Application.OpenURL("https://example.com/rate");
 	}
 }

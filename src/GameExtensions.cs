@@ -1,15 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class GameExtensions
 {
-	public static void AddNewTextMeshesToLanguageUpdates(this GameObject gameObject0)
+	/// <summary>immediate: no text animation here, the text is always set at once.</summary>
+	public static void SetText(this TextMesh textMesh, string text, bool immediate = false)
 	{
+		textMesh.text = text;
 	}
 
-	public static void SetText(this TextMesh textMesh0, string string1, bool bool2 = false)
+	/// <summary>Translates every TextMesh under the object whose text is a language key.</summary>
+	public static void AddNewTextMeshesToLanguageUpdates(this GameObject go)
 	{
+		foreach (TextMesh textMesh in go.GetComponentsInChildren<TextMesh>())
+		{
+			Language.Instance.UpdateTextMesh(textMesh);
+		}
 	}
 }

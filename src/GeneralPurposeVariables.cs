@@ -1,11 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
 public static class GeneralPurposeVariables
 {
-	public static bool CanReceiveCloudUpdates;
+	public static bool CanReceiveCloudUpdates { get; set; }
 
-	public static bool OtherPlayerDied;
+	public static bool OtherPlayerDied { get; set; }
 }

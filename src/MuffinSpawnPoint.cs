@@ -1,21 +1,35 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A place where a muffin can appear; each point knows where the next muffin may go, nearest first.
+/// </summary>
 public class MuffinSpawnPoint : MonoBehaviour
 {
 	public MuffinSpawnPoint[] nextMuffinSpawnPoints;
+	public float spawnPointRadius = 0.5f;
 
-	public float spawnPointRadius;
-
-	public MuffinSpawnPoint GetNextSpawnPoint(int int0)
+	/// <summary>
+	/// A harder difficulty reaches further down the list, so muffins come farther apart.
+	/// </summary>
+	public MuffinSpawnPoint GetNextSpawnPoint(int difficulty)
 	{
-		return default(MuffinSpawnPoint);
+		if (nextMuffinSpawnPoints.Length == 0)
+		{
+			return this;
+		}
+		int reach = Mathf.Min(difficulty + 1, nextMuffinSpawnPoints.Length);
+		return nextMuffinSpawnPoints[Random.Range(0, reach)];
 	}
 
-	public MuffinSpawnPoint GetNextSpawnPointDifferentFromOtherMuffinPosition(MuffinSpawnPoint muffinSpawnPoint0)
+	public MuffinSpawnPoint GetNextSpawnPointDifferentFromOtherMuffinPosition(MuffinSpawnPoint otherMuffinPosition)
 	{
-		return default(MuffinSpawnPoint);
+		foreach (MuffinSpawnPoint candidate in nextMuffinSpawnPoints)
+		{
+			if (candidate != otherMuffinPosition)
+			{
+				return candidate;
+			}
+		}
+		return this;
 	}
 }

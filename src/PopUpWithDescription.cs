@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// Window with a thumbnail, a title and a longer description (character unlocks, the story end).
+/// </summary>
 public class PopUpWithDescription : PopUpWithThumbMaterial
 {
-
 }

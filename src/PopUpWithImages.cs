@@ -1,9 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Tutorial window holding several pictures, of which a message shows one.
+/// </summary>
 public class PopUpWithImages : PopUpWindow
 {
-
+	public GameObject[] images;
 }

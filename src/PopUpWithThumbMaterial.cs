@@ -1,8 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Window with a thumbnail picture (a level or a character).
+/// </summary>
 public class PopUpWithThumbMaterial : PopUpWindow
 {
 	public Renderer thumbRenderer;

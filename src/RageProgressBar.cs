@@ -1,11 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The Bull's rage: the bar's length is the rage from 0 to 1, and the bar shows only while there is some.
+/// </summary>
 public class RageProgressBar : MonoBehaviour
 {
-	public void UpdateProgressBar(float float0)
+	public Transform bar;
+
+	public void UpdateProgressBar(float value)
 	{
+		Vector3 scale = bar.localScale;
+		scale.x = value;
+		bar.localScale = scale;
+		gameObject.SetActiveRecursively(value > 0);
 	}
 }

@@ -1,22 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class ResourceLoader
 {
-	public static AudioClip LoadAudioClip(string string0)
+	public static AudioClip LoadAudioClip(string path)
 	{
-		return default(AudioClip);
+		return (AudioClip)Resources.Load(path, typeof(AudioClip));
 	}
 
-	public static Texture LoadCharacterTexture(PlayerType.CharacterType characterType0, bool bool1)
+	public static Texture LoadTexture(string path)
 	{
-		return default(Texture);
+		return (Texture)Resources.Load(path, typeof(Texture));
 	}
 
-	public static Texture LoadTexture(string string0)
+	/// <summary>The character's thumbnail, or its pencil sketch (shown before it is unlocked).</summary>
+	public static Texture LoadCharacterTexture(PlayerType.CharacterType type, bool sketch)
 	{
-		return default(Texture);
+		return LoadTexture("CharacterThumbs/Thumb_" + type + (sketch ? "_Sketch" : ""));
 	}
 }

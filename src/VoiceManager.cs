@@ -1,11 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class VoiceManager
 {
-	public static void PlayLadyTaunt(AudioSource audioSource0, AudioClip audioClip1)
+	/// <summary>The lady's voice line for the new character, over the change sound.</summary>
+	public static void PlayLadyTaunt(AudioSource source, AudioClip clip)
 	{
+		source.PlayOneShot(clip);
 	}
 }

@@ -1,11 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class iTweenExtensions
 {
-	public static void PunchScale(this GameObject gameObject0, Vector3 vector1, float float2, float float3 = 0, bool bool4 = false)
+	/// <summary>The iTween stand-in punches at once on scaled time: delay and ignoreTimeScale are not passed on.</summary>
+	public static void PunchScale(this GameObject target, Vector3 amount, float time, float delay = 0, bool ignoreTimeScale = false)
 	{
+		iTween.PunchScale(target, amount, time);
 	}
 }

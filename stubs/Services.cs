@@ -19,9 +19,14 @@ public static class iCloudKeyValueStore
 {
 	public static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
+	/// <summary>Prints a value only when it changes, as the store would sync it.</summary>
 	public static void SetString(string key, string value)
 	{
+		string old;
+		if (!Values.TryGetValue(key, out old) || old != value)
+		{
+			Engine.Print("iCloud: " + key + "=" + value);
+		}
 		Values[key] = value;
-		Engine.Print("iCloud: " + key + "=" + value);
 	}
 }

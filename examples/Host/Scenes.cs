@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Builds the gameplay scene of a mode in code, wiring the objects as the scene file would.
+/// The gameplay scene of each mode, built in code as its scene file would hold it.
 /// </summary>
 public static class Scenes
 {
-	public static readonly string[] Modes = new string[0];
+	public static readonly string[] Modes = { "single" };
 
 	public static bool IsMode(string mode)
 	{
@@ -15,12 +15,29 @@ public static class Scenes
 
 	public static int DefaultLevel(string mode)
 	{
-		return 3;
+		return mode.Contains("beanstalk") ? 10 : 3;
+	}
+
+	/// <summary>Gameplay scenes are 2 (the bridge) to 10 (the beanstalk).</summary>
+	public static bool IsGameplayScene(object level)
+	{
+		return level is int && (int)level >= 2 && (int)level <= 10;
 	}
 
 	public static void Build(string mode, int level, bool server)
 	{
-		throw new ArgumentException("no scene for mode " + mode);
+		Application.loadedLevel = level;
+		Engine.BeginScene();
+		SceneBuilder builder = new SceneBuilder(level);
+		switch (mode)
+		{
+		case "single":
+			builder.BuildSinglePlayer<SinglePlayer>();
+			break;
+		default:
+			throw new ArgumentException("no scene for mode " + mode);
+		}
+		Engine.EndScene();
 	}
 
 	public static void Peer(string[] words)

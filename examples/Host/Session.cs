@@ -8,7 +8,7 @@ using UnityEngine;
 public class Session
 {
 	public readonly string Mode;
-	public readonly int Level;
+	public int Level;
 	public readonly bool Server;
 	public bool Ended;
 
@@ -61,9 +61,9 @@ public class Session
 		}
 		if (Application.RequestedLevel != null)
 		{
-			bool gameplay = Application.RequestedLevel is int && (int)Application.RequestedLevel == Level;
-			if (gameplay)
+			if (Scenes.IsGameplayScene(Application.RequestedLevel))
 			{
+				Level = (int)Application.RequestedLevel;
 				Load();
 			}
 			else
@@ -88,7 +88,7 @@ public class Session
 		{
 			throw new ArgumentException("missing object name");
 		}
-		GameObject found = Engine.Find(words[index]);
+		GameObject found = Engine.Find(words[index]) ?? Engine.Find(words[index] + "(Clone)");
 		if (!found)
 		{
 			throw new ArgumentException("no object named " + words[index]);
