@@ -1,4 +1,4 @@
-// Stands in for Unity's built-in components and assets; the renderer's part is printing: a TextMesh prints its text when it changes, a played clip prints its name.
+// Stands in for Unity's built-in components and assets; the renderer's part is printing: a TextMesh prints its text when it is shown or changes, a played clip prints its name.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -73,19 +73,33 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		string content = "";
+		string rendered;
 
-		/// <summary>The renderer stand-in: an active text that changes is printed.</summary>
+		public TextMesh()
+		{
+			Engine.texts.Add(this);
+		}
+
 		public string text
 		{
 			get { return content; }
-			set
+			set { content = value ?? ""; }
+		}
+
+		/// <summary>The renderer stand-in, at the end of each frame: a shown text that differs from what was last shown is printed.</summary>
+		internal void Render()
+		{
+			if (!gameObject.active || !gameObject.InScene)
 			{
-				string old = content;
-				content = value ?? "";
-				if (old != content && gameObject.active && gameObject.InScene)
+				rendered = null;
+			}
+			else if (content != rendered)
+			{
+				if (content.Length > 0)
 				{
 					Engine.Print(name + ": " + content.Replace("\n", " / "));
 				}
+				rendered = content;
 			}
 		}
 	}

@@ -16,6 +16,7 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		internal static readonly List<TextMesh> texts = new List<TextMesh>();
 		internal static bool loading;
 		internal static bool building;
 
@@ -40,6 +41,7 @@ namespace UnityEngine
 			}
 			sceneObjects.Clear();
 			coroutines.Clear();
+			texts.Clear();
 			Time.timeSinceLevelLoadD = 0;
 			Time.timeScale = 1f;
 			Application.requestedLevel = null;
@@ -139,6 +141,11 @@ namespace UnityEngine
 				}
 			}
 			Input.EndFrame();
+			texts.RemoveAll(t => t.destroyed);
+			foreach (TextMesh text in texts.ToArray())
+			{
+				text.Render();
+			}
 		}
 
 		/// <summary>A trigger contact between two objects: OnTriggerEnter goes to both, each told of the other's collider.</summary>

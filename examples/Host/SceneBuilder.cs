@@ -397,6 +397,12 @@ public partial class SceneBuilder
 			card.buttonUpgrade = Btn("Card" + type + "Upgrade", card.transform);
 			card.buttonSlot = Btn("Card" + type + "Slot", card.transform);
 			card.levelText = Text("Card" + type + "Level", card.transform);
+			CharacterThumb thumb = Add<CharacterThumb>(Obj("Card" + type + "Thumb", card.transform));
+			thumb.characterType = type;
+			thumb.thumbColored = Obj("Card" + type + "ThumbColored", thumb.transform);
+			thumb.thumbSketch = Obj("Card" + type + "ThumbSketch", thumb.transform);
+			Add<Renderer>(thumb.thumbColored);
+			Add<Renderer>(thumb.thumbSketch);
 			all.Add(card);
 		}
 		menu.characterUpgradeMenus = new ObjectPool<CharacterCard>(all);

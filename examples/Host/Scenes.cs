@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-	public static readonly string[] Modes = { "single" };
+	public static readonly string[] Modes = { "single", "beanstalk" };
 
 	public static bool IsMode(string mode)
 	{
@@ -33,6 +33,10 @@ public static class Scenes
 		{
 		case "single":
 			builder.BuildSinglePlayer<SinglePlayer>();
+			break;
+		case "beanstalk":
+			builder.BuildSinglePlayer<SinglePlayerBeanstalk>();
+			builder.BuildBeanstalkLevel();
 			break;
 		default:
 			throw new ArgumentException("no scene for mode " + mode);

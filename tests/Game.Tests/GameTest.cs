@@ -1,21 +1,30 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts on an empty scene and cleared prefs, and reads what the engine printed.
+/// Each test starts on an empty scene, cleared prefs and cleared achievement counters, plays the
+/// level through the host's events and reads what the engine printed.
 /// </summary>
 public abstract class GameTest
 {
 	protected readonly StringWriter printed = new StringWriter();
+	protected Session session;
 
 	protected GameTest()
 	{
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
+		iCloudKeyValueStore.Values.Clear();
+		AchievementManager.SendCachedAchivements();
+		foreach (FieldInfo f in typeof(AchievementManager).GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			f.SetValue(null, 0);
+		}
 		Engine.Output = printed;
 		UnityEngine.Random.seed = 1;
 	}
@@ -23,5 +32,38 @@ public abstract class GameTest
 	protected string Printed
 	{
 		get { return printed.ToString(); }
+	}
+
+	protected void Start(string mode, int level, bool server = true)
+	{
+		session = new Session(mode, level, server);
+	}
+
+	protected void Do(params string[] events)
+	{
+		foreach (string e in events)
+		{
+			session.Apply(e);
+		}
+	}
+
+	protected static GameObject Obj(string name)
+	{
+		return Engine.Find(name) ?? Engine.Find(name + "(Clone)");
+	}
+
+	protected static T Get<T>(string name) where T : Component
+	{
+		return Obj(name).GetComponent<T>();
+	}
+
+	protected static GamePlayController gc
+	{
+		get { return GamePlayController.Instance; }
+	}
+
+	protected static PlayerController Player
+	{
+		get { return gc.playerController; }
 	}
 }
