@@ -8,4 +8,5 @@ using UnityEngine;
 /// </summary>
 public class MultiPlayerGC : MultiPlayerVersus
 {
+	public static MultiPlayerGC Instance;
 }

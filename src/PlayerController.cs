@@ -19,6 +19,8 @@ public class PlayerController : MonoBehaviour
 	public GameObject immunityEdges;
 	public GameObject speedTrail;
 	public GameObject santaSack;
+	/// <summary>The mines this player laid, by PoolIndex.</summary>
+	public List<Mine> mines = new List<Mine>();
 	public List<PlayerType.CharacterType> unlockedCharacters = new List<PlayerType.CharacterType>();
 	public bool controllable = true;
 	public bool Alive;
@@ -146,6 +148,8 @@ public class PlayerController : MonoBehaviour
 		if (controllable && Alive)
 		{
 			HadFirstJumped = true;
+			// A character with a power on the jump (the Yeti, the Bird) uses it.
+			CurrentPlayerType.SendMessage("OnJump", this);
 		}
 	}
 
@@ -267,10 +271,18 @@ public class PlayerController : MonoBehaviour
 
 	public void DetonateMine(int poolIndex)
 	{
+		mines[poolIndex].Explode();
 	}
 
 	public void DetonateEggsAndMines()
 	{
+		foreach (Mine mine in mines)
+		{
+			if (mine.gameObject.active)
+			{
+				mine.Explode();
+			}
+		}
 	}
 
 	void ShowLives()

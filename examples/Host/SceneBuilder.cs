@@ -169,6 +169,9 @@ public partial class SceneBuilder
 			Add<Collider>(go);
 			Add<AudioSource>(go);
 			PlayerController pc = Add<PlayerController>(go);
+			// The prefab is the one the multiplayer modes share: a single-player mode removes these.
+			Add<NetworkView>(go);
+			Add<NetworkPlayerSync>(go);
 			pc.PlayerID = playerID;
 			pc.transformSound = Clip("Transform");
 			pc.characters = new PlayerType[(int)PlayerType.CharacterType.Yeti + 1];
@@ -181,6 +184,7 @@ public partial class SceneBuilder
 				pt.PlayerCharacterType = type;
 				pt.soundAppear = Clip("Voice" + type);
 				pc.characters[i] = pt;
+				Arm(pc, pt);
 			}
 			pc.speedTrail = Obj(name + "SpeedTrail", go.transform);
 			pc.santaSack = Obj(name + "SantaSack", go.transform);
@@ -423,5 +427,6 @@ public partial class SceneBuilder
 		{
 			setUp.ropeOverPit = Obj("RopeOverPit", setUp.transform);
 		}
+		BuildLevelProps();
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-	public static readonly string[] Modes = { "single", "beanstalk" };
+	public static readonly string[] Modes = { "single", "beanstalk", "coop-local", "coop-local-beanstalk", "versus-beanstalk" };
 
 	public static bool IsMode(string mode)
 	{
@@ -38,6 +38,17 @@ public static class Scenes
 			builder.BuildSinglePlayer<SinglePlayerBeanstalk>();
 			builder.BuildBeanstalkLevel();
 			break;
+		case "coop-local":
+			builder.BuildNetworkGame<MultiPlayerCOOPLocal>(server);
+			break;
+		case "coop-local-beanstalk":
+			builder.BuildNetworkGame<MultiPlayerCOOPLocalBeanstalk>(server);
+			builder.BuildBeanstalkLevel();
+			break;
+		case "versus-beanstalk":
+			builder.BuildNetworkGame<MultiPlayerVersusBeanstalk>(server);
+			builder.BuildBeanstalkLevel();
+			break;
 		default:
 			throw new ArgumentException("no scene for mode " + mode);
 		}
@@ -46,6 +57,11 @@ public static class Scenes
 
 	public static void Peer(string[] words)
 	{
+		if (GamePlayController.Handler is MultiPlayerVersus)
+		{
+			SceneBuilder.Peer(words);
+			return;
+		}
 		throw new ArgumentException("no other player in this mode");
 	}
 }
