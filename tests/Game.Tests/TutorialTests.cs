@@ -105,13 +105,16 @@ public class TutorialTests : GameTest
 		{
 			Do("tick 2");
 			EnemyModel enemy = Instantiator.Instance.activeEnemies.First(e => e.gameObject.active && !e.IsDead);
-			enemy.ReceiveDamage(new WeaponTable.AttackInfo(9, Player));
+			while (!enemy.IsDead)
+			{
+				Do("touch Player" + Player.CurrentPlayerCharacterType + "Weapon " + enemy.name);
+			}
 		}
 		Do("tick 0.2");
 		Assert.Contains("PopupTutorialText: " + Hint("TUTORIAL_DONT_MIND_THOSE_CREATURES"), Printed);
 		Dismiss();
 		EnemyModel fallen = Instantiator.Instance.activeEnemies.First(e => e.gameObject.active && !e.IsDead);
-		GamePlayController.Handler.OnEnemyFallThroughHole(fallen);
+		Do("touch " + fallen.name + " Pit");
 		Do("tick 0.2");
 		Assert.Contains("PopupTutorialText: " + Hint("TUTORIAL_ANGRY_CREATURE"), Printed);
 		Assert.True(fallen.IsInRageMode);
