@@ -133,7 +133,7 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 			else
 			{				
 				gc.currCamera.EnterPauseMenu(true);
-				gc.textMultiplayerNotifications.SetText("WAITING_FOR_TEAMATE_TO_REVIVE", true);
+				gc.textMultiplayerNotifications.SetText(Language.Instance.GetText("WAITING_FOR_TEAMATE_TO_REVIVE"), true);
 			}	
 			
 		}

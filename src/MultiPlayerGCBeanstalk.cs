@@ -177,7 +177,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 				// out and waits, while the opponent is told to climb higher.
 				gc.currCamera.EnterPauseMenu(true); //this will lock the input from the player
 				this.waitingForOtherToFinish = true; //lock input of local player
-				gc.textMultiplayerNotifications.SetText("WAITING_FOR_OPPONENT_TO_FINISH_ROUND", true);
+				gc.textMultiplayerNotifications.SetText(Language.Instance.GetText("WAITING_FOR_OPPONENT_TO_FINISH_ROUND"), true);
 			}
 		}
 		

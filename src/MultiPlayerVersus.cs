@@ -33,7 +33,7 @@ public class MultiPlayerVersus : BaseGameMode
 
 	List<PlayerController> playersReadyToRestart = new List<PlayerController>();
 	bool roundOver = true;
-	bool otherPlayerGone;
+	protected bool otherPlayerGone;
 
 	protected NetworkView NView
 	{

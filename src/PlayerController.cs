@@ -19,6 +19,8 @@ public class PlayerController : MonoBehaviour
 	public GameObject immunityEdges;
 	public GameObject speedTrail;
 	public GameObject santaSack;
+	/// <summary>Over Game Center: the glow that tells the two players apart.</summary>
+	public GameObject aura;
 	/// <summary>The mines this player laid, by PoolIndex.</summary>
 	public List<Mine> mines = new List<Mine>();
 	public List<PlayerType.CharacterType> unlockedCharacters = new List<PlayerType.CharacterType>();

@@ -14,23 +14,33 @@ public class TestGCWithRPC : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	// Listening only while enabled: the channel outlives the scene.
+	void OnEnable()
+	{
 		GameCenterPeers.dataReceived += OnDataReceived;
 	}
 
-	void OnDestroy()
+	void OnDisable()
 	{
 		GameCenterPeers.dataReceived -= OnDataReceived;
 	}
 
-	/// <summary>Packed as the name's length, the name, then the payload.</summary>
 	public void SendMessageToAllPeersWithBytes(string messageName, byte[] bytes, bool reliable)
+	{
+		GameCenterPeers.SendDataToAllPeers(Pack(messageName, bytes), reliable);
+	}
+
+	/// <summary>Packed as the name's length, the name, then the payload.</summary>
+	public static byte[] Pack(string messageName, byte[] bytes)
 	{
 		byte[] name = Encoding.UTF8.GetBytes(messageName);
 		byte[] data = new byte[1 + name.Length + bytes.Length];
 		data[0] = (byte)name.Length;
 		name.CopyTo(data, 1);
 		bytes.CopyTo(data, 1 + name.Length);
-		GameCenterPeers.SendDataToAllPeers(data, reliable);
+		return data;
 	}
 
 	public static string MessageName(byte[] data)

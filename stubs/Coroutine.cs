@@ -43,10 +43,13 @@ namespace UnityEngine
 			return co;
 		}
 
+		/// <summary>A coroutine that throws is logged and ends, as in Unity.</summary>
 		void Step()
 		{
 			steppedFrame = Engine.FrameCount;
-			if (!routine.MoveNext())
+			bool more = false;
+			Engine.Guarded(() => more = routine.MoveNext());
+			if (!more)
 			{
 				done = true;
 				return;

@@ -17,6 +17,8 @@ namespace UnityEngine
 		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<TextMesh> texts = new List<TextMesh>();
+		/// <summary>Exceptions the game's scripts threw in the loop: logged, as Unity does, and play goes on.</summary>
+		public static readonly List<Exception> Errors = new List<Exception>();
 		internal static bool loading;
 		internal static bool building;
 
@@ -114,18 +116,21 @@ namespace UnityEngine
 				if (!mb.started && mb.Live)
 				{
 					mb.started = true;
-					object r = Lifecycle.Call(mb, "Start");
-					if (r is System.Collections.IEnumerator)
+					Guarded(() =>
 					{
-						mb.StartCoroutine((System.Collections.IEnumerator)r);
-					}
+						object r = Lifecycle.Call(mb, "Start");
+						if (r is System.Collections.IEnumerator)
+						{
+							mb.StartCoroutine((System.Collections.IEnumerator)r);
+						}
+					});
 				}
 			}
 			foreach (MonoBehaviour mb in live)
 			{
 				if (mb.Live)
 				{
-					Lifecycle.Call(mb, "Update");
+					Guarded(() => Lifecycle.Call(mb, "Update"));
 				}
 			}
 			foreach (Coroutine co in coroutines.ToArray())
@@ -137,7 +142,7 @@ namespace UnityEngine
 			{
 				if (mb.Live)
 				{
-					Lifecycle.Call(mb, "LateUpdate");
+					Guarded(() => Lifecycle.Call(mb, "LateUpdate"));
 				}
 			}
 			Input.EndFrame();
@@ -155,11 +160,25 @@ namespace UnityEngine
 			Collider cb = b.GetComponent<Collider>() ?? b.AddComponent<Collider>();
 			if (a.active && b.active)
 			{
-				a.SendMessage("OnTriggerEnter", cb);
+				Guarded(() => a.SendMessage("OnTriggerEnter", cb));
 				if (!b.destroyed && b.active)
 				{
-					b.SendMessage("OnTriggerEnter", ca);
+					Guarded(() => b.SendMessage("OnTriggerEnter", ca));
 				}
+			}
+		}
+
+		/// <summary>A script's exception is logged and the engine goes on, as Unity does.</summary>
+		internal static void Guarded(Action action)
+		{
+			try
+			{
+				action();
+			}
+			catch (Exception e)
+			{
+				Errors.Add(e);
+				Debug.LogError(e);
 			}
 		}
 	}

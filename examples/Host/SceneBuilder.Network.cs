@@ -13,10 +13,16 @@ public partial class SceneBuilder
 	{
 		// Left so by the menu that joined the game and started the level.
 		Network.isServer = server;
+		BuildTwoPlayerGame<TMode>(server);
+		Add<NetworkView>(root);
+	}
+
+	/// <summary>What a game of two players on two machines holds, whatever joins the machines.</summary>
+	void BuildTwoPlayerGame<TMode>(bool server) where TMode : MultiPlayerVersus
+	{
 		PrefsWriter.SetValue<int>("LevelToLoad", level);
 
 		BuildController<TMode>();
-		Add<NetworkView>(root);
 		gc.playerSpawnPositions.Items.Add(Obj("PlayerSpawn1", null, new Vector3(-3, 0.5915878f, 0)).transform);
 		BuildInstantiator();
 		inst.silverMuffinPrefab = Engine.BuildPrefab(() => Muffin<MuffinScript>("MuffinSilver"));

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-	public static readonly string[] Modes = { "single", "beanstalk", "coop-local", "coop-local-beanstalk", "versus-beanstalk" };
+	public static readonly string[] Modes = { "single", "beanstalk", "coop-local", "coop-local-beanstalk", "versus-beanstalk", "coop-gc", "coop-gc-beanstalk", "versus-gc-beanstalk" };
 
 	public static bool IsMode(string mode)
 	{
@@ -49,6 +49,17 @@ public static class Scenes
 			builder.BuildNetworkGame<MultiPlayerVersusBeanstalk>(server);
 			builder.BuildBeanstalkLevel();
 			break;
+		case "coop-gc":
+			builder.BuildGameCenterGame<MultiPlayerCOOPGC>(server);
+			break;
+		case "coop-gc-beanstalk":
+			builder.BuildGameCenterGame<MultiPlayerCOOPGCBeanstalk>(server);
+			builder.BuildBeanstalkLevel();
+			break;
+		case "versus-gc-beanstalk":
+			builder.BuildGameCenterGame<MultiPlayerGCBeanstalk>(server);
+			builder.BuildBeanstalkLevel();
+			break;
 		default:
 			throw new ArgumentException("no scene for mode " + mode);
 		}
@@ -57,6 +68,11 @@ public static class Scenes
 
 	public static void Peer(string[] words)
 	{
+		if (GamePlayController.Handler is MultiPlayerGC)
+		{
+			SceneBuilder.PeerGameCenter(words);
+			return;
+		}
 		if (GamePlayController.Handler is MultiPlayerVersus)
 		{
 			SceneBuilder.Peer(words);

@@ -10,10 +10,12 @@ using Xunit;
 /// Each test starts on an empty scene, cleared prefs and cleared achievement counters, plays the
 /// level through the host's events and reads what the engine printed.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected readonly StringWriter printed = new StringWriter();
 	protected Session session;
+	/// <summary>The scripts' exceptions the test expects (the engine logs them and plays on).</summary>
+	protected int expectedErrors;
 
 	protected GameTest()
 	{
@@ -25,8 +27,16 @@ public abstract class GameTest
 		{
 			f.SetValue(null, 0);
 		}
+		Engine.Errors.Clear();
 		Engine.Output = printed;
+		// the texts the tests expect are written with a decimal point
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		UnityEngine.Random.seed = 1;
+	}
+
+	public void Dispose()
+	{
+		Assert.Equal(expectedErrors, Engine.Errors.Count);
 	}
 
 	protected string Printed
