@@ -58,7 +58,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger = true;
 	}
 
 	public class CharacterController : Collider

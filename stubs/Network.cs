@@ -41,11 +41,6 @@ namespace UnityEngine
 		/// <summary>What leaves this machine: the view's object, the RPC name and its arguments. The host prints it.</summary>
 		public static Action<NetworkView, string, object[]> Sent = (view, name, args) => Engine.Print("rpc: " + name + Format(args));
 
-		public static bool isClient
-		{
-			get { return !isServer; }
-		}
-
 		public static void SetReceivingEnabled(NetworkPlayer player, int group, bool enabled)
 		{
 		}

@@ -79,10 +79,6 @@ namespace UnityEngine
 			Destroy(o);
 		}
 
-		public static void DontDestroyOnLoad(Object o)
-		{
-		}
-
 		public static Object Instantiate(Object original)
 		{
 			if (original is Component)
@@ -102,22 +98,6 @@ namespace UnityEngine
 		{
 			GameObject go = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			return Cloner.Clone(go, position, rotation, original);
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in Engine.sceneObjects)
-			{
-				if (go.active && !go.destroyed)
-				{
-					T c = go.GetComponent<T>();
-					if (c)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
 		}
 	}
 
@@ -568,22 +548,6 @@ namespace UnityEngine
 					co.done = true;
 				}
 			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Engine.coroutines)
-			{
-				if (co.owner == this)
-				{
-					co.done = true;
-				}
-			}
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float time { get { return (float)timeD; } }
 		public static float realtimeSinceStartup { get { return (float)realtimeD; } }
 		public static float timeSinceLevelLoad { get { return (float)timeSinceLevelLoadD; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
 
 		internal static void Advance(float frame)
 		{
@@ -30,28 +29,24 @@ namespace UnityEngine
 	/// <summary>One pointer: the host presses and releases it at a point.</summary>
 	public static class Input
 	{
-		static bool held, down, up;
+		static bool up;
 		public static Vector3 mousePosition;
 
-		public static bool GetMouseButton(int button) { return held; }
-		public static bool GetMouseButtonDown(int button) { return down; }
 		public static bool GetMouseButtonUp(int button) { return up; }
 
 		public static void Press(Vector3 position)
 		{
 			mousePosition = position;
-			held = down = true;
 		}
 
 		public static void Release()
 		{
-			held = false;
 			up = true;
 		}
 
 		internal static void EndFrame()
 		{
-			down = up = false;
+			up = false;
 		}
 	}
 
@@ -60,16 +55,13 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public static int GetInt(string key, int defaultValue) { return values.ContainsKey(key) && values[key] is int ? (int)values[key] : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static float GetFloat(string key, float defaultValue) { return values.ContainsKey(key) && values[key] is float ? (float)values[key] : defaultValue; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static string GetString(string key, string defaultValue) { return values.ContainsKey(key) && values[key] is string ? (string)values[key] : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	/// <summary>Loads Resources/&lt;path&gt;.* from the folder beside the program: text files give a TextAsset, placeholder art and sound a blank Texture or AudioClip, no file null.</summary>

@@ -25,12 +25,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Quaternion rotation = Quaternion.identity;
 
-		public Quaternion localRotation
-		{
-			get { return rotation; }
-			set { rotation = value; }
-		}
-
 		/// <summary>Re-parenting keeps the world position, as in Unity.</summary>
 		public Transform parent
 		{
@@ -49,33 +43,6 @@ namespace UnityEngine
 				}
 				position = world;
 			}
-		}
-
-		public Transform root
-		{
-			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public Transform Find(string childName)
-		{
-			foreach (Transform child in children)
-			{
-				if (child.name == childName)
-				{
-					return child;
-				}
-			}
-			return null;
 		}
 
 		public IEnumerator GetEnumerator()

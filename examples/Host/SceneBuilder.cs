@@ -359,8 +359,10 @@ public partial class SceneBuilder
 		PauseMenuController menu = Add<PauseMenuController>(Obj("PauseMenu"));
 		Transform t = menu.transform;
 		menu.pauseMenu = Obj("PauseMenuPanel", t);
+		Text("PauseTitle", menu.pauseMenu.transform).text = "Paused";
 		menu.buttonQuit = Btn("ButtonQuit", menu.pauseMenu.transform);
 		menu.quitConfirm = Obj("QuitConfirm", menu.pauseMenu.transform);
+		Text("QuitQuestion", menu.quitConfirm.transform).text = "Quit the level?";
 		menu.buttonQuitYes = Btn("ButtonQuitYes", menu.quitConfirm.transform);
 		menu.buttonQuitNo = Btn("ButtonQuitNo", menu.quitConfirm.transform);
 

@@ -32,17 +32,6 @@ public class BeanstalkTests : GameTest
 		Do("move Player 0 " + y.ToString(System.Globalization.CultureInfo.InvariantCulture), "tick 0.1");
 	}
 
-	/// <summary>Three touches by an active enemy, waiting out the immunity between them.</summary>
-	void DieByEnemy()
-	{
-		Do("tick 4");
-		for (int i = 0; i < 3; i++)
-		{
-			Do("touch Player " + Instantiator.Instance.activeEnemies.First(e => e.gameObject.active).name, "tick 2.5");
-		}
-		Assert.False(Player.Alive);
-	}
-
 	static void AssertStackedFromTheStart()
 	{
 		float y = Modules.startHeight;
@@ -101,7 +90,8 @@ public class BeanstalkTests : GameTest
 		Climb(13f);
 		Assert.Equal("12.4 m", ShownHeight);
 		Climb(1f);
-		DieByEnemy();
+		Do("tick 4");
+		Die();
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 		Assert.Equal(12, PrefsWriter.GetValueCSPM<int>("LevelHighScore_8", 0));
 		// 1005957: the beanstalk's leaderboard
@@ -123,7 +113,8 @@ public class BeanstalkTests : GameTest
 		Do("tick 2", "click ButtonJump");
 		Climb(13f);
 		Climb(1f);
-		DieByEnemy();
+		Do("tick 4");
+		Die();
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 		Assert.Equal(kept, PrefsWriter.GetValueCSPM<int>("LevelHighScore_8", 0));
 		Assert.Equal(record, Printed.Contains("OpenFeint: score"));
@@ -138,7 +129,8 @@ public class BeanstalkTests : GameTest
 		Climb(20f);
 		int climbed = Modules.PlatformCount;
 		Climb(1f);
-		DieByEnemy();
+		Do("tick 4");
+		Die();
 		Do("click PopupHighScoreButton", "tick 1", "click PopupHighScoreButton", "tick 1", "click ButtonRestart", "tick 2");
 		Assert.True(Player.Alive);
 		Assert.Equal("0.0 m", ShownHeight);

@@ -23,11 +23,6 @@ public class FightTests : GameTest
 		return (T)Instantiator.Instance.activeEnemies.First(e => e is T && e.gameObject.active && !e.IsDead);
 	}
 
-	static MuffinScript ActiveMuffin()
-	{
-		return Instantiator.Instance.muffinPools[0].Items.Single(m => m.gameObject.active);
-	}
-
 	static bool Stunned
 	{
 		get { return Player.Alive && !Player.controllable; }

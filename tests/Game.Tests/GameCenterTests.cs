@@ -10,21 +10,6 @@ using Xunit;
 /// </summary>
 public class GameCenterTests : GameTest
 {
-	public GameCenterTests()
-	{
-		GeneralPurposeVariables.OtherPlayerDied = false;
-	}
-
-	static PlayerController Remote
-	{
-		get { return Get<PlayerController>("RemotePlayer"); }
-	}
-
-	static bool Shown(string name)
-	{
-		return Obj(name).active;
-	}
-
 	/// <summary>How many printed lines begin so, since the given text was last printed.</summary>
 	int Count(string line, string since = null)
 	{
@@ -55,15 +40,6 @@ public class GameCenterTests : GameTest
 		Load(mode, level);
 		NextRound(mode);
 		Assert.True(Player.Alive && Remote.Alive);
-	}
-
-	void DieByEnemies()
-	{
-		for (int i = 0; i < 3; i++)
-		{
-			Do("tick 2.1", "touch Player " + Instantiator.Instance.activeEnemies.First(e => e.gameObject.active).name);
-		}
-		Assert.False(Player.Alive);
 	}
 
 	/// <summary>A player climbs to a height in metres (the spawn points stand at 0 m); the other device's by its stream.</summary>
@@ -183,7 +159,7 @@ public class GameCenterTests : GameTest
 	{
 		StartRound("coop-gc", 3);
 		Do("touch Player MuffinSilver0", "tick 0.1");
-		DieByEnemies();
+		Die();
 		Assert.Contains("peer: PlayerDiedGC 0", Printed);
 		Assert.Contains("Notification: Waiting for your teammate to revive you...", Printed);
 		Do("peer PlayerDiedGC 1", "tick 0.1");
@@ -203,7 +179,7 @@ public class GameCenterTests : GameTest
 		Assert.True(Player.Alive);
 		// a poorer round keeps the best
 		Do("peer OtherPlayerHasLoadedGC", "peer OtherPlayerHasLoadedAckGC", "peer OtherPlayerReadyToSpawnEnemiesGC", "tick 2");
-		DieByEnemies();
+		Die();
 		Do("peer PlayerDiedGC 1", "tick 0.1");
 		Assert.Contains("CurrentScore: Score: 0   High score: 1", Printed);
 	}

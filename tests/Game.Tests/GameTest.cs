@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,7 @@ public abstract class GameTest : IDisposable
 			f.SetValue(null, 0);
 		}
 		Engine.Errors.Clear();
+		GeneralPurposeVariables.OtherPlayerDied = false;
 		Engine.Output = printed;
 		// the texts the tests expect are written with a decimal point
 		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
@@ -75,5 +77,42 @@ public abstract class GameTest : IDisposable
 	protected static PlayerController Player
 	{
 		get { return gc.playerController; }
+	}
+
+	/// <summary>The other machine's player, as this one shows it.</summary>
+	protected static PlayerController Remote
+	{
+		get { return Get<PlayerController>("RemotePlayer"); }
+	}
+
+	protected static bool Shown(string name)
+	{
+		return Obj(name).active;
+	}
+
+	protected static MuffinScript ActiveMuffin()
+	{
+		return Instantiator.Instance.muffinPools[0].Items.Single(m => m.gameObject.active);
+	}
+
+	protected void PickMuffin()
+	{
+		Do("touch Player " + ActiveMuffin().name, "tick 0.6");
+	}
+
+	/// <summary>Three touches by an active enemy, each after the immunity of the last.</summary>
+	protected void Die()
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			Do("touch Player " + Instantiator.Instance.activeEnemies.First(e => e.gameObject.active).name, "tick 2.1");
+		}
+		Assert.False(Player.Alive);
+	}
+
+	/// <summary>Taps the background button of the message on screen, once it has scaled in.</summary>
+	protected void Dismiss()
+	{
+		Do("tick 0.5", "click " + gc.popUpSystem.WindowCurrentlyShowing.backgroundButton.name, "tick 1");
 	}
 }

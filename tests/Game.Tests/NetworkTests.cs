@@ -9,24 +9,9 @@ using Xunit;
 /// </summary>
 public class NetworkTests : GameTest
 {
-	public NetworkTests()
-	{
-		GeneralPurposeVariables.OtherPlayerDied = false;
-	}
-
-	static PlayerController Remote
-	{
-		get { return Get<PlayerController>("RemotePlayer"); }
-	}
-
 	static Color MuffinColor(string muffin)
 	{
 		return Get<Renderer>(muffin).material.color;
-	}
-
-	static bool Shown(string name)
-	{
-		return Obj(name).active;
 	}
 
 	static string At(float x, float y)
@@ -40,16 +25,6 @@ public class NetworkTests : GameTest
 		Start(mode, level);
 		Do("tick 2", "click ButtonRestart", "peer ThisPlayerIsReadyToRestartRPC 1", "tick 1");
 		Assert.True(Player.Alive && Remote.Alive);
-	}
-
-	/// <summary>Three enemy touches, each after the immunity of the last.</summary>
-	void DieByEnemies()
-	{
-		for (int i = 0; i < 3; i++)
-		{
-			Do("tick 2.1", "touch Player " + Instantiator.Instance.activeEnemies.First(e => e.gameObject.active).name);
-		}
-		Assert.False(Player.Alive);
 	}
 
 	/// <summary>Our player climbs to a height in metres (the spawn point stands at 0 m).</summary>
@@ -113,7 +88,7 @@ public class NetworkTests : GameTest
 	{
 		StartRound("coop-local", 3);
 		Do("touch Player MuffinSilver0", "tick 0.1");
-		DieByEnemies();
+		Die();
 		Assert.Contains("rpc: PlayerDiedRPC 0", Printed);
 		Assert.Contains("Notification: Waiting for your teammate to revive you...", Printed);
 		Assert.False(gc.pauseMenuController.perkSelectionMenu.active);
@@ -123,7 +98,7 @@ public class NetworkTests : GameTest
 		// a poorer second round keeps the best
 		Do("click PopupHighScoreButton", "tick 0.5", "click ButtonRestart", "peer ThisPlayerIsReadyToRestartRPC 1", "tick 1");
 		Assert.True(Player.Alive);
-		DieByEnemies();
+		Die();
 		Do("peer PlayerDiedRPC 1", "tick 0.1");
 		Assert.Contains("CurrentScore: Score: 0   High score: 1", Printed);
 		Assert.Equal(1, PrefsWriter.GetValue<int>("LocalCoopScore3", 0));
@@ -341,7 +316,7 @@ public class NetworkTests : GameTest
 		Assert.False(Shown("PopupSimple"));
 		Assert.Equal(1f, Time.timeScale);
 		// alone, our death ends the round and we restart without waiting
-		DieByEnemies();
+		Die();
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 		Do("click ButtonRestart", "tick 1");
 		Assert.True(Player.Alive);
@@ -373,7 +348,7 @@ public class NetworkTests : GameTest
 		}
 		Assert.True(Remote.Alive);
 		Assert.Equal(3, Remote.Lives);
-		DieByEnemies();
+		Die();
 		Do("peer PlayerDiedRPC 1", "tick 0.1");
 		// the other machine ready first, then us
 		Do("peer ThisPlayerIsReadyToRestartRPC 1", "tick 0.1");

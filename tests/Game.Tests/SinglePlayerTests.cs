@@ -5,30 +5,6 @@ using Xunit;
 /// <summary>A single-player level started by the host: start, muffins, unlocks, death, menus, story end.</summary>
 public class SinglePlayerTests : GameTest
 {
-	static MuffinScript ActiveMuffin()
-	{
-		return Instantiator.Instance.muffinPools[0].Items.Single(m => m.gameObject.active);
-	}
-
-	void PickMuffin()
-	{
-		Do("touch Player " + ActiveMuffin().name, "tick 0.6");
-	}
-
-	static EnemyModel ActiveEnemy()
-	{
-		return Instantiator.Instance.activeEnemies.First(e => e.gameObject.active);
-	}
-
-	/// <summary>Three enemy touches, each after the immunity of the last.</summary>
-	void Die()
-	{
-		for (int i = 0; i < 3; i++)
-		{
-			Do("touch Player " + ActiveEnemy().name, "tick 2.1");
-		}
-	}
-
 	[Fact]
 	public void TheLevelStartsWithThePlayerAMuffinAndEnemies()
 	{

@@ -10,26 +10,6 @@ public class TutorialTests : GameTest
 		return Language.Instance.GetText(key).Replace("\n", " / ");
 	}
 
-	void PickMuffin()
-	{
-		MuffinScript muffin = Instantiator.Instance.muffinPools[0].Items.Single(m => m.gameObject.active);
-		Do("touch Player " + muffin.name, "tick 0.6");
-	}
-
-	/// <summary>Taps the background button of the message on screen, once it has scaled in.</summary>
-	void Dismiss()
-	{
-		Do("tick 0.5", "click " + gc.popUpSystem.WindowCurrentlyShowing.backgroundButton.name, "tick 1");
-	}
-
-	void Die()
-	{
-		for (int i = 0; i < 3; i++)
-		{
-			Do("touch Player " + Instantiator.Instance.activeEnemies.First(e => e.gameObject.active).name, "tick 2.1");
-		}
-	}
-
 	[Fact]
 	public void TheTutorialShowsItsGuiThenSendsTheMonsters()
 	{
