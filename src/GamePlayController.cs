@@ -110,8 +110,8 @@ public class GamePlayController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The starting characters are always unlocked; the others as stored. Bull, Health and
-	/// PerkSlots are unlocks of another kind, never characters to play.
+	/// The starting characters are always unlocked; the others as stored. Health and PerkSlots are
+	/// upgrades, never characters to play.
 	/// </summary>
 	public void SetPrefsForLocalUnlockedCharacters()
 	{
@@ -123,7 +123,7 @@ public class GamePlayController : MonoBehaviour
 			{
 				PrefsWriter.SetValueCSPM<bool>("CharacterUnlocked" + type, true);
 			}
-			if (type != PlayerType.CharacterType.Bull && type != PlayerType.CharacterType.Health && type != PlayerType.CharacterType.PerkSlots
+			if (type != PlayerType.CharacterType.Health && type != PlayerType.CharacterType.PerkSlots
 				&& PrefsWriter.GetValueCSPM<bool>("CharacterUnlocked" + type, false))
 			{
 				playerController.unlockedCharacters.Add(type);
@@ -132,15 +132,16 @@ public class GamePlayController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The Bull is no character to pick: once the lifetime muffins reach its card's threshold, the
-	/// rage transformation is unlocked.
+	/// The Bull is unlocked apart from the other characters: once the lifetime muffins reach its
+	/// card's threshold, a muffin may turn the player into it.
 	/// </summary>
 	public void CheckIfBullUnlocked(int totalMuffins)
 	{
 		CharacterCard bullCard = pauseMenuController.characterUpgradeMenus[(int)PlayerType.CharacterType.Bull];
-		if (totalMuffins >= bullCard.muffinsRequiredToUnlock)
+		if (totalMuffins >= bullCard.muffinsRequiredToUnlock && !playerController.unlockedCharacters.Contains(PlayerType.CharacterType.Bull))
 		{
 			PrefsWriter.SetValueCSPM<bool>("CharacterUnlocked" + PlayerType.CharacterType.Bull, true);
+			playerController.unlockedCharacters.Add(PlayerType.CharacterType.Bull);
 		}
 	}
 

@@ -117,6 +117,11 @@ public class PlayerController : MonoBehaviour
 		if (CurrentPlayerType)
 		{
 			CurrentPlayerType.gameObject.SetActiveRecursively(false);
+			// The Bull's rage ends in the character it came from.
+			if (next is Bull && next != CurrentPlayerType)
+			{
+				((Bull)next).PreviousPlayerCharacterType = CurrentPlayerCharacterType;
+			}
 		}
 		CurrentPlayerType = next;
 		next.gameObject.SetActiveRecursively(gameObject.active);

@@ -207,21 +207,27 @@ public class FightTests : GameTest
 	[Fact]
 	public void TheBullsRageRunsDownBlinksAndGivesTheFormerCharacterBack()
 	{
+		PrefsWriter.SetValueCSPM<bool>("CharacterUnlockedBull", true);
 		Start("single", 3);
 		Do("tick 2");
-		Player.ChangeWeaponLocal(PlayerType.CharacterType.Bull);
+		PlayerType.CharacterType former = Player.CurrentPlayerCharacterType;
+		for (int i = 0; i < 20 && Player.CurrentPlayerCharacterType != PlayerType.CharacterType.Bull; i++)
+		{
+			former = Player.CurrentPlayerCharacterType;
+			PickMuffin();
+		}
 		Bull bull = (Bull)Player.CurrentPlayerType;
-		bull.PreviousPlayerCharacterType = PlayerType.CharacterType.Archer;
-		Do("tick 0.02");
+		Assert.Equal(former, bull.PreviousPlayerCharacterType);
 		Assert.True(gc.RageProgressBar.gameObject.active);
-		Do("tick 4");
+		// the pickup's 0.6 s and 3.4 more: 4 of the rage's 10 s
+		Do("tick 3.4");
 		Assert.InRange(gc.RageProgressBar.bar.localScale.x, 0.55f, 0.65f);
 		Do("tick 4.1");
 		Assert.False(bull.renderer.enabled);
 		Do("tick 0.25");
 		Assert.True(bull.renderer.enabled);
 		Do("tick 2");
-		Assert.Equal(PlayerType.CharacterType.Archer, Player.CurrentPlayerCharacterType);
+		Assert.Equal(former, Player.CurrentPlayerCharacterType);
 		Assert.False(gc.RageProgressBar.gameObject.active);
 		Assert.True(Player.InGodMode);
 	}
