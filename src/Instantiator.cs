@@ -211,12 +211,12 @@ public class Instantiator : MonoBehaviour
 	#region effects
 	public void SpawnScoreText(Vector3 position, int points)
 	{
-		StartCoroutine(ShowText(scoreTexts.GetNextObject(), position, "+" + points));
+		ShowText(scoreTexts.GetNextObject(), position, "+" + points);
 	}
 
 	public void SpawnFloatingText(Vector3 position, string text)
 	{
-		StartCoroutine(ShowText(floatingTexts.GetNextObject(), position, text));
+		ShowText(floatingTexts.GetNextObject(), position, text);
 	}
 
 	public void SpawnStarsHitEffect(Vector3 position, bool fromLeft)
@@ -228,14 +228,12 @@ public class Instantiator : MonoBehaviour
 		StartCoroutine(HideLater(stars.gameObject));
 	}
 
-	IEnumerator ShowText(TextMesh text, Vector3 position, string content)
+	void ShowText(TextMesh text, Vector3 position, string content)
 	{
 		text.transform.position = position;
 		text.gameObject.SetActiveRecursively(true);
 		text.text = content;
-		yield return StartCoroutine(HideLater(text.gameObject));
-		// Cleared while hidden, so the same text shows again next time.
-		text.text = "";
+		StartCoroutine(HideLater(text.gameObject));
 	}
 
 	IEnumerator HideLater(GameObject effect)

@@ -82,7 +82,6 @@ public class LevelModuleController : MonoBehaviour
 		if (suddenDeathAlert.active)
 		{
 			suddenDeathAlert.SetActiveRecursively(false);
-			suddenDeathText.text = "";
 		}
 	}
 }

@@ -103,10 +103,6 @@ public class PauseMenuController : MonoBehaviour
 
 	public void ShowPerkSelectionMenu()
 	{
-		if (!perkSelectionMenu.active)
-		{
-			ClearPerkMenuTexts();
-		}
 		perkSelectionMenu.SetActiveRecursively(true);
 
 		bool perksUnlocked = PerksUnlocked() > 0;
@@ -140,7 +136,6 @@ public class PauseMenuController : MonoBehaviour
 			perkSelectionMenu.SetActiveRecursively(false);
 			menuButtons.SetActiveRecursively(false);
 
-			levelUpPointsText.text = "";	// emptied while hidden, as ClearPerkMenuTexts
 			characterUpgradeMenu.SetActiveRecursively(true);
 			ShowLevelUpPoints();
 		}
@@ -175,14 +170,6 @@ public class PauseMenuController : MonoBehaviour
 				notificationBadge.SetActiveRecursively(PrefsWriter.GetValueCS<int>("L.U.P.", 0) > 0);
 			}
 		}
-	}
-
-	// Emptied while hidden, so that showing the menu sets them anew and they are seen.
-	void ClearPerkMenuTexts()
-	{
-		xpText.text = "";
-		muffinCountText.text = "";
-		playerLevelText.text = "";
 	}
 
 	void ShowPerkMenuTexts()
@@ -238,7 +225,6 @@ public class PauseMenuController : MonoBehaviour
 	void OnButtonBackFromLvlUpCharactersPressed(object sender, EventArgs args)
 	{
 		// Shown again before the level-up menu hides, so the menus never all count as closed.
-		ClearPerkMenuTexts();
 		foreach (GameObject go in shownBeforeCharacterUpgradeMenu)
 		{
 			if (go)

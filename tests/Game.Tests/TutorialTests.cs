@@ -10,6 +10,19 @@ public class TutorialTests : GameTest
 		return Language.Instance.GetText(key).Replace("\n", " / ");
 	}
 
+	/// <summary>The tutorial's first run: three muffins and the monsters' hint, then a death and its high score.</summary>
+	void FirstRunToDeath()
+	{
+		Do("tick 5");
+		PickMuffin();
+		PickMuffin();
+		PickMuffin();
+		Do("tick 1");
+		Dismiss();
+		Die();
+		Dismiss();
+	}
+
 	[Fact]
 	public void TheTutorialShowsItsGuiThenSendsTheMonsters()
 	{
@@ -36,14 +49,7 @@ public class TutorialTests : GameTest
 	{
 		PrefsWriter.SetValueCSPM<int>("XP", 50);
 		Start("single", 2);
-		Do("tick 5");
-		PickMuffin();
-		PickMuffin();
-		PickMuffin();
-		Do("tick 1");
-		Dismiss();
-		Die();
-		Dismiss();
+		FirstRunToDeath();
 		// the run's 90 xp passes level 2 at 100: one character point, and its hint when the xp bar is done
 		Do("tick 0.5");
 		Assert.Contains("PopupTutorialText: " + Hint("TUTORIAL_LEVEL_UP_GET_ONE_POINT"), Printed);
@@ -72,14 +78,7 @@ public class TutorialTests : GameTest
 	public void KillsAndAngryEnemiesBringTheirHints()
 	{
 		Start("single", 2);
-		Do("tick 5");
-		PickMuffin();
-		PickMuffin();
-		PickMuffin();
-		Do("tick 1");
-		Dismiss();
-		Die();
-		Dismiss();
+		FirstRunToDeath();
 		Do("click ButtonRestart", "tick 1");
 		for (int kills = 0; kills < 4; kills++)
 		{
