@@ -1,4 +1,4 @@
-// Stands in for Unity's built-in components and assets; the renderer's part is printing: a TextMesh prints its text when it is shown or changes, a played clip prints its name.
+// Stands in for Unity's built-in components and assets; the renderer's part is printing: a TextMesh prints its text and a Renderer its texture's name when it is shown or changes, a played clip prints its name.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,10 +49,36 @@ namespace UnityEngine
 		}
 	}
 
-	public class Renderer : Component
+	/// <summary>What the renderer stand-in prints at the end of each frame.</summary>
+	internal interface IDrawn
+	{
+		void Render();
+	}
+
+	public class Renderer : Component, IDrawn
 	{
 		public bool enabled = true;
 		public Material material = new Material();
+		Texture rendered;
+
+		public Renderer()
+		{
+			Engine.drawn.Add(this);
+		}
+
+		/// <summary>A shown renderer's texture, printed by name when it comes into view or changes; nothing without a texture.</summary>
+		void IDrawn.Render()
+		{
+			Texture shown = enabled && gameObject.active && gameObject.InScene && material != null ? material.mainTexture : null;
+			if (shown != rendered)
+			{
+				if (shown)
+				{
+					Engine.Print(name + ": " + shown.name);
+				}
+				rendered = shown;
+			}
+		}
 	}
 
 	public class Collider : Component
@@ -69,14 +95,14 @@ namespace UnityEngine
 	{
 	}
 
-	public class TextMesh : Component
+	public class TextMesh : Component, IDrawn
 	{
 		string content = "";
 		string rendered;
 
 		public TextMesh()
 		{
-			Engine.texts.Add(this);
+			Engine.drawn.Add(this);
 		}
 
 		public string text
@@ -86,7 +112,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The renderer stand-in, at the end of each frame: a shown text that differs from what was last shown is printed.</summary>
-		internal void Render()
+		void IDrawn.Render()
 		{
 			if (!gameObject.active || !gameObject.InScene)
 			{

@@ -16,7 +16,8 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<TextMesh> texts = new List<TextMesh>();
+		/// <summary>The texts and renderers, printed at the end of each frame.</summary>
+		internal static readonly List<Component> drawn = new List<Component>();
 		/// <summary>Exceptions the game's scripts threw in the loop: logged, as Unity does, and play goes on.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 		internal static bool loading;
@@ -43,7 +44,7 @@ namespace UnityEngine
 			}
 			sceneObjects.Clear();
 			coroutines.Clear();
-			texts.Clear();
+			drawn.Clear();
 			Time.timeSinceLevelLoadD = 0;
 			Time.timeScale = 1f;
 			Application.requestedLevel = null;
@@ -146,19 +147,19 @@ namespace UnityEngine
 				}
 			}
 			Input.EndFrame();
-			texts.RemoveAll(t => t.destroyed);
-			foreach (TextMesh text in texts.ToArray())
+			drawn.RemoveAll(c => c.destroyed);
+			foreach (Component c in drawn.ToArray())
 			{
-				text.Render();
+				((IDrawn)c).Render();
 			}
 		}
 
-		/// <summary>A trigger contact between two objects: OnTriggerEnter goes to both, each told of the other's collider.</summary>
+		/// <summary>A trigger contact between two objects: OnTriggerEnter goes to both, each told of the other's collider. No physics runs at time scale 0.</summary>
 		public static void Touch(GameObject a, GameObject b)
 		{
 			Collider ca = a.GetComponent<Collider>() ?? a.AddComponent<Collider>();
 			Collider cb = b.GetComponent<Collider>() ?? b.AddComponent<Collider>();
-			if (a.active && b.active)
+			if (a.active && b.active && Time.timeScale > 0f)
 			{
 				Guarded(() => a.SendMessage("OnTriggerEnter", cb));
 				if (!b.destroyed && b.active)
@@ -169,7 +170,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A script's exception is logged and the engine goes on, as Unity does.</summary>
-		internal static void Guarded(Action action)
+		public static void Guarded(Action action)
 		{
 			try
 			{

@@ -33,7 +33,7 @@ public static class GameCenterPeers
 	{
 		if (dataReceived != null)
 		{
-			dataReceived(data);
+			Engine.Guarded(() => dataReceived(data));
 		}
 	}
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs the [RPC] method of that name on this view's object, converting text arguments to its parameter types.</summary>
+		/// <summary>Runs the [RPC] method of that name on this view's object, converting text arguments to its parameter types; what it throws is logged.</summary>
 		public bool Receive(string name, object[] args)
 		{
 			foreach (Component c in gameObject.GetComponents<Component>())
@@ -96,7 +96,7 @@ namespace UnityEngine
 						}
 						if (fits)
 						{
-							Lifecycle.Run(m, c, values);
+							Engine.Guarded(() => Lifecycle.Run(m, c, values));
 							return true;
 						}
 					}

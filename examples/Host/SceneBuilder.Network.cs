@@ -72,7 +72,7 @@ public partial class SceneBuilder
 		MultiPlayerVersus mode = (MultiPlayerVersus)GamePlayController.Handler;
 		if (words[1] == "disconnect")
 		{
-			mode.SendMessage(Network.isServer ? "OnPlayerDisconnected" : "OnDisconnectedFromServer", MultiPlayerVersus.OtherNetworkPlayer);
+			Engine.Guarded(() => mode.SendMessage(Network.isServer ? "OnPlayerDisconnected" : "OnDisconnectedFromServer", MultiPlayerVersus.OtherNetworkPlayer));
 			return;
 		}
 		object[] args = new object[words.Length - 2];

@@ -309,6 +309,7 @@ public partial class SceneBuilder
 		for (int i = 0; i < 3; i++)
 		{
 			popUps.popupHighScore.levelStars.stars[i] = Obj("PopupHighScoreStar" + i, popUps.popupHighScore.levelStars.transform);
+			Add<Renderer>(popUps.popupHighScore.levelStars.stars[i]).material = Mat("Star");
 		}
 		popUps.popupWithThumbAndConfirmButtons = Confirm("PopupConfirm", t);
 		popUps.popupWithDescriptionAndConfirmButtons = Confirm("PopupDescriptionConfirm", t);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-	public static readonly string[] Modes = { "single", "beanstalk", "coop-local", "coop-local-beanstalk", "versus-beanstalk", "coop-gc", "coop-gc-beanstalk", "versus-gc-beanstalk" };
+	public static readonly string[] Modes = { "single", "beanstalk", "coop-local", "coop-local-beanstalk", "versus-beanstalk", "coop-gc", "coop-gc-beanstalk", "versus-gc-beanstalk", "screenshots" };
 
 	public static bool IsMode(string mode)
 	{
@@ -59,6 +59,9 @@ public static class Scenes
 		case "versus-gc-beanstalk":
 			builder.BuildGameCenterGame<MultiPlayerGCBeanstalk>(server);
 			builder.BuildBeanstalkLevel();
+			break;
+		case "screenshots":
+			builder.BuildScreenshotsDialog();
 			break;
 		default:
 			throw new ArgumentException("no scene for mode " + mode);

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The character cards' thumbnails and the level screenshots slideshow.</summary>
+/// <summary>The pictures a player sees: the character cards' thumbnails, the high score's stars and the level screenshots slideshow.</summary>
 public class MenuArtTests : GameTest
 {
 	[Fact]
@@ -17,40 +17,53 @@ public class MenuArtTests : GameTest
 		Assert.Equal("Thumb_Knight", knight.thumbColored.renderer.material.mainTexture.name);
 		Assert.False(dragon.thumbColored.renderer.enabled);
 		Assert.Equal("Thumb_Dragon_Sketch", dragon.thumbSketch.renderer.material.mainTexture.name);
+		Assert.Contains("CardKnightThumbColored: Thumb_Knight", Printed);
+		Assert.Contains("CardCyclopsThumbSketch: Thumb_Cyclops_Sketch", Printed);
+		Assert.DoesNotContain("CardKnightThumbSketch", Printed);
 
 		PrefsWriter.SetValueCSPM("CharacterUnlockedDragon", true);
 		Do("click ButtonBackFromCharacters", "click ButtonLevelUpCharacters");
 		Assert.True(dragon.thumbColored.renderer.enabled);
+		Assert.Contains("CardDragonThumbColored: Thumb_Dragon", Printed);
+	}
+
+	[Fact]
+	public void AHighScoreShowsTheStarsItEarns()
+	{
+		Start("single", 3);
+		Do("tick 3");
+		for (int i = 0; i < 10; i++)
+		{
+			PickMuffin();
+		}
+		Do("tick 2");
+		Die();
+		Do("tick 0.5");
+		Assert.Contains("PopupHighScoreText: 10", Printed);
+		Assert.Contains("PopupHighScoreStar0: Star", Printed);
+		Assert.DoesNotContain("PopupHighScoreStar1", Printed);
 	}
 
 	[Fact]
 	public void TheScreenshotsSlideShowCyclesItsFourSlides()
 	{
-		Engine.BeginScene();
-		PopUpScreenshotsLevels slides = new GameObject("Screenshots").AddComponent<PopUpScreenshotsLevels>();
-		GameObject[] parts = new GameObject[12];
-		for (int i = 0; i < parts.Length; i++)
-		{
-			parts[i] = new GameObject("Slide" + i);
-		}
-		slides.screenShotWindmill = parts[0]; slides.thumbWindmillMonster1 = parts[1]; slides.thumbWindmillMonster2 = parts[2];
-		slides.screenShotCastle = parts[3]; slides.thumbCastleMonster1 = parts[4]; slides.thumbCastleMonster2 = parts[5];
-		slides.screenShotGhostTown = parts[6]; slides.thumbGhostTownMonster1 = parts[7]; slides.thumbGhostTownMonster2 = parts[8];
-		slides.screenShotLava = parts[9]; slides.thumbLavaMonster1 = parts[10]; slides.thumbLavaMonster2 = parts[11];
-		slides.soundPop = new AudioClip();
-		slides.soundPop.name = "Pop";
-		Engine.EndScene();
-
+		Start("screenshots", 0);
+		PopUpScreenshotsLevels slides = Get<PopUpScreenshotsLevels>("PopupScreenshots");
+		GameObject[] parts = { slides.screenShotWindmill, slides.thumbWindmillMonster1, slides.thumbWindmillMonster2, slides.screenShotCastle, slides.thumbCastleMonster1, slides.thumbCastleMonster2,
+			slides.screenShotGhostTown, slides.thumbGhostTownMonster1, slides.thumbGhostTownMonster2, slides.screenShotLava, slides.thumbLavaMonster1, slides.thumbLavaMonster2 };
 		Assert.Equal(new[] { 0 }, Shown(parts));
-		Engine.Run(0.5f);
+		Assert.Contains("ScreenShotWindmill: ScreenShotWindmill", Printed);
+		Do("tick 0.5");
 		Assert.Equal(new[] { 0, 1, 2 }, Shown(parts));
-		Engine.Run(2.4f);
+		Assert.Contains("ThumbWindmillMonster2: ThumbWindmillMonster2", Printed);
+		Do("tick 2.4");
 		Assert.Equal(new[] { 3, 4, 5 }, Shown(parts));
-		Engine.Run(4.8f);
+		Do("tick 4.8");
 		Assert.Equal(new[] { 9, 10, 11 }, Shown(parts));
-		Engine.Run(2.4f);
+		Do("tick 2.4");
 		Assert.Equal(new[] { 0, 1, 2 }, Shown(parts));
 		Assert.Equal(5, Printed.Split('\n').Count(l => l == "sound: Pop"));
+		Assert.Equal(2, Printed.Split('\n').Count(l => l == "ScreenShotWindmill: ScreenShotWindmill"));
 	}
 
 	static int[] Shown(GameObject[] parts)

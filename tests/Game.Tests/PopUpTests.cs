@@ -67,6 +67,17 @@ public class PopUpTests : GameTest
 	}
 
 	[Fact]
+	public void NothingIsPickedUpBehindAMessage()
+	{
+		popUps.AddSimpleMessage("wait", (s, e) => popUps.HidePopUpMessage(), popUps.popupSimple, false);
+		popUps.ShowAllMessages();
+		Do("tick 0.5", "touch Player " + ActiveMuffin().name);
+		Assert.Equal(0, ((SinglePlayer)GamePlayController.Handler).MuffinsGathered);
+		Do("click PopupSimpleButton", "tick 1", "touch Player " + ActiveMuffin().name);
+		Assert.Equal(1, ((SinglePlayer)GamePlayController.Handler).MuffinsGathered);
+	}
+
+	[Fact]
 	public void AchievementsSlideInAndOutWithoutPausing()
 	{
 		popUps.AddAchivementMessage("Forest Ranger");
