@@ -382,9 +382,11 @@ public class PauseMenuController : MonoBehaviour
 		}
 	}
 
-	/// <summary>The xp and muffins are banked when the run ends; this only stores and syncs what is there.</summary>
+	/// <summary>Banks the run's xp and muffins as a death does, then stores and syncs.</summary>
 	public void SaveCurrentXpandHighscore()
 	{
+		XpSet(GamePlayController.Handler.XpGathered);
+		MuffinCountSet(GamePlayController.Handler.MuffinsGathered);
 		WritePerksToPrefs();
 		iCloudPrefsManager.SetPlayerPrefs();
 	}

@@ -100,11 +100,12 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void UnlockingTheForestEndsTheTutorialAndCanVisitIt()
+	public void UnlockingTheForestEndsTheTutorialAndVisitingItBanksTheRun()
 	{
 		Start("single", 2);
 		Do("tick 5");
-		for (int i = 0; i < DifficultyManager.MuffinsRequierdToUnlockLevel(1); i++)
+		int needed = DifficultyManager.MuffinsRequierdToUnlockLevel(1);
+		for (int i = 0; i < needed; i++)
 		{
 			PickMuffin();
 			if (gc.popUpSystem.IsShowingMessage && gc.popUpSystem.WindowCurrentlyShowing != gc.popUpSystem.popupWithThumbAndConfirmButtons)
@@ -116,8 +117,12 @@ public class TutorialTests : GameTest
 		Assert.False(Obj("RopeOverPit").active);
 		Assert.True(PrefsWriter.GetValueCSPM<bool>("LevelUnlocked1", false));
 		Assert.Contains("PopupConfirmText: " + Hint("TUTORIAL_FOREST_UNLOCKED_POPUP"), Printed);
+		int xp = GamePlayController.Handler.XpGathered;
 		Do("tick 0.5", "click PopupConfirmYes", "tick 1");
 		Assert.Contains("LoadLevel: 3", Printed);
+		Assert.Equal(xp, PrefsWriter.GetValueCSPM<int>("XP", 0));
+		Assert.Equal(needed, PrefsWriter.GetValueCSPM<int>("TOTAL_COUNT", 0));
+		Assert.Equal(needed, PrefsWriter.GetValueCSPM<int>("LevelHighScore_0", 0));
 		Assert.Equal(3, session.Level);
 		Assert.Equal(3, gc.LEVEL_ACTUALLY_LOADED);
 	}
