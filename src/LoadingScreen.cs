@@ -105,7 +105,7 @@ public class LoadingScreen : MonoBehaviour
 		int deadliestMonster = -1;
 		foreach (MonsterType monster in Enum.GetValues(typeof(MonsterType)))
 		{
-			int kills = PrefsWriter.GetValueCSPM<int>("KilledBy_" + monster, 0);
+			int kills = PrefsWriter.GetValueCSPM<int>("OwnedIt_" + monster, 0);
 			if (kills > mostKills)
 			{
 				mostKills = kills;

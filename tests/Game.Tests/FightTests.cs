@@ -91,6 +91,25 @@ public class FightTests : GameTest
 		Assert.False(troll.gameObject.active);
 		Assert.DoesNotContain(troll, Instantiator.Instance.activeEnemies);
 	}
+
+	[Fact]
+	public void TheLoadingTipWarnsOfTheCreatureThatKilledThePlayer()
+	{
+		Start("single", 3);
+		for (int i = 0; i < 2; i++)
+		{
+			string troll = Spawned<EnemyLarge>().name;
+			Do("touch PlayerKnightWeapon " + troll, "touch PlayerKnightWeapon " + troll, "touch PlayerKnightWeapon " + troll);
+		}
+		string goblin = Spawned<EnemySmall>().name;
+		Do("touch Player " + goblin, "tick 2.1", "touch Player " + goblin, "tick 2.1", "touch Player " + goblin);
+		Assert.False(Player.Alive);
+		// the second tip of the next load (the first is the character's deaths)
+		PrefsWriter.SetValue<int>("LoadingTipTurn", 1);
+		Start("single", 3);
+		// on the forest the small kind is counted as monster 2
+		Assert.Contains("LoadingTip: " + string.Format(Language.Instance.GetText("LOADING_TIP_KILLED_BY"), Language.Instance.GetText("MONSTER_NAME_2"), 1), Printed);
+	}
 	#endregion
 
 	#region the pit
