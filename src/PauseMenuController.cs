@@ -344,7 +344,8 @@ public class PauseMenuController : MonoBehaviour
 
 	/// <summary>
 	/// Banks the run's muffins into the lifetime total; true when they beat the level's high score,
-	/// which is then stored.
+	/// which is then stored. On the beanstalk the record and its achievement are the height, and
+	/// the mode keeps the record itself.
 	/// </summary>
 	public bool MuffinCountSet(int muffins)
 	{
@@ -355,11 +356,12 @@ public class PauseMenuController : MonoBehaviour
 		AchievementManager.AchTotalMuffinsCollected(totalMuffins);
 
 		int sceneIndex = GamePlayController.Instance.LEVEL_ACTUALLY_LOADED;
-		AchievementManager.AchLevelHighscoreCheck(sceneIndex, muffins);
+		bool beanstalk = GamePlayController.Instance.BeanStalkLevelLoaded;
+		AchievementManager.AchLevelHighscoreCheck(sceneIndex, beanstalk ? Mathf.FloorToInt(GamePlayController.Handler.HeightReached) : muffins);
 
 		bool newHighScore = false;
 		string highScoreKey = "LevelHighScore_" + (sceneIndex - 2);
-		if (muffins > PrefsWriter.GetValueCSPM<int>(highScoreKey, 0))
+		if (!beanstalk && muffins > PrefsWriter.GetValueCSPM<int>(highScoreKey, 0))
 		{
 			PrefsWriter.SetValueCSPM<int>(highScoreKey, muffins);
 			newHighScore = true;

@@ -101,6 +101,24 @@ public class BeanstalkTests : GameTest
 		Assert.Contains("PopupHighScoreTitle: Beanstalk Level:\nPopupHighScoreText: 12 m\n", Printed.Replace("\r", ""));
 	}
 
+	[Fact]
+	public void TheRecordAndNightSkyTakeTheHeightNotTheMuffins()
+	{
+		Start("beanstalk", 10);
+		Do("tick 2", "click ButtonJump");
+		for (int i = 0; i < 13; i++)
+		{
+			PickMuffin();
+		}
+		Climb(13f);
+		Climb(1f);
+		Do("tick 4");
+		Die();
+		Assert.Equal(12, PrefsWriter.GetValueCSPM<int>("LevelHighScore_8", 0));
+		// Night Sky: 12 of its 1000 m
+		Assert.Contains("achievement 1430552 1.2%", OpenFeintController.Instance.Submitted);
+	}
+
 	/// <summary>The record is whole metres compared with the exact height: 12.4 m beats a stored 12.</summary>
 	[Theory]
 	[InlineData(20, 20, false)]
