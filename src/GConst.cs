@@ -28,5 +28,5 @@ public static class GConst
 		PlayerType.CharacterType.Cyclops, PlayerType.CharacterType.Health, PlayerType.CharacterType.NinjaKitty, PlayerType.CharacterType.Dragon,
 		PlayerType.CharacterType.PerkSlots, PlayerType.CharacterType.Monkey, PlayerType.CharacterType.Bull, PlayerType.CharacterType.Unicorn,
 		PlayerType.CharacterType.Zombie, PlayerType.CharacterType.Grizzly, PlayerType.CharacterType.Bird, PlayerType.CharacterType.Frog,
-		PlayerType.CharacterType.RainbowMan };
+		PlayerType.CharacterType.RainbowMan, PlayerType.CharacterType.PumpKing, PlayerType.CharacterType.Panda, PlayerType.CharacterType.Yeti };
 }

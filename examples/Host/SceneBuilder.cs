@@ -352,7 +352,7 @@ public partial class SceneBuilder
 	}
 
 	/// <summary>Character cards: the lifetime muffins that unlock each character, in GConst.UNLOCK_ORDER's order.</summary>
-	static readonly int[] unlockThresholds = { 0, 0, 0, 0, 20, 40, 70, 100, 140, 180, 230, 280, 340, 400, 470, 550, 650 };
+	static readonly int[] unlockThresholds = { 0, 0, 0, 0, 20, 40, 70, 100, 140, 180, 230, 280, 340, 400, 470, 550, 650, 760, 880, 1000 };
 
 	void BuildPauseMenu()
 	{

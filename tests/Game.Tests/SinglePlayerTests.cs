@@ -106,6 +106,19 @@ public class SinglePlayerTests : GameTest
 	}
 
 	[Fact]
+	public void TheLastCharactersUnlockWithoutAPopUpAndJoinPlay()
+	{
+		PrefsWriter.SetValueCSPM<int>("TOTAL_COUNT", 999);
+		Start("single", 3);
+		Do("tick 2");
+		PickMuffin();
+		Assert.True(PrefsWriter.GetValueCSPM<bool>("CharacterUnlockedYeti", false));
+		Assert.False(gc.popUpSystem.IsShowingMessage);
+		PickMuffin();
+		Assert.Equal(PlayerType.CharacterType.Yeti, Player.CurrentPlayerCharacterType);
+	}
+
+	[Fact]
 	public void DeathOpensThePerkMenuStoresStatsAndShowsANewHighScore()
 	{
 		Start("single", 3);
