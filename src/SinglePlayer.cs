@@ -1639,6 +1639,7 @@ public class SinglePlayer : BaseGameMode
 						index = UnityEngine.Random.Range (0, possibleCharacters.Count);
 					} else {
 						possibleCharacters.Remove (((Bull)aPC.CurrentPlayerType).PreviousPlayerCharacterType);
+						possibleCharacters.Remove (PlayerType.CharacterType.Bull);
 						index = UnityEngine.Random.Range (0, possibleCharacters.Count);
 					}
 

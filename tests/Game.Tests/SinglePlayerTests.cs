@@ -54,8 +54,9 @@ public class SinglePlayerTests : GameTest
 	}
 
 	[Fact]
-	public void InBullFormTheNewCharacterIsOnlyRecorded()
+	public void InBullFormTheNewCharacterIsOnlyRecordedAndNeverTheBull()
 	{
+		PrefsWriter.SetValueCSPM<bool>("CharacterUnlockedBull", true);
 		Start("single", 3);
 		Do("tick 2");
 		Player.ChangeWeaponLocal(PlayerType.CharacterType.Bull);
@@ -64,6 +65,11 @@ public class SinglePlayerTests : GameTest
 		Assert.Equal(PlayerType.CharacterType.Bull, Player.CurrentPlayerCharacterType);
 		Assert.Contains(bull.PreviousPlayerCharacterType, Player.unlockedCharacters);
 		Assert.Contains("FloatingText0: " + Language.Instance.GetText("CHARACTER_NAME_" + (int)bull.PreviousPlayerCharacterType), Printed);
+		for (int i = 0; i < 10; i++)
+		{
+			PickMuffin();
+			Assert.NotEqual(PlayerType.CharacterType.Bull, bull.PreviousPlayerCharacterType);
+		}
 	}
 
 	[Fact]
