@@ -33,6 +33,7 @@ public class Diablo : MonoBehaviour
 		AudioUtils.PlayClipAtPoint(soundHit, transform.position);
 		if (hits == hitPoints)
 		{
+			AchievementManager.AchLavabossDead();
 			GamePlayController.Handler.OnLavaBossKilled();
 		}
 	}

@@ -336,6 +336,8 @@ public class FightTests : GameTest
 		Do("touch " + Spawned<EnemyLavaBall>().name + " Pit", "tick 0.5");
 		Assert.Equal(3, Printed.Split('\n').Count(l => l.Trim() == "sound: DiabloHit"));
 		Assert.Contains("PopupCharacterTitle: King Mode unlocked!", Printed);
+		// Lord of Destruction
+		Assert.Contains("achievement 1196752", OpenFeintController.Instance.Submitted);
 	}
 
 	[Fact]
