@@ -35,6 +35,7 @@ public class Instantiator : MonoBehaviour
 	ObjectPool<TextMesh> scoreTexts;
 	ObjectPool<TextMesh> floatingTexts;
 	ObjectPool<Transform> starsHitEffects;
+	Dictionary<GameObject, float> shownAt = new Dictionary<GameObject, float>();
 
 	void Awake()
 	{
@@ -236,10 +237,15 @@ public class Instantiator : MonoBehaviour
 		StartCoroutine(HideLater(text.gameObject));
 	}
 
+	/// <summary>A pooled effect shown again before its time is hidden by the later timer only.</summary>
 	IEnumerator HideLater(GameObject effect)
 	{
+		float shown = shownAt[effect] = Time.time;
 		yield return new WaitForSeconds(floatingTextTime);
-		effect.SetActiveRecursively(false);
+		if (shownAt[effect] == shown)
+		{
+			effect.SetActiveRecursively(false);
+		}
 	}
 	#endregion
 }

@@ -54,6 +54,22 @@ public class SinglePlayerTests : GameTest
 	}
 
 	[Fact]
+	public void AScoreTextShownAgainStaysItsFullTime()
+	{
+		Start("single", 3);
+		Do("tick 2");
+		for (int i = 0; i < 3; i++)
+		{
+			Do("touch Player " + ActiveMuffin().name);
+		}
+		// the pool's three texts are all out: the next pickup takes the first again
+		Do("tick 0.9", "touch Player " + ActiveMuffin().name, "tick 0.5");
+		Assert.True(Shown("ScoreText0"));
+		Do("tick 0.6");
+		Assert.False(Shown("ScoreText0"));
+	}
+
+	[Fact]
 	public void InBullFormTheNewCharacterIsOnlyRecordedAndNeverTheBull()
 	{
 		PrefsWriter.SetValueCSPM<bool>("CharacterUnlockedBull", true);
