@@ -54,8 +54,25 @@ public class SinglePlayerTests : GameTest
 	}
 
 	[Fact]
-	public void InBullFormTheNewCharacterIsOnlyRecorded()
+	public void AScoreTextShownAgainStaysItsFullTime()
 	{
+		Start("single", 3);
+		Do("tick 2");
+		for (int i = 0; i < 3; i++)
+		{
+			Do("touch Player " + ActiveMuffin().name);
+		}
+		// the pool's three texts are all out: the next pickup takes the first again
+		Do("tick 0.9", "touch Player " + ActiveMuffin().name, "tick 0.5");
+		Assert.True(Shown("ScoreText0"));
+		Do("tick 0.6");
+		Assert.False(Shown("ScoreText0"));
+	}
+
+	[Fact]
+	public void InBullFormTheNewCharacterIsOnlyRecordedAndNeverTheBull()
+	{
+		PrefsWriter.SetValueCSPM<bool>("CharacterUnlockedBull", true);
 		Start("single", 3);
 		Do("tick 2");
 		Player.ChangeWeaponLocal(PlayerType.CharacterType.Bull);
@@ -64,6 +81,11 @@ public class SinglePlayerTests : GameTest
 		Assert.Equal(PlayerType.CharacterType.Bull, Player.CurrentPlayerCharacterType);
 		Assert.Contains(bull.PreviousPlayerCharacterType, Player.unlockedCharacters);
 		Assert.Contains("FloatingText0: " + Language.Instance.GetText("CHARACTER_NAME_" + (int)bull.PreviousPlayerCharacterType), Printed);
+		for (int i = 0; i < 10; i++)
+		{
+			PickMuffin();
+			Assert.NotEqual(PlayerType.CharacterType.Bull, bull.PreviousPlayerCharacterType);
+		}
 	}
 
 	[Fact]
@@ -103,6 +125,19 @@ public class SinglePlayerTests : GameTest
 		Do("tick 0.5", "click PopupCharacterButton", "tick 1");
 		PickMuffin();
 		Assert.Equal(PlayerType.CharacterType.Cyclops, Player.CurrentPlayerCharacterType);
+	}
+
+	[Fact]
+	public void TheLastCharactersUnlockWithoutAPopUpAndJoinPlay()
+	{
+		PrefsWriter.SetValueCSPM<int>("TOTAL_COUNT", 999);
+		Start("single", 3);
+		Do("tick 2");
+		PickMuffin();
+		Assert.True(PrefsWriter.GetValueCSPM<bool>("CharacterUnlockedYeti", false));
+		Assert.False(gc.popUpSystem.IsShowingMessage);
+		PickMuffin();
+		Assert.Equal(PlayerType.CharacterType.Yeti, Player.CurrentPlayerCharacterType);
 	}
 
 	[Fact]
