@@ -183,7 +183,8 @@ public class MultiPlayerVersus : BaseGameMode
 	protected override void RestartLevel()
 	{
 		roundOver = false;
-		deadPlayers = 0;
+		// Gone for good, the other player stays counted out: alone, a death ends the round.
+		deadPlayers = otherPlayerGone ? 1 : 0;
 		playersReadyToRestart.Clear();
 		GeneralPurposeVariables.OtherPlayerDied = otherPlayerGone;
 		gc.textMultiplayerNotifications.gameObject.SetActiveRecursively(false);

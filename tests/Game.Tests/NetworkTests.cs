@@ -315,12 +315,14 @@ public class NetworkTests : GameTest
 		Do("click PopupSimpleButton", "tick 0.5");
 		Assert.False(Shown("PopupSimple"));
 		Assert.Equal(1f, Time.timeScale);
-		// alone, our death ends the round and we restart without waiting
+		// alone, our death ends the round and we restart without waiting, round after round
 		Die();
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 		Do("click ButtonRestart", "tick 1");
 		Assert.True(Player.Alive);
 		Assert.False(Remote.gameObject.active);
+		Die();
+		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 	}
 
 	[Fact]
