@@ -91,6 +91,8 @@ public class Instantiator : MonoBehaviour
 	public void SpawnMuffin(int muffinType, int poolIndex, float x, float y, float z, int spawnPointIndex)
 	{
 		MuffinScript muffin = muffinPools[muffinType][poolIndex];
+		// Out of play first: a gift still on its carrier comes off it (SantaGiftScript.OnDisable).
+		muffin.gameObject.SetActiveRecursively(false);
 		muffin.transform.position = new Vector3(x, y, z);
 		if (spawnPointIndex >= 0)
 		{

@@ -32,6 +32,7 @@ public class SantaGiftScript : MuffinScript
 	{
 		transform.parent = MainParent;
 		Carrier = null;
+		PickedUp = false;
 		MakeInvisible(false);
 	}
 

@@ -51,7 +51,7 @@ public partial class SceneBuilder
 	/// <summary>The gifts are the level's muffins; Santa brings each to its spawn point ("spawn" + the point's number).</summary>
 	void BuildChristmas()
 	{
-		inst.normalMuffinPrefab = Engine.BuildPrefab(() => Muffin<SantaGiftScript>("Gift"));
+		inst.normalMuffinPrefab = Engine.BuildPrefab(() => Gift("Gift"));
 		Add<Chimney>(Obj("Chimney", null, new Vector3(8, 7, 0)));
 		gc.PlayerTeleportPoint = Obj("PlayerTeleportPoint", null, new Vector3(6, 1, 0));
 		gc.DoorAnimation = Add<Animation>(Obj("Door", null, new Vector3(6, 1, 0)));
@@ -63,6 +63,14 @@ public partial class SceneBuilder
 		GameObject lights = Obj("ChimneyLights", null, new Vector3(8, 8, 0));
 		Hide(lights);
 		root.GetComponent<BaseGameMode>().chimneyLights = lights;
+	}
+
+	/// <summary>A gift, with the drop that brings it down at its spawn point (switched off once a co-op player picks it up).</summary>
+	SantaGiftScript Gift(string name)
+	{
+		SantaGiftScript gift = Muffin<SantaGiftScript>(name);
+		gift.ObjectDropComponent = Add<Animation>(gift.gameObject);
+		return gift;
 	}
 
 	/// <summary>The boss above the pit, and his lava balls among the creatures; one set of fragments serves every ball.</summary>

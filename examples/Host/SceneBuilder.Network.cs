@@ -25,8 +25,9 @@ public partial class SceneBuilder
 		BuildController<TMode>();
 		gc.playerSpawnPositions.Items.Add(Obj("PlayerSpawn1", null, new Vector3(-3, 0.5915878f, 0)).transform);
 		BuildInstantiator();
-		inst.silverMuffinPrefab = Engine.BuildPrefab(() => Muffin<MuffinScript>("MuffinSilver"));
-		inst.goldMuffinPrefab = Engine.BuildPrefab(() => Muffin<MuffinScript>("MuffinGold"));
+		// On the Christmas level each player's muffin is a gift, as the level's own are.
+		inst.silverMuffinPrefab = Engine.BuildPrefab(() => level == 8 ? Gift("GiftSilver") : Muffin<MuffinScript>("MuffinSilver"));
+		inst.goldMuffinPrefab = Engine.BuildPrefab(() => level == 8 ? Gift("GiftGold") : Muffin<MuffinScript>("MuffinGold"));
 		// Each player has the one muffin of its pool.
 		inst.muffinsPerPool = 1;
 		BuildGui();

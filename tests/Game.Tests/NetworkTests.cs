@@ -105,6 +105,21 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void OnTheChristmasLevelEachCarriesHisGiftToTheChimneyAndTheTeammatesGiftRevivesHim()
+	{
+		StartRound("coop-local", 8);
+		Do("touch Player GiftSilver0", "tick 0.1", "touch Player Chimney", "tick 0.1");
+		Assert.Contains("rpc: PlayerTouchedGiftRPC 0 0", Printed);
+		Do("peer PlayerTouchedGiftRPC 1 0", "peer PlayerTouchedMuffinRPC 1 0 2 4 0 0 5 2", "tick 0.1");
+		Do("touch Player GiftSilver0", "tick 0.1", "touch Player Chimney", "tick 0.1");
+		Assert.Contains("MuffinCount: 2", Printed);
+		// the teammate dies carrying his: it is set down for us to take
+		Do("peer PlayerTouchedGiftRPC 1 0", "peer PlayerDiedRPC 1", "tick 0.1");
+		Do("touch Player GiftGold0", "tick 0.1");
+		Assert.True(Remote.Alive);
+	}
+
+	[Fact]
 	public void OnTheClientTheColoursSwapAndTheServerSpawnsTheMuffinsAndEnemies()
 	{
 		Start("coop-local", 3, false);
