@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -406,51 +405,9 @@ public class MultiPlayerGC : MultiPlayerVersus
 		}
 	}
 
-	/// <summary>The server's monsters go to the client whenever they change: type, pool index, position and direction of each.</summary>
-	IEnumerator SyncEnemies()
-	{
-		byte[] sent = new byte[0];
-		while (true)
-		{
-			List<object> enemies = new List<object>();
-			foreach (EnemyModel enemy in inst.activeEnemies)
-			{
-				enemies.AddRange(new object[] { enemy.EnemyType(), enemy.PoolIndex, enemy.XForm.position.x, enemy.XForm.position.y, enemy.direction });
-			}
-			byte[] bytes = StringUtils.GetBytesFromParams(enemies.ToArray());
-			if (!bytes.SequenceEqual(sent))
-			{
-				TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("SyncEnemiesGC", bytes, true);
-				sent = bytes;
-			}
-			yield return null;
-		}
-	}
-
-	/// <summary>The client shows the server's monsters: those sent stand where they are, the others go.</summary>
 	public void SyncEnemiesGC(byte[] bytes)
 	{
-		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
-		List<EnemyModel> shown = new List<EnemyModel>();
-		for (int i = 0; i + 4 < strings.Length; i += 5)
-		{
-			EnemyModel enemy = inst.enemyPools[int.Parse(strings[i])][int.Parse(strings[i + 1])];
-			enemy.XForm.position = new Vector3(float.Parse(strings[i + 2]), float.Parse(strings[i + 3]), enemy.XForm.position.z);
-			if (!enemy.gameObject.active)
-			{
-				enemy.Spawn(int.Parse(strings[i + 4]), false);
-				inst.activeEnemies.Add(enemy);
-			}
-			shown.Add(enemy);
-		}
-		foreach (EnemyModel enemy in inst.activeEnemies.ToArray())
-		{
-			if (!shown.Contains(enemy))
-			{
-				enemy.SimpleDeactivate();
-				inst.activeEnemies.Remove(enemy);
-			}
-		}
+		SyncEnemiesRPC(string.Join(" ", StringUtils.GetStringParamsFromBytes(bytes)));
 	}
 
 	/// <summary>The server spawns monsters once the client has started the round too.</summary>

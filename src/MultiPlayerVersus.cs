@@ -347,6 +347,56 @@ public class MultiPlayerVersus : BaseGameMode
 		if (IsServer)
 		{
 			base.StartSpawningEnemies();
+			StopCoroutine("SyncEnemies");
+			StartCoroutine("SyncEnemies");
+		}
+	}
+
+	/// <summary>The server's monsters go to the client whenever they change: type, pool index, position and direction of each, in one text.</summary>
+	IEnumerator SyncEnemies()
+	{
+		string sent = "";
+		while (true)
+		{
+			List<object> enemies = new List<object>();
+			foreach (EnemyModel enemy in inst.activeEnemies)
+			{
+				enemies.AddRange(new object[] { enemy.EnemyType(), enemy.PoolIndex, enemy.XForm.position.x, enemy.XForm.position.y, enemy.direction });
+			}
+			string text = string.Join(" ", enemies);
+			if (text != sent)
+			{
+				SendRPC("SyncEnemiesRPC", RPCMode.Others, text);
+				sent = text;
+			}
+			yield return null;
+		}
+	}
+
+	/// <summary>The client shows the server's monsters: those sent stand where they are, the others go.</summary>
+	[RPC]
+	protected void SyncEnemiesRPC(string enemies)
+	{
+		string[] strings = enemies.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		List<EnemyModel> shown = new List<EnemyModel>();
+		for (int i = 0; i + 4 < strings.Length; i += 5)
+		{
+			EnemyModel enemy = inst.enemyPools[int.Parse(strings[i])][int.Parse(strings[i + 1])];
+			enemy.XForm.position = new Vector3(float.Parse(strings[i + 2]), float.Parse(strings[i + 3]), enemy.XForm.position.z);
+			if (!enemy.gameObject.active)
+			{
+				enemy.Spawn(int.Parse(strings[i + 4]), false);
+				inst.activeEnemies.Add(enemy);
+			}
+			shown.Add(enemy);
+		}
+		foreach (EnemyModel enemy in inst.activeEnemies.ToArray())
+		{
+			if (!shown.Contains(enemy))
+			{
+				enemy.SimpleDeactivate();
+				inst.activeEnemies.Remove(enemy);
+			}
 		}
 	}
 	#endregion

@@ -79,7 +79,8 @@ public partial class SceneBuilder
 		object[] args = new object[words.Length - 2];
 		Array.Copy(words, 2, args, 0, args.Length);
 		GameObject otherPlayer = Engine.Find("RemotePlayer(Clone)");
-		if (!mode.networkView.Receive(words[1], args) && !(otherPlayer && otherPlayer.networkView.Receive(words[1], args)))
+		// An RPC that takes one text (the monsters' SyncEnemiesRPC) takes the rest of the line.
+		if (!mode.networkView.Receive(words[1], args) && !(otherPlayer && otherPlayer.networkView.Receive(words[1], args)) && !mode.networkView.Receive(words[1], new object[] { string.Join(" ", args) }))
 		{
 			throw new ArgumentException("no RPC " + words[1] + " with " + args.Length + " arguments");
 		}

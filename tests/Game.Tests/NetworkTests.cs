@@ -139,6 +139,20 @@ public class NetworkTests : GameTest
 		Do("peer SpawnMuffinRPC 1 0 2 4 0 2", "tick 0.1");
 		Assert.True(Shown("MuffinGold0"));
 	}
+
+	[Fact]
+	public void TheServersMonstersReachTheClientWhereTheyHurtItsPlayer()
+	{
+		StartRound("coop-local", 3);
+		Do("tick 2");
+		EnemyModel enemy = Instantiator.Instance.activeEnemies[0];
+		Assert.Contains("rpc: SyncEnemiesRPC " + string.Join(" ", enemy.EnemyType(), enemy.PoolIndex, enemy.XForm.position.x, enemy.XForm.position.y, enemy.direction), Printed);
+
+		Start("versus-beanstalk", 10, false);
+		Do("tick 2", "peer ThisPlayerIsReadyToRestartRPC 0", "click ButtonRestart", "tick 1", "peer SyncEnemiesRPC 0 0 -9 1 1", "tick 0.1");
+		Assert.True(Shown("Goblin0"));
+		Die();
+	}
 	#endregion
 
 	#region co-op beanstalk
