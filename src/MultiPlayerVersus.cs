@@ -283,6 +283,26 @@ public class MultiPlayerVersus : BaseGameMode
 		pc.StartCoroutine("GodModeTimer", reviveGodModeTime);
 	}
 
+	/// <summary>The Bull's rage ends, on each machine, in the character its player came from.</summary>
+	public override void OnPlayerChangeWeapon(int newCharacterType, int playerID)
+	{
+		playerControllers[playerID].ChangeWeaponLocal((PlayerType.CharacterType)newCharacterType);
+	}
+
+	/// <summary>The rage bar is this machine's player's.</summary>
+	public override void OnUpdateRageProgressBar(float value, Bull aBull)
+	{
+		if (IsLocalPlayer(aBull.transform.parent.GetComponent<PlayerController>()))
+		{
+			gc.RageProgressBar.UpdateProgressBar(value);
+		}
+	}
+
+	public override IEnumerator OnBlinkOneRound(Bull bull, float blinkLength)
+	{
+		yield return bull.StartCoroutine(bull.BlinkOneRoundSimple(blinkLength));
+	}
+
 	/// <summary>
 	/// A revived player appears at its spawn point, on the ground; from then on the positions its
 	/// machine streams are taken again.

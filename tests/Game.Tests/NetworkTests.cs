@@ -141,6 +141,21 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void EachBullsRageEndsInItsPlayersFormerCharacterAndOnlyOursFillsTheBar()
+	{
+		StartRound("coop-local", 3);
+		PlayerType.CharacterType ours = Player.CurrentPlayerCharacterType;
+		Do("peer PlayerTouchedMuffinRPC 1 0 2 4 0 0 14 3", "tick 1");
+		Assert.Equal(PlayerType.CharacterType.Bull, Remote.CurrentPlayerCharacterType);
+		Assert.False(Shown("RageBar"));
+		Do("peer PlayerTouchedMuffinRPC 0 0 2 4 0 0 14 2", "tick 0.1");
+		Assert.True(Shown("RageBar"));
+		Do("tick 11");
+		Assert.NotEqual(PlayerType.CharacterType.Bull, Remote.CurrentPlayerCharacterType);
+		Assert.Equal(ours, Player.CurrentPlayerCharacterType);
+	}
+
+	[Fact]
 	public void TheServersMonstersReachTheClientWhereTheyHurtItsPlayer()
 	{
 		StartRound("coop-local", 3);
