@@ -53,6 +53,11 @@ public class LevelModuleController : MonoBehaviour
 		spawned.Add(module);
 		prevModule = currentModule;
 		currentModule = module;
+		// The climb has reached the module below the new one: a player revived comes back there.
+		for (int i = 0; prevModule && i < prevModule.playerSpawnPoints.Length; i++)
+		{
+			GamePlayController.Handler.OnChangePlayerSpawnPosition(i, prevModule.playerSpawnPoints[i].position);
+		}
 		return index;
 	}
 

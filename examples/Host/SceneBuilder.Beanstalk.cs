@@ -28,6 +28,8 @@ public partial class SceneBuilder
 	{
 		LevelModule module = Add<LevelModule>(Obj(name));
 		module.height = height;
+		// The scene's spawn points, as they stand on the stalk's foot.
+		module.playerSpawnPoints = gc.playerSpawnPositions.Items.ConvertAll(spawn => Obj(name + spawn.name, module.transform, spawn.position).transform).ToArray();
 		return module;
 	}
 }

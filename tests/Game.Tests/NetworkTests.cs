@@ -190,6 +190,21 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void ARevivedTeammateComesBackOnTheModuleTheClimbHasReached()
+	{
+		StartRound("coop-local-beanstalk", 10);
+		Do("click ButtonJump");
+		for (int metres = 4; metres <= 20; metres += 4)
+		{
+			Climb("Player", metres);
+			Climb("RemotePlayer", metres);
+		}
+		Do("peer PlayerDiedRPC 1", "tick 0.1", "touch Player MuffinSilver0", "tick 0.1");
+		Assert.True(Remote.Alive);
+		Assert.Equal(gc.LevelModuleController.prevModule.transform.position.y + 0.5915878f, Remote.transform.position.y, 3);
+	}
+
+	[Fact]
 	public void OnlyTheServerSpawnsTheModules()
 	{
 		StartRound("coop-local-beanstalk", 10);
