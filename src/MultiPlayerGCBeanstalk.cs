@@ -382,6 +382,9 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 		
 		if (this.isOnlineMultiplayerServer)
 		{	
+			// Only the server spawns new modules, once the first ones stand on both devices; clients follow through SpawnPlatformGC messages.
+			this.StopCoroutine("ModuleSpawner");
+			this.StartCoroutine("ModuleSpawner");
 			foreach (PlayerController playerController in this.playerControllers)
 			{
 				TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("ActivatePlayerGC", StringUtils.GetBytesFromString(playerController.PlayerID.ToString()), true);
@@ -434,13 +437,6 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 		{
 			this.networkPlayerSyncGCForRemotePlayer.enabled = true;
 			this.networkPlayerSyncGCForRemotePlayer.SyncPosition = true;
-		}
-		
-		// Only the server spawns new modules; clients follow through SpawnPlatformGC messages.
-		if (isOnlineMultiplayerServer)
-		{
-			this.StopCoroutine("ModuleSpawner");
-			this.StartCoroutine("ModuleSpawner");
 		}
 		
 		this.StopCoroutine("SetHeights");
