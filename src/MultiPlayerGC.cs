@@ -501,6 +501,7 @@ public class MultiPlayerGC : MultiPlayerVersus
 			return;
 		}
 		goSoloWhenStarted = null;
+		StartSpawningEnemies();
 		base.GoSolo(aMessage);
 	}
 	#endregion

@@ -622,7 +622,7 @@ public class MultiPlayerVersus : BaseGameMode
 		gc.popUpSystem.ShowStatusMessage(Language.Instance.GetText("OTHER_PLAYER_LEFT"));
 	}
 
-	/// <summary>Unity calls this on a client when the server is gone.</summary>
+	/// <summary>Unity calls this on a client when the server is gone; TestGCWithRPC when the other device has left the match.</summary>
 	void OnDisconnectedFromServer()
 	{
 		gc.popUpSystem.ShowStatusMessage(Language.Instance.GetText("OTHER_PLAYER_LEFT"));

@@ -20,11 +20,22 @@ public class TestGCWithRPC : MonoBehaviour
 	void OnEnable()
 	{
 		GameCenterPeers.dataReceived += OnDataReceived;
+		GameCenterPeers.playerLeft += OnPlayerLeft;
 	}
 
 	void OnDisable()
 	{
 		GameCenterPeers.dataReceived -= OnDataReceived;
+		GameCenterPeers.playerLeft -= OnPlayerLeft;
+	}
+
+	/// <summary>The other device has left the match: the mode answers as to the other machine leaving the local network's game.</summary>
+	void OnPlayerLeft()
+	{
+		if (MultiPlayerGC.Instance)
+		{
+			MultiPlayerGC.Instance.SendMessage("OnDisconnectedFromServer");
+		}
 	}
 
 	public void SendMessageToAllPeersWithBytes(string messageName, byte[] bytes, bool reliable)

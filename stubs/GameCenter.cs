@@ -18,11 +18,13 @@ public static class GameCenterManager
 	}
 }
 
-/// <summary>The peer channel of a two-device match: data sent goes to the host, which prints it; data the other device sends arrives through Receive.</summary>
+/// <summary>The peer channel of a two-device match: data sent goes to the host, which prints it; data the other device sends arrives through Receive, and its leaving through PlayerLeft.</summary>
 public static class GameCenterPeers
 {
 	public static Action<byte[], bool> Sent = (data, reliable) => Engine.Print("peer: " + data.Length + " bytes");
 	public static event Action<byte[]> dataReceived;
+	/// <summary>Raised when the other player has left the match.</summary>
+	public static event Action playerLeft;
 
 	public static void SendDataToAllPeers(byte[] data, bool reliable)
 	{
@@ -34,6 +36,14 @@ public static class GameCenterPeers
 		if (dataReceived != null)
 		{
 			dataReceived(data);
+		}
+	}
+
+	public static void PlayerLeft()
+	{
+		if (playerLeft != null)
+		{
+			playerLeft();
 		}
 	}
 }

@@ -33,14 +33,20 @@ public partial class SceneBuilder
 	}
 
 	/// <summary>
-	/// What the other device sends: a message and its values, packed as TestGCWithRPC packs them.
-	/// Decimals are typed as in the other events and written as that device's StringUtils writes them.
+	/// What the other device sends: a message and its values, packed as TestGCWithRPC packs them, or
+	/// `disconnect` (Game Center then tells that it left the match). Decimals are typed as in the
+	/// other events and written as that device's StringUtils writes them.
 	/// </summary>
 	public static void PeerGameCenter(string[] words)
 	{
 		if (words.Length < 2)
 		{
 			throw new ArgumentException("missing message name");
+		}
+		if (words[1] == "disconnect")
+		{
+			GameCenterPeers.PlayerLeft();
+			return;
 		}
 		if (MultiPlayerGC.Instance.GetType().GetMethod(words[1], new Type[] { typeof(byte[]) }) == null)
 		{

@@ -328,6 +328,25 @@ public class GameCenterTests : GameTest
 	}
 	#endregion
 
+	#region the other device gone
+	[Fact]
+	public void TheOtherDeviceLeavingMidGameLeavesTheClientPlayingAloneAsTheServer()
+	{
+		Load("coop-gc", 3, false);
+		Do("click ButtonRestart", "peer ReadyToRestartForRemotePlayerGC", "peer ReadyToRestartForRemotePlayerAckGC", "tick 0.5", "peer ActivatePlayerGC 0", "peer ActivatePlayerGC 1", "tick 0.1");
+		Do("peer InitPlayerGC 0", "peer InitPlayerGC 1", "peer OtherPlayerHasLoadedGC", "peer OtherPlayerHasLoadedAckGC", "tick 2");
+		Do("peer disconnect", "tick 1");
+		Assert.Contains("PopupStatusText: The other player has left the game.", Printed);
+		Do("tick 15", "click PopupStatusDisconnect", "tick 0.5");
+		Assert.Contains("PopupSimpleText: You play on alone.", Printed);
+		Assert.False(Remote.gameObject.active);
+		// our own monsters now, and a lone death ends the round
+		Do("click PopupSimpleButton", "tick 3");
+		Die();
+		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
+	}
+	#endregion
+
 	#region what the rounds rest on
 	[Fact]
 	public void TheServerSpawnsMonstersOnceTheClientStartedTheRoundAndTheClientShowsWhatItSends()
