@@ -425,6 +425,8 @@ public class MultiPlayerVersus : BaseGameMode
 	[RPC]
 	public virtual void SpawnMuffinRPC(int muffinType, int muffinIndex, float x, float y, float z, int spawnPointIndex)
 	{
+		// The next muffin moves on from this one's point, on whichever machine picks it up.
+		inst.CurrentMuffinSpawnPoint = inst.muffinSpawnPositions[spawnPointIndex];
 		inst.SpawnMuffin(muffinType, muffinIndex, x, y, z, spawnPointIndex);
 	}
 

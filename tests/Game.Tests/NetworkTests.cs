@@ -339,6 +339,16 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void TheClientsPickupMovesTheMuffinOnFromThePointTheServerSpawnedItAt()
+	{
+		Start("versus-beanstalk", 10, false);
+		Do("tick 2", "peer ThisPlayerIsReadyToRestartRPC 0", "click ButtonRestart", "tick 1", "peer SpawnMuffinRPC 0 0 -6 42 0 0", "tick 0.1");
+		Do("touch Player Muffin0", "tick 0.1");
+		// from MuffinSpawn_1 on to its nearest
+		Assert.Contains("rpc: PlayerTouchedMuffinRPC 1 0 -2 44 0 ", Printed);
+	}
+
+	[Fact]
 	public void FallingIntoThePitKillsThroughStartKillPlayerRPC()
 	{
 		StartRound("versus-beanstalk", 10);
