@@ -183,7 +183,8 @@ public class MultiPlayerVersus : BaseGameMode
 	protected override void RestartLevel()
 	{
 		roundOver = false;
-		deadPlayers = 0;
+		// Gone for good, the other player stays counted out: alone, a death ends the round.
+		deadPlayers = otherPlayerGone ? 1 : 0;
 		playersReadyToRestart.Clear();
 		GeneralPurposeVariables.OtherPlayerDied = otherPlayerGone;
 		gc.textMultiplayerNotifications.gameObject.SetActiveRecursively(false);
@@ -282,6 +283,26 @@ public class MultiPlayerVersus : BaseGameMode
 		pc.StartCoroutine("GodModeTimer", reviveGodModeTime);
 	}
 
+	/// <summary>The Bull's rage ends, on each machine, in the character its player came from.</summary>
+	public override void OnPlayerChangeWeapon(int newCharacterType, int playerID)
+	{
+		playerControllers[playerID].ChangeWeaponLocal((PlayerType.CharacterType)newCharacterType);
+	}
+
+	/// <summary>The rage bar is this machine's player's.</summary>
+	public override void OnUpdateRageProgressBar(float value, Bull aBull)
+	{
+		if (IsLocalPlayer(aBull.transform.parent.GetComponent<PlayerController>()))
+		{
+			gc.RageProgressBar.UpdateProgressBar(value);
+		}
+	}
+
+	public override IEnumerator OnBlinkOneRound(Bull bull, float blinkLength)
+	{
+		yield return bull.StartCoroutine(bull.BlinkOneRoundSimple(blinkLength));
+	}
+
 	/// <summary>
 	/// A revived player appears at its spawn point, on the ground; from then on the positions its
 	/// machine streams are taken again.
@@ -346,6 +367,56 @@ public class MultiPlayerVersus : BaseGameMode
 		if (IsServer)
 		{
 			base.StartSpawningEnemies();
+			StopCoroutine("SyncEnemies");
+			StartCoroutine("SyncEnemies");
+		}
+	}
+
+	/// <summary>The server's monsters go to the client whenever they change: type, pool index, position and direction of each, in one text.</summary>
+	IEnumerator SyncEnemies()
+	{
+		string sent = "";
+		while (true)
+		{
+			List<object> enemies = new List<object>();
+			foreach (EnemyModel enemy in inst.activeEnemies)
+			{
+				enemies.AddRange(new object[] { enemy.EnemyType(), enemy.PoolIndex, enemy.XForm.position.x, enemy.XForm.position.y, enemy.direction });
+			}
+			string text = string.Join(" ", enemies);
+			if (text != sent)
+			{
+				SendRPC("SyncEnemiesRPC", RPCMode.Others, text);
+				sent = text;
+			}
+			yield return null;
+		}
+	}
+
+	/// <summary>The client shows the server's monsters: those sent stand where they are, the others go.</summary>
+	[RPC]
+	protected void SyncEnemiesRPC(string enemies)
+	{
+		string[] strings = enemies.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		List<EnemyModel> shown = new List<EnemyModel>();
+		for (int i = 0; i + 4 < strings.Length; i += 5)
+		{
+			EnemyModel enemy = inst.enemyPools[int.Parse(strings[i])][int.Parse(strings[i + 1])];
+			enemy.XForm.position = new Vector3(float.Parse(strings[i + 2]), float.Parse(strings[i + 3]), enemy.XForm.position.z);
+			if (!enemy.gameObject.active)
+			{
+				enemy.Spawn(int.Parse(strings[i + 4]), false);
+				inst.activeEnemies.Add(enemy);
+			}
+			shown.Add(enemy);
+		}
+		foreach (EnemyModel enemy in inst.activeEnemies.ToArray())
+		{
+			if (!shown.Contains(enemy))
+			{
+				enemy.SimpleDeactivate();
+				inst.activeEnemies.Remove(enemy);
+			}
 		}
 	}
 	#endregion
@@ -354,6 +425,8 @@ public class MultiPlayerVersus : BaseGameMode
 	[RPC]
 	public virtual void SpawnMuffinRPC(int muffinType, int muffinIndex, float x, float y, float z, int spawnPointIndex)
 	{
+		// The next muffin moves on from this one's point, on whichever machine picks it up.
+		inst.CurrentMuffinSpawnPoint = inst.muffinSpawnPositions[spawnPointIndex];
 		inst.SpawnMuffin(muffinType, muffinIndex, x, y, z, spawnPointIndex);
 	}
 
@@ -551,7 +624,7 @@ public class MultiPlayerVersus : BaseGameMode
 		gc.popUpSystem.ShowStatusMessage(Language.Instance.GetText("OTHER_PLAYER_LEFT"));
 	}
 
-	/// <summary>Unity calls this on a client when the server is gone.</summary>
+	/// <summary>Unity calls this on a client when the server is gone; TestGCWithRPC when the other device has left the match.</summary>
 	void OnDisconnectedFromServer()
 	{
 		gc.popUpSystem.ShowStatusMessage(Language.Instance.GetText("OTHER_PLAYER_LEFT"));

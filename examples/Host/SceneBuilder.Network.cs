@@ -25,8 +25,9 @@ public partial class SceneBuilder
 		BuildController<TMode>();
 		gc.playerSpawnPositions.Items.Add(Obj("PlayerSpawn1", null, new Vector3(-3, 0.5915878f, 0)).transform);
 		BuildInstantiator();
-		inst.silverMuffinPrefab = Engine.BuildPrefab(() => Muffin<MuffinScript>("MuffinSilver"));
-		inst.goldMuffinPrefab = Engine.BuildPrefab(() => Muffin<MuffinScript>("MuffinGold"));
+		// On the Christmas level each player's muffin is a gift, as the level's own are.
+		inst.silverMuffinPrefab = Engine.BuildPrefab(() => level == 8 ? Gift("GiftSilver") : Muffin<MuffinScript>("MuffinSilver"));
+		inst.goldMuffinPrefab = Engine.BuildPrefab(() => level == 8 ? Gift("GiftGold") : Muffin<MuffinScript>("MuffinGold"));
 		// Each player has the one muffin of its pool.
 		inst.muffinsPerPool = 1;
 		BuildGui();
@@ -78,7 +79,8 @@ public partial class SceneBuilder
 		object[] args = new object[words.Length - 2];
 		Array.Copy(words, 2, args, 0, args.Length);
 		GameObject otherPlayer = Engine.Find("RemotePlayer(Clone)");
-		if (!mode.networkView.Receive(words[1], args) && !(otherPlayer && otherPlayer.networkView.Receive(words[1], args)))
+		// An RPC that takes one text (the monsters' SyncEnemiesRPC) takes the rest of the line.
+		if (!mode.networkView.Receive(words[1], args) && !(otherPlayer && otherPlayer.networkView.Receive(words[1], args)) && !mode.networkView.Receive(words[1], new object[] { string.Join(" ", args) }))
 		{
 			throw new ArgumentException("no RPC " + words[1] + " with " + args.Length + " arguments");
 		}

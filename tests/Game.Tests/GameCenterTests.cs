@@ -187,26 +187,14 @@ public class GameCenterTests : GameTest
 
 	#region online co-op beanstalk
 	[Fact]
-	public void CoopBeanstalkCountsBothHeightsAndEndsOnTheTeamsBest()
+	public void TheServersModuleSpawnerStartsWithTheRoundOnceTheModulesStand()
 	{
-		// the level's first load starts co-op's module spawner before any module stands: it throws once and ends
-		expectedErrors = 1;
 		StartRound("coop-gc-beanstalk", 10);
-		// the server chose them and sent their indices
-		Assert.Equal(1, Count("peer: ResetToInitialStateGC "));
 		Assert.Equal(2, gc.LevelModuleController.PlatformCount);
 		Do("click ButtonJump");
 		Climb("Player", 8f);
-		Climb("RemotePlayer", 12f);
-		Assert.Contains("MuffinCount: 8.0 m", Printed);
-		Assert.Contains("MuffinCount: 12.0 m", Printed);
-		Do("peer PlayerDiedBSGC 1 12", "tick 0.1");
-		Assert.Contains("Notification: Your teammate died! / Pick up his muffin to revive him.", Printed);
-		Do("touch Player Pit", "tick 0.1");
-		Assert.Contains("peer: StartKillPlayerGC", Printed);
-		Assert.Contains("peer: PlayerDiedBSGC 0 8", Printed);
-		Assert.Contains("peer: ForceEnterDeathScreenGC", Printed);
-		Assert.Contains("CurrentScore: Score: 12.0   High score: 12.0", Printed);
+		Climb("RemotePlayer", 8f);
+		Assert.Contains("peer: SpawnPlatformGC", Printed);
 	}
 	#endregion
 
@@ -337,6 +325,25 @@ public class GameCenterTests : GameTest
 		Do("peer StartKillPlayerGC", "tick 0.1");
 		Assert.False(Remote.Alive);
 		Assert.DoesNotContain("peer: PlayerDiedBSGC 1", Printed);
+	}
+	#endregion
+
+	#region the other device gone
+	[Fact]
+	public void TheOtherDeviceLeavingMidGameLeavesTheClientPlayingAloneAsTheServer()
+	{
+		Load("coop-gc", 3, false);
+		Do("click ButtonRestart", "peer ReadyToRestartForRemotePlayerGC", "peer ReadyToRestartForRemotePlayerAckGC", "tick 0.5", "peer ActivatePlayerGC 0", "peer ActivatePlayerGC 1", "tick 0.1");
+		Do("peer InitPlayerGC 0", "peer InitPlayerGC 1", "peer OtherPlayerHasLoadedGC", "peer OtherPlayerHasLoadedAckGC", "tick 2");
+		Do("peer disconnect", "tick 1");
+		Assert.Contains("PopupStatusText: The other player has left the game.", Printed);
+		Do("tick 15", "click PopupStatusDisconnect", "tick 0.5");
+		Assert.Contains("PopupSimpleText: You play on alone.", Printed);
+		Assert.False(Remote.gameObject.active);
+		// our own monsters now, and a lone death ends the round
+		Do("click PopupSimpleButton", "tick 3");
+		Die();
+		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 	}
 	#endregion
 

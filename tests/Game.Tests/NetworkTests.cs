@@ -105,6 +105,21 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void OnTheChristmasLevelEachCarriesHisGiftToTheChimneyAndTheTeammatesGiftRevivesHim()
+	{
+		StartRound("coop-local", 8);
+		Do("touch Player GiftSilver0", "tick 0.1", "touch Player Chimney", "tick 0.1");
+		Assert.Contains("rpc: PlayerTouchedGiftRPC 0 0", Printed);
+		Do("peer PlayerTouchedGiftRPC 1 0", "peer PlayerTouchedMuffinRPC 1 0 2 4 0 0 5 2", "tick 0.1");
+		Do("touch Player GiftSilver0", "tick 0.1", "touch Player Chimney", "tick 0.1");
+		Assert.Contains("MuffinCount: 2", Printed);
+		// the teammate dies carrying his: it is set down for us to take
+		Do("peer PlayerTouchedGiftRPC 1 0", "peer PlayerDiedRPC 1", "tick 0.1");
+		Do("touch Player GiftGold0", "tick 0.1");
+		Assert.True(Remote.Alive);
+	}
+
+	[Fact]
 	public void OnTheClientTheColoursSwapAndTheServerSpawnsTheMuffinsAndEnemies()
 	{
 		Start("coop-local", 3, false);
@@ -123,6 +138,35 @@ public class NetworkTests : GameTest
 		Assert.Empty(Instantiator.Instance.activeEnemies);
 		Do("peer SpawnMuffinRPC 1 0 2 4 0 2", "tick 0.1");
 		Assert.True(Shown("MuffinGold0"));
+	}
+
+	[Fact]
+	public void EachBullsRageEndsInItsPlayersFormerCharacterAndOnlyOursFillsTheBar()
+	{
+		StartRound("coop-local", 3);
+		PlayerType.CharacterType ours = Player.CurrentPlayerCharacterType;
+		Do("peer PlayerTouchedMuffinRPC 1 0 2 4 0 0 14 3", "tick 1");
+		Assert.Equal(PlayerType.CharacterType.Bull, Remote.CurrentPlayerCharacterType);
+		Assert.False(Shown("RageBar"));
+		Do("peer PlayerTouchedMuffinRPC 0 0 2 4 0 0 14 2", "tick 0.1");
+		Assert.True(Shown("RageBar"));
+		Do("tick 11");
+		Assert.NotEqual(PlayerType.CharacterType.Bull, Remote.CurrentPlayerCharacterType);
+		Assert.Equal(ours, Player.CurrentPlayerCharacterType);
+	}
+
+	[Fact]
+	public void TheServersMonstersReachTheClientWhereTheyHurtItsPlayer()
+	{
+		StartRound("coop-local", 3);
+		Do("tick 2");
+		EnemyModel enemy = Instantiator.Instance.activeEnemies[0];
+		Assert.Contains("rpc: SyncEnemiesRPC " + string.Join(" ", enemy.EnemyType(), enemy.PoolIndex, enemy.XForm.position.x, enemy.XForm.position.y, enemy.direction), Printed);
+
+		Start("versus-beanstalk", 10, false);
+		Do("tick 2", "peer ThisPlayerIsReadyToRestartRPC 0", "click ButtonRestart", "tick 1", "peer SyncEnemiesRPC 0 0 -9 1 1", "tick 0.1");
+		Assert.True(Shown("Goblin0"));
+		Die();
 	}
 	#endregion
 
@@ -143,6 +187,21 @@ public class NetworkTests : GameTest
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 		Assert.Contains("CurrentScore: Score: 12.0   High score: 12.0", Printed);
 		Assert.Contains("PopupHighScoreText: 12.0", Printed);
+	}
+
+	[Fact]
+	public void ARevivedTeammateComesBackOnTheModuleTheClimbHasReached()
+	{
+		StartRound("coop-local-beanstalk", 10);
+		Do("click ButtonJump");
+		for (int metres = 4; metres <= 20; metres += 4)
+		{
+			Climb("Player", metres);
+			Climb("RemotePlayer", metres);
+		}
+		Do("peer PlayerDiedRPC 1", "tick 0.1", "touch Player MuffinSilver0", "tick 0.1");
+		Assert.True(Remote.Alive);
+		Assert.Equal(gc.LevelModuleController.prevModule.transform.position.y + 0.5915878f, Remote.transform.position.y, 3);
 	}
 
 	[Fact]
@@ -280,6 +339,16 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void TheClientsPickupMovesTheMuffinOnFromThePointTheServerSpawnedItAt()
+	{
+		Start("versus-beanstalk", 10, false);
+		Do("tick 2", "peer ThisPlayerIsReadyToRestartRPC 0", "click ButtonRestart", "tick 1", "peer SpawnMuffinRPC 0 0 -6 42 0 0", "tick 0.1");
+		Do("touch Player Muffin0", "tick 0.1");
+		// from MuffinSpawn_1 on to its nearest
+		Assert.Contains("rpc: PlayerTouchedMuffinRPC 1 0 -2 44 0 ", Printed);
+	}
+
+	[Fact]
 	public void FallingIntoThePitKillsThroughStartKillPlayerRPC()
 	{
 		StartRound("versus-beanstalk", 10);
@@ -315,12 +384,14 @@ public class NetworkTests : GameTest
 		Do("click PopupSimpleButton", "tick 0.5");
 		Assert.False(Shown("PopupSimple"));
 		Assert.Equal(1f, Time.timeScale);
-		// alone, our death ends the round and we restart without waiting
+		// alone, our death ends the round and we restart without waiting, round after round
 		Die();
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 		Do("click ButtonRestart", "tick 1");
 		Assert.True(Player.Alive);
 		Assert.False(Remote.gameObject.active);
+		Die();
+		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 	}
 
 	[Fact]
