@@ -43,7 +43,7 @@ public static class GameCenterPeers
 	{
 		if (playerLeft != null)
 		{
-			playerLeft();
+			Engine.Guarded(() => playerLeft());
 		}
 	}
 }

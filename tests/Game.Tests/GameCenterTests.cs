@@ -187,14 +187,26 @@ public class GameCenterTests : GameTest
 
 	#region online co-op beanstalk
 	[Fact]
-	public void TheServersModuleSpawnerStartsWithTheRoundOnceTheModulesStand()
+	public void CoopBeanstalkGrowsWithTheClimbCountsBothHeightsAndEndsOnTheTeamsBest()
 	{
 		StartRound("coop-gc-beanstalk", 10);
+		// the server chose them and sent their indices
+		Assert.Equal(1, Count("peer: ResetToInitialStateGC "));
 		Assert.Equal(2, gc.LevelModuleController.PlatformCount);
 		Do("click ButtonJump");
 		Climb("Player", 8f);
-		Climb("RemotePlayer", 8f);
+		Climb("RemotePlayer", 12f);
+		// the server's module spawner runs with the round, once the first modules stand
 		Assert.Contains("peer: SpawnPlatformGC", Printed);
+		Assert.Contains("MuffinCount: 8.0 m", Printed);
+		Assert.Contains("MuffinCount: 12.0 m", Printed);
+		Do("peer PlayerDiedBSGC 1 12", "tick 0.1");
+		Assert.Contains("Notification: Your teammate died! / Pick up his muffin to revive him.", Printed);
+		Do("touch Player Pit", "tick 0.1");
+		Assert.Contains("peer: StartKillPlayerGC", Printed);
+		Assert.Contains("peer: PlayerDiedBSGC 0 8", Printed);
+		Assert.Contains("peer: ForceEnterDeathScreenGC", Printed);
+		Assert.Contains("CurrentScore: Score: 12.0   High score: 12.0", Printed);
 	}
 	#endregion
 
