@@ -1,4 +1,4 @@
-// Stands in for Unity's runtime services: Time (advanced only by the host's loop), Input (taps the host sets), PlayerPrefs (in memory), Resources (files under the game's Resources folder), Application (level loads recorded and printed) and Debug (standard error).
+// Stands in for Unity's runtime services: Time (advanced only by the host's loop), Input (taps the host sets), PlayerPrefs (in memory), Resources (files under the game's Resources folder), Application (level loads recorded and printed) and Debug (errors to standard error).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -142,17 +142,17 @@ namespace UnityEngine
 
 	public static class Debug
 	{
+		/// <summary>Unless quiet (the tests), errors and the exceptions the engine catches go to standard error; the scripts' plain logs and warnings are not shown.</summary>
 		public static bool Quiet = true;
 
-		public static void Log(object message) { Write("", message); }
-		public static void LogWarning(object message) { Write("warning: ", message); }
-		public static void LogError(object message) { Write("error: ", message); }
+		public static void Log(object message) { }
+		public static void LogWarning(object message) { }
 
-		static void Write(string kind, object message)
+		public static void LogError(object message)
 		{
 			if (!Quiet)
 			{
-				Console.Error.WriteLine(kind + message);
+				Console.Error.WriteLine("error: " + message);
 			}
 		}
 	}

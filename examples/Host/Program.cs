@@ -15,7 +15,7 @@ public static class Program
 		}
 		int level = args.Length > 1 ? int.Parse(args[1]) : Scenes.DefaultLevel(args[0]);
 		bool server = args.Length < 3 || args[2] != "client";
-		// The console: what the scripts log, and the exceptions the engine catches, go to standard error.
+		// The console: the scripts' errors, and the exceptions the engine catches, go to standard error.
 		Debug.Quiet = false;
 		Session session = new Session(args[0], level, server);
 		string line;
