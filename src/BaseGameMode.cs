@@ -438,16 +438,22 @@ public class BaseGameMode : MonoBehaviour
 		MuffinsGatheredWithoutEnemyKill = 0;
 		gc.UnlockedCharacterIndex = -1;
 		inst.DeactivateAllMuffins();
-		gc.pauseMenuController.HidePerkSelectionMenu();
-		gc.pauseMenuController.ShowCharacterUpgradeMenu(false);
-		gc.pauseMenuController.ShowPauseMenu(false);
-		gc.pauseMenuController.pauseCamera.enabled = false;
-		gc.pauseMenuController.mainCameraGrayscaleEffect.enabled = false;
+		InitializePauseMenuController();
 		gc.ShowGamePlayGUI(true);
 		gc.inputController.SetPerkButtonActive(true);
 		UpdateInGameMuffinCount();
 		StartCoroutine(InitPlayers());
 		StartCoroutine(WaitToLoadPlayersCoroutine());
+	}
+
+	/// <summary>Every menu over the game closed, the game seen in colour again.</summary>
+	protected void InitializePauseMenuController()
+	{
+		gc.pauseMenuController.HidePerkSelectionMenu();
+		gc.pauseMenuController.ShowCharacterUpgradeMenu(false);
+		gc.pauseMenuController.ShowPauseMenu(false);
+		gc.pauseMenuController.pauseCamera.enabled = false;
+		gc.pauseMenuController.mainCameraGrayscaleEffect.enabled = false;
 	}
 
 	public virtual bool ShouldNOTSpawnNewEnemies()

@@ -148,21 +148,12 @@ public class MultiPlayerGC : MultiPlayerVersus
 	/// <summary>Ours: from now on gc.playerController is the one in the scene.</summary>
 	protected void CreatePlayer(PlayerController aPlayerController)
 	{
-		gc.playerController = Create(aPlayerController);
+		gc.playerController = InstantiatePlayer(aPlayerController);
 	}
 
 	protected void CreateRemotePlayer()
 	{
-		Create(remotePlayer);
-	}
-
-	/// <summary>
-	/// A player owns the muffins of its ID's pool from the start: what runs from the load on (the
-	/// co-op module spawner) asks for them before the level start configures them.
-	/// </summary>
-	PlayerController Create(PlayerController prefab)
-	{
-		return (PlayerController)Instantiate(prefab, gc.playerSpawnPositions[prefab.PlayerID].position, Quaternion.identity);
+		InstantiatePlayer(remotePlayer);
 	}
 
 	protected void InitializePlayerIndependentStuff()

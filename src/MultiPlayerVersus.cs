@@ -81,13 +81,13 @@ public class MultiPlayerVersus : BaseGameMode
 		PlayerController local = gc.playerController;
 		if (IsServer)
 		{
-			gc.playerController = CreatePlayer(local);
-			CreatePlayer(remotePlayer);
+			gc.playerController = InstantiatePlayer(local);
+			InstantiatePlayer(remotePlayer);
 		}
 		else
 		{
-			CreatePlayer(remotePlayer);
-			gc.playerController = CreatePlayer(local);
+			InstantiatePlayer(remotePlayer);
+			gc.playerController = InstantiatePlayer(local);
 		}
 		gc.SetPrefsForLocalUnlockedCharacters();
 		AttachMuffinRadarDots();
@@ -103,7 +103,8 @@ public class MultiPlayerVersus : BaseGameMode
 		}
 	}
 
-	PlayerController CreatePlayer(PlayerController prefab)
+	/// <summary>A player made from its prefab, at its ID's spawn point.</summary>
+	protected PlayerController InstantiatePlayer(PlayerController prefab)
 	{
 		return (PlayerController)Instantiate(prefab, gc.playerSpawnPositions[prefab.PlayerID].position, Quaternion.identity);
 	}
@@ -229,15 +230,6 @@ public class MultiPlayerVersus : BaseGameMode
 		{
 			gc.playerController.SetPerkActive(i, PrefsWriter.GetValueCSPM<int>("PERK_" + i, 0) == 1);
 		}
-	}
-
-	protected void InitializePauseMenuController()
-	{
-		gc.pauseMenuController.HidePerkSelectionMenu();
-		gc.pauseMenuController.ShowCharacterUpgradeMenu(false);
-		gc.pauseMenuController.ShowPauseMenu(false);
-		gc.pauseMenuController.pauseCamera.enabled = false;
-		gc.pauseMenuController.mainCameraGrayscaleEffect.enabled = false;
 	}
 
 	protected void ShowGamePlayGui()
