@@ -16,7 +16,7 @@ public partial class SceneBuilder
 		modules.modulePrefabs = Engine.BuildPrefab(() => new LevelModule[] { Module("ModuleLeaves", 4f), Module("ModuleBranches", 5f), Module("ModuleClouds", 6f) });
 		modules.suddenDeathAlert = Obj("SuddenDeathAlert", modules.transform);
 		modules.suddenDeathText = Text("SuddenDeathText", modules.suddenDeathAlert.transform);
-		Hide(modules.suddenDeathAlert);
+		modules.suddenDeathAlert.SetActiveRecursively(false);
 		gc.LevelModuleController = modules;
 		foreach (MuffinSpawnPoint point in inst.muffinSpawnPositions.Items)
 		{

@@ -39,7 +39,7 @@ public partial class SceneBuilder
 	{
 		gc.Dracula = Add<Dracula>(Obj("Dracula", null, new Vector3(0, 5, 0)));
 		gc.Dracula.soundLaugh = Clip("DraculaLaugh");
-		Hide(gc.Dracula.gameObject);
+		gc.Dracula.gameObject.SetActiveRecursively(false);
 	}
 
 	void BuildPortals()
@@ -58,10 +58,10 @@ public partial class SceneBuilder
 		Add<AudioSource>(gc.DoorAnimation.gameObject);
 		gc.SoundDoorSlam = Clip("DoorSlam");
 		gc.SantaIsComingAnime = Add<Animation>(Obj("Santa", null, new Vector3(0, 9, 0)));
-		Hide(gc.SantaIsComingAnime.gameObject);
+		gc.SantaIsComingAnime.gameObject.SetActiveRecursively(false);
 		gc.SoundSantaIsComing = Clip("SantaIsComing");
 		GameObject lights = Obj("ChimneyLights", null, new Vector3(8, 8, 0));
-		Hide(lights);
+		lights.SetActiveRecursively(false);
 		root.GetComponent<BaseGameMode>().chimneyLights = lights;
 	}
 
@@ -81,7 +81,7 @@ public partial class SceneBuilder
 		gc.Diablo.soundHit = Clip("DiabloHit");
 		FragmentsBouncer fragments = Add<FragmentsBouncer>(Obj("LavaFragments"));
 		Add<Collider>(fragments.gameObject);
-		Hide(fragments.gameObject);
+		fragments.gameObject.SetActiveRecursively(false);
 		List<EnemyModel> enemies = new List<EnemyModel>(inst.enemyPrefabs);
 		enemies.Add(Engine.BuildPrefab(() =>
 		{
@@ -102,7 +102,7 @@ public partial class SceneBuilder
 		PlayerType.CharacterType type = pt.PlayerCharacterType;
 		if (type == PlayerType.CharacterType.Health || type == PlayerType.CharacterType.PerkSlots || type == PlayerType.CharacterType.Unknown)
 		{
-			Hide(pt.gameObject);
+			pt.gameObject.SetActiveRecursively(false);
 			return;
 		}
 		GameObject go = Obj(pt.name + (type == PlayerType.CharacterType.Monkey ? "Banana" : type == PlayerType.CharacterType.PumpKing ? "Pumpkin" : "Weapon"), pt.transform);
@@ -149,7 +149,7 @@ public partial class SceneBuilder
 		// current one), so no other character's weapon is out in the player's first frames.
 		if (type != 0)
 		{
-			Hide(pt.gameObject);
+			pt.gameObject.SetActiveRecursively(false);
 		}
 	}
 

@@ -66,15 +66,6 @@ public partial class SceneBuilder
 		m.mainTexture.name = name;
 		return m;
 	}
-
-	static void Hide(GameObject go)
-	{
-		go.active = false;
-		foreach (Transform child in go.transform)
-		{
-			Hide(child.gameObject);
-		}
-	}
 	#endregion
 
 	/// <summary>The single-player scene of the level: the game mode is the given component.</summary>
@@ -242,7 +233,7 @@ public partial class SceneBuilder
 		loading.loadingText = Text("LoadingText", loading.transform);
 		loading.tipText = Text("LoadingTip", loading.transform);
 		loading.forceDisconnectButton = Btn("ButtonForceDisconnect", loading.transform);
-		Hide(loading.forceDisconnectButton.gameObject);
+		loading.forceDisconnectButton.gameObject.SetActiveRecursively(false);
 		gc.LoadingScreenObject = loading;
 
 		TutorialGUIManager tutorial = Add<TutorialGUIManager>(Obj("TutorialGUI", hud));
@@ -346,7 +337,7 @@ public partial class SceneBuilder
 		{
 			if (child.name != "AchievementOnScreen" && child.name != "AchievementOffScreen")
 			{
-				Hide(child.gameObject);
+				child.gameObject.SetActiveRecursively(false);
 			}
 		}
 		gc.popUpSystem = popUps;
