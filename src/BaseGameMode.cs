@@ -439,6 +439,11 @@ public class BaseGameMode : MonoBehaviour
 		gc.UnlockedCharacterIndex = -1;
 		inst.DeactivateAllMuffins();
 		InitializePauseMenuController();
+		// The pause menu stopped the music; a death's menu has already started it again.
+		if (!gc.musicManager.audio.isPlaying)
+		{
+			InitializeMusicManager();
+		}
 		gc.ShowGamePlayGUI(true);
 		gc.inputController.SetPerkButtonActive(true);
 		UpdateInGameMuffinCount();

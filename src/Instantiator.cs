@@ -29,6 +29,8 @@ public class Instantiator : MonoBehaviour
 	public List<ObjectPool<EnemyModel>> enemyPools = new List<ObjectPool<EnemyModel>>();
 	public List<EnemyModel> activeEnemies = new List<EnemyModel>();
 	public MuffinSpawnPoint CurrentMuffinSpawnPoint;
+	/// <summary>The pool of a player gone from the game: its muffins are spawned no more.</summary>
+	public int MuffinTypeOutOfPlay = -1;
 	public bool ResetEnemySpawner;
 	public bool StartedSpawningEnemies;
 
@@ -91,6 +93,10 @@ public class Instantiator : MonoBehaviour
 
 	public void SpawnMuffin(int muffinType, int poolIndex, float x, float y, float z, int spawnPointIndex)
 	{
+		if (muffinType == MuffinTypeOutOfPlay)
+		{
+			return;
+		}
 		MuffinScript muffin = muffinPools[muffinType][poolIndex];
 		// Out of play first: a gift still on its carrier comes off it (SantaGiftScript.OnDisable).
 		muffin.gameObject.SetActiveRecursively(false);

@@ -306,12 +306,6 @@ public class MultiPlayerGC : MultiPlayerVersus
 	protected override void RestartLevel()
 	{
 		otherPlayerReadyToSpawnEnemies = false;
-		// The players stand where they fell until the server brings them in: what they climbed
-		// counts no more.
-		foreach (PlayerController pc in playerControllers)
-		{
-			pc.HadFirstJumped = false;
-		}
 		if (otherPlayerGone)
 		{
 			// Alone: nobody to wait for.

@@ -188,6 +188,12 @@ public class MultiPlayerVersus : BaseGameMode
 		deadPlayers = otherPlayerGone ? 1 : 0;
 		playersReadyToRestart.Clear();
 		GeneralPurposeVariables.OtherPlayerDied = otherPlayerGone;
+		// The players stand where they fell until they are brought in, a gone one never: what they
+		// climbed counts no more.
+		foreach (PlayerController pc in playerControllers)
+		{
+			pc.HadFirstJumped = false;
+		}
 		gc.textMultiplayerNotifications.gameObject.SetActiveRecursively(false);
 		// The handshake borrowed the notification; the mode's own text goes back for the round.
 		RestoreTextMultiplayerText();
@@ -453,6 +459,8 @@ public class MultiPlayerVersus : BaseGameMode
 	protected void PlayerTouchedMuffinRPC(int pID, int mID, float x, float y, float z, int newMID, int newCharacter)
 	{
 		PlayerController pc = playerControllers[pID];
+		// The next muffin moves on from the point the picker chose, on both machines.
+		inst.CurrentMuffinSpawnPoint = inst.muffinSpawnPositions.Items.Find(sp => sp.transform.position == new Vector3(x, y, z)) ?? inst.CurrentMuffinSpawnPoint;
 		AudioUtils.PlaySoundClip(pc.AudioSource, pc.transformSound);
 		pc.ChangeWeaponRPC(newCharacter);
 		if (IsLocalPlayer(pc))
@@ -630,12 +638,20 @@ public class MultiPlayerVersus : BaseGameMode
 
 	/// <summary>
 	/// The other player counts as dead from now on: with nobody left in play the round is over.
+	/// His muffin, hidden by the co-op modes, stays out of play. A client left alone hosts the game
+	/// itself: muffins, monsters and modules are its own from now on.
 	/// </summary>
 	protected virtual void GoSolo(string aMessage)
 	{
+		if (!IsServer)
+		{
+			Network.InitializeServer(1, 25000, false);
+			StartSpawningEnemies();
+		}
 		otherPlayerGone = true;
 		GeneralPurposeVariables.OtherPlayerDied = true;
 		PlayerController other = RemotePlayerController;
+		inst.MuffinTypeOutOfPlay = inst.GetMuffinTypeForPlayerController(other);
 		if (loadedPlayers.Remove(other))
 		{
 			deadPlayers++;

@@ -96,6 +96,39 @@ namespace UnityEngine
 		{
 			FrameCount++;
 			Time.Advance(FrameTime);
+			List<MonoBehaviour> live = StartLive();
+			foreach (MonoBehaviour mb in live)
+			{
+				if (mb.Live)
+				{
+					Guarded(() => Lifecycle.Call(mb, "Update"));
+				}
+			}
+			foreach (Coroutine co in coroutines.ToArray())
+			{
+				co.TryResume();
+			}
+			coroutines.RemoveAll(c => c.done);
+			// A behaviour enabled earlier in this frame gets its Start, then LateUpdate with the others, as in Unity.
+			live = StartLive();
+			foreach (MonoBehaviour mb in live)
+			{
+				if (mb.Live)
+				{
+					Guarded(() => Lifecycle.Call(mb, "LateUpdate"));
+				}
+			}
+			Input.EndFrame();
+			drawn.RemoveAll(c => c.destroyed);
+			foreach (Component c in drawn.ToArray())
+			{
+				((IDrawn)c).Render();
+			}
+		}
+
+		/// <summary>The behaviours live now, each started before its first update.</summary>
+		static List<MonoBehaviour> StartLive()
+		{
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject go in sceneObjects.ToArray())
 			{
@@ -127,31 +160,7 @@ namespace UnityEngine
 					});
 				}
 			}
-			foreach (MonoBehaviour mb in live)
-			{
-				if (mb.Live)
-				{
-					Guarded(() => Lifecycle.Call(mb, "Update"));
-				}
-			}
-			foreach (Coroutine co in coroutines.ToArray())
-			{
-				co.TryResume();
-			}
-			coroutines.RemoveAll(c => c.done);
-			foreach (MonoBehaviour mb in live)
-			{
-				if (mb.Live)
-				{
-					Guarded(() => Lifecycle.Call(mb, "LateUpdate"));
-				}
-			}
-			Input.EndFrame();
-			drawn.RemoveAll(c => c.destroyed);
-			foreach (Component c in drawn.ToArray())
-			{
-				((IDrawn)c).Render();
-			}
+			return live;
 		}
 
 		/// <summary>A trigger contact between two objects: OnTriggerEnter goes to both, each told of the other's collider. No physics runs at time scale 0.</summary>

@@ -41,6 +41,12 @@ namespace UnityEngine
 		/// <summary>What leaves this machine: the view's object, the RPC name and its arguments. The host prints it.</summary>
 		public static Action<NetworkView, string, object[]> Sent = (view, name, args) => Engine.Print("rpc: " + name + Format(args));
 
+		/// <summary>This machine hosts a game from now on.</summary>
+		public static void InitializeServer(int connections, int listenPort, bool useNat)
+		{
+			isServer = true;
+		}
+
 		public static void SetReceivingEnabled(NetworkPlayer player, int group, bool enabled)
 		{
 		}

@@ -99,6 +99,8 @@ public class BeanstalkTests : GameTest
 		Assert.Contains("PopupHighScoreTitle: Beanstalk Stage:\nPopupHighScoreText: 12\n", Printed.Replace("\r", ""));
 		Do("click PopupHighScoreButton", "tick 1");
 		Assert.Contains("PopupHighScoreTitle: Beanstalk Level:\nPopupHighScoreText: 12 m\n", Printed.Replace("\r", ""));
+		// 12 m earns no star, in the window shown while a frame ran too
+		Assert.DoesNotContain("PopupHighScoreStar", Printed);
 	}
 
 	[Fact]

@@ -20,6 +20,10 @@ public class MenuArtTests : GameTest
 		Assert.Contains("CardKnightThumbColored: Thumb_Knight", Printed);
 		Assert.Contains("CardCyclopsThumbSketch: Thumb_Cyclops_Sketch", Printed);
 		Assert.DoesNotContain("CardKnightThumbSketch", Printed);
+		foreach (string name in new[] { "PumpKing", "Panda", "Yeti" })
+		{
+			Assert.Contains("Card" + name + "ThumbSketch: Thumb_" + name + "_Sketch", Printed);
+		}
 
 		PrefsWriter.SetValueCSPM("CharacterUnlockedDragon", true);
 		Do("click ButtonBackFromCharacters", "click ButtonLevelUpCharacters");

@@ -346,6 +346,9 @@ public class NetworkTests : GameTest
 		Do("touch Player Muffin0", "tick 0.1");
 		// from MuffinSpawn_1 on to its nearest
 		Assert.Contains("rpc: PlayerTouchedMuffinRPC 1 0 -2 44 0 ", Printed);
+		// the server's pickup moves it on from there too, and ours from where the server put it
+		Do("peer PlayerTouchedMuffinRPC 0 0 -6 42 0 0 3", "tick 0.1", "touch Player Muffin0", "tick 0.1");
+		Assert.Contains("rpc: PlayerTouchedMuffinRPC 1 0 -2 44 0 ", Printed.Substring(Printed.LastIndexOf("rpc: PlayerTouchedMuffinRPC")));
 	}
 
 	[Fact]
@@ -390,6 +393,39 @@ public class NetworkTests : GameTest
 		Do("click ButtonRestart", "tick 1");
 		Assert.True(Player.Alive);
 		Assert.False(Remote.gameObject.active);
+		// his muffin stays out of play and brings him back no more
+		Assert.True(Shown("MuffinSilver0"));
+		Assert.False(Shown("MuffinGold0"));
+		Do("touch Player MuffinGold0", "tick 0.1");
+		Assert.False(Remote.Alive);
+		Die();
+		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
+	}
+
+	[Fact]
+	public void AloneOnTheBeanstalkTheGonePlayersClimbCountsNoMore()
+	{
+		StartRound("coop-local-beanstalk", 10);
+		Climb("RemotePlayer", 10f);
+		Do("peer disconnect", "tick 16", "click PopupStatusDisconnect", "tick 0.5", "click PopupSimpleButton", "tick 0.5", "touch Player Pit", "tick 1");
+		Dismiss();
+		Do("click ButtonRestart", "tick 2", "click ButtonJump");
+		Climb("Player", 3f);
+		Do("touch Player Pit", "tick 1");
+		Assert.Contains("CurrentScore: Score: 3.0", Printed);
+	}
+
+	[Fact]
+	public void AClientLeftAloneHostsItsRoundsItself()
+	{
+		Start("coop-local", 7, false);
+		Do("tick 2", "peer ConfigureMuffinsRPC", "peer ThisPlayerIsReadyToRestartRPC 0", "click ButtonRestart", "tick 1");
+		Do("peer disconnect", "tick 16", "click PopupStatusDisconnect", "tick 0.5", "click PopupSimpleButton", "tick 3");
+		Die();
+		Do("click ButtonRestart", "tick 3");
+		Assert.Contains("rpc: SpawnMuffinRPC 1 ", Printed);
+		Do("touch Player MuffinGold0", "tick 0.1");
+		Assert.Contains("MuffinCount: 1", Printed);
 		Die();
 		Assert.True(gc.pauseMenuController.perkSelectionMenu.active);
 	}

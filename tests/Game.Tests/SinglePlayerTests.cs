@@ -196,6 +196,8 @@ public class SinglePlayerTests : GameTest
 		Assert.Equal(0, GamePlayController.Handler.MuffinsGathered);
 		Assert.EndsWith("MuffinCount: 0", Printed.Trim().Split('\n').Last(l => l.StartsWith("MuffinCount")));
 		Assert.Single(Instantiator.Instance.muffinPools[0].Items, m => m.gameObject.active);
+		// the pause stopped the music; the new run plays it again
+		Assert.Equal(2, Printed.Split('\n').Count(l => l == "sound: GameplayMusic"));
 	}
 
 	[Fact]
