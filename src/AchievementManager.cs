@@ -883,6 +883,7 @@ public class AchievementManager
         // The send happens before the flag is written. Callers check the flag beforehand, and that
         // check is what prevents duplicates.
         Achievements.PostAchievement(id, percent, counter);
+        sentAchivements[id] = new KeyValuePair<float, int>(percent, counter);
         postedArchivementsNames.Add(name);
         PrefsWriter.SetValue(id + "_POSTED", true);
         if (cachedAchivements.ContainsKey(id))
@@ -1168,9 +1169,7 @@ public class AchievementManager
 
         id = "1196872";
         name = "1196872";
-        // This uses greater than 40, while AchPlayerLvlNrCheck uses 40 or more. A player at
-        // exactly level 40 is not re-posted here.
-        if (PrefsWriter.GetValueCSPM("PLAYER_LEVEL", 0) > 40)
+        if (PrefsWriter.GetValueCSPM("PLAYER_LEVEL", 0) >= 40)
         {
             PostAchivement(id, name, PrefsWriter.GetValueCSPM("PLAYER_LEVEL", 0));
         }
@@ -1178,11 +1177,9 @@ public class AchievementManager
         id = "1196932";
         name = "JackRabbit";
         int value2 = PrefsWriter.GetValue(id, 0);
-        // This uses greater than 500, while AchDoubleJumpCountCheck uses 500 or more, and the
-        // counter sent is 0.
-        if (value2 > 500)
+        if (value2 >= 500)
         {
-            PostAchivement(id, name, 0);
+            PostAchivement(id, name, value2);
         }
 
         postedArchivementsNames.Clear();

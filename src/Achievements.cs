@@ -614,6 +614,15 @@ public class Achievements
 				counter
 			);
 			break;
+		case Achievements.ID_FREEZE_NR_YETI:
+			Achievements.PostAchievementByID(
+				achievementID, 
+				Achievements.ID_FREEZE_NR_YETI_GC, 
+				Achievements.NAME_FREEZE_NR_YETI,
+				achievementPercentCompleted, 
+				counter
+			);
+			break;
 		case Achievements.ID_KILL_NR_DRAGON:
 			Achievements.PostAchievementByID(
 				achievementID, 

@@ -39,6 +39,11 @@ public class AchievementManagerTests : GameTest
 		AchievementManager.AchCharacterKillCheck(knight);
 		Assert.DoesNotContain(Submitted, s => s.StartsWith("achievement 1196512"));
 		Assert.Equal(105, PrefsWriter.GetValue("1196512", 0));
+
+		PlayerType yeti = Player.characters[(int)PlayerType.CharacterType.Yeti];
+		yeti.STATS_KILL_COUNT = 100;
+		AchievementManager.AchCharacterKillCheck(yeti);
+		Assert.Contains("achievement 1397872", Submitted);
 	}
 
 	[Fact]
@@ -72,6 +77,15 @@ public class AchievementManagerTests : GameTest
 		Submitted.Clear();
 		AchievementManager.SendCachedAchivements();
 		Assert.Empty(Submitted);
+
+		// an unlock that fails is sent again too
+		PlayerType knight = Player.characters[(int)PlayerType.CharacterType.Knight];
+		knight.STATS_KILL_COUNT = 100;
+		AchievementManager.AchCharacterKillCheck(knight);
+		GameCenterManager.ReportAchievementResult("1196512", false);
+		Submitted.Clear();
+		AchievementManager.SendCachedAchivements();
+		Assert.Contains("achievement 1196512", Submitted);
 	}
 
 	[Fact]
