@@ -185,7 +185,7 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 		}
 		
 		// Runs on both sides so the per-player counts stay equal.
-		LocalPlayerWithIDCollectedMuffin(inst.GetMuffinTypeForPlayerController(pc), newMID, x, y, z, pickedMuffin.PoolIndex, pc.PlayerID, spawnPointIndex);
+		LocalPlayerWithIDCollectedMuffin(inst.GetMuffinTypeForPlayerController(pc), newMID, x, y, z, mID, pc.PlayerID, spawnPointIndex);
 		
 		if(pc.IsLocal)
 		{
@@ -533,7 +533,7 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 	/// </summary>
 	protected void LocalPlayerWithIDCollectedMuffin(int muffinType, int muffinIndex, float x, float y, float z,int muffinToDeactivate, int aPlayerID, int spawnPointIndex)
 	{
-		MuffinScript muffin = inst.muffinPools[muffinType][0];
+		MuffinScript muffin = inst.muffinPools[muffinType][muffinToDeactivate];
 		muffin.gameObject.SetActiveRecursively(false);
 		if(firstMuffinToSpawn == null)
 		{

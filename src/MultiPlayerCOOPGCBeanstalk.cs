@@ -131,7 +131,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 			this.muffinsGathered++;
 			this.gc.inGameMuffinIcon.PunchScale(Vector3.one * 0.06f, 1f, 0f, true);
 		}
-		this.LocalPlayerWithIDCollectedMuffin(this.inst.GetMuffinTypeForPlayerController(playerController), newMID, x, y, z, muffinForPlayerController.PoolIndex, playerController.PlayerID, spawnPointIndex);
+		this.LocalPlayerWithIDCollectedMuffin(this.inst.GetMuffinTypeForPlayerController(playerController), newMID, x, y, z, mID, playerController.PlayerID, spawnPointIndex);
 		if (playerController.IsLocal)
 		{
 			base.CheckIfUnlockOccured();
@@ -612,7 +612,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	/// </summary>
 	protected void LocalPlayerWithIDCollectedMuffin(int muffinType, int muffinIndex, float x, float y, float z, int muffinToDeactivate, int aPlayerID, int spawnPointIndex)
 	{
-		MuffinScript muffinScript = this.inst.muffinPools[muffinType][0];
+		MuffinScript muffinScript = this.inst.muffinPools[muffinType][muffinToDeactivate];
 		muffinScript.gameObject.SetActiveRecursively(false);
 		if (this.firstMuffinToSpawn == null)
 		{

@@ -120,8 +120,8 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
     protected void PlayerTouchedMuffinRPC (int pID, int mID, float x, float y, float z, int newMID, int newCharacter, int spawnPointIndex)
     {
         PlayerController pc = playerControllers[pID];
-        // The muffin is read before LocalPlayerWithIDCollectedMuffin, because its PoolIndex and
-        // position are still needed below.
+        // The muffin is read before LocalPlayerWithIDCollectedMuffin, because its position is still
+        // needed below.
         MuffinScript m = inst.GetMuffinForPlayerController(pc);
         if (gc.Diablo)
             gc.Diablo.OneMuffinWasPicked();
@@ -168,7 +168,7 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
 
         // Runs on every peer through the RPC, so muffinsPerPlayer and the paired spawn state stay
         // the same on both machines.
-        LocalPlayerWithIDCollectedMuffin(inst.GetMuffinTypeForPlayerController(pc), newMID, x, y, z, m.PoolIndex, pc.PlayerID, spawnPointIndex);
+        LocalPlayerWithIDCollectedMuffin(inst.GetMuffinTypeForPlayerController(pc), newMID, x, y, z, mID, pc.PlayerID, spawnPointIndex);
 
         if (!pc.IsRemote)
             CheckIfUnlockOccured();
@@ -594,7 +594,7 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
         if (firstMuffinToSpawn == null)
 	    { 
 	    	//obtain a refference to the first muffin
-			MuffinScript noCoinCol = inst.muffinPools[muffinType][0];
+			MuffinScript noCoinCol = inst.muffinPools[muffinType][muffinToDeactivate];
 			
             noCoinCol.gameObject.SetActiveRecursively(false);
             

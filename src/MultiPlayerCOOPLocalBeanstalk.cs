@@ -144,7 +144,7 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 			gc.inGameMuffinIcon.PunchScale(Vector3.one*0.06f,1f,0);
 		}
 
-		LocalPlayerWithIDCollectedMuffin(inst.GetMuffinTypeForPlayerController(pController),newMID,x,y,z,muffinThatWasTouched.PoolIndex,pController.PlayerID,spawnPointIndex);
+		LocalPlayerWithIDCollectedMuffin(inst.GetMuffinTypeForPlayerController(pController),newMID,x,y,z,mID,pController.PlayerID,spawnPointIndex);
 
 		if(!pController.IsRemote) {
 			CheckIfUnlockOccured();
@@ -526,11 +526,11 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 		PlayerController aPlayer = playerControllers[aPlayerID];
 		muffinsPerPlayer[aPlayer]++;
 
-		// The first pickup of a pair only hides the first pooled muffin of its type and remembers
+		// The first pickup of a pair only hides the muffin picked up and remembers
 		// where it belongs. The second pickup spawns both muffins at once, so the two always
 		// reappear together.
 		if(firstMuffinToSpawn == null) {
-			MuffinScript muffinIWillLeaveInPlace = inst.muffinPools[muffinType][0];
+			MuffinScript muffinIWillLeaveInPlace = inst.muffinPools[muffinType][muffinToDeactivate];
 			muffinIWillLeaveInPlace.gameObject.SetActiveRecursively(false);
 			firstMuffinToSpawn = new MuffinToSPawn(muffinType,inst.muffinSpawnPositions.Items[spawnPointIndex],spawnPointIndex);
 		} else {
