@@ -708,7 +708,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 		// values; for example 12.9 is saved as 12.
 		float currentHighScore = PrefsWriter.GetValueCSPM<int>("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), 0);
 
-		if (height > currentHighScore)
+		if (Mathf.FloorToInt(height) > currentHighScore)
 		{
 			currentHighScore = height;
 			Achievements.PostLeaderboardResult(Achievements.Leaderboard.TotalMuffinsOnLevelBeanstalk, Mathf.FloorToInt(height));

@@ -479,10 +479,10 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 
 	protected bool IsAnewHighScore(float height)
 	{
-		// The high score is stored as an int, so a float height is compared against a floored
-		// value. For example, 12.7 beats a stored 12 and is saved as 12.
+		// The high score is stored as an int, so the height is floored before it is compared. For
+		// example, 12.7 does not beat a stored 12.
 		float num = (float)PrefsWriter.GetValueCSPM<int>("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), 0);
-		if (height > num)
+		if (Mathf.FloorToInt(height) > num)
 		{
 			num = height;
 			Achievements.PostLeaderboardResult(Achievements.Leaderboard.TotalMuffinsOnLevelBeanstalk, Mathf.FloorToInt(height));

@@ -149,10 +149,10 @@ public class SinglePlayerBeanstalk : SinglePlayer
 
     private bool ItsAnewHighScore(float height)
     {
-        // The stored record is an int (whole metres) but is compared against the float height, so
-        // 12.4 m beats a stored 12 and is then saved as 12 again by the floor below.
+        // The stored record is an int (whole metres), so the height is floored before it is
+        // compared: 12.4 m does not beat a stored 12.
         float highScore = PrefsWriter.GetValueCSPM<int>("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), 0);
-        if (height > highScore)
+        if (Mathf.FloorToInt(height) > highScore)
         {
             // The leaderboard and the saved record both take the floored height, e.g. 12.9 m is
             // posted and stored as 12.

@@ -121,11 +121,11 @@ public class BeanstalkTests : GameTest
 		Assert.Contains("achievement 1430552 1.2%", OpenFeintController.Instance.Submitted);
 	}
 
-	/// <summary>The record is whole metres compared with the exact height: 12.4 m beats a stored 12.</summary>
+	/// <summary>The record is whole metres, and so is the height it is compared with: 12.4 m beats a stored 11, not a stored 12.</summary>
 	[Theory]
-	[InlineData(20, 20, false)]
 	[InlineData(13, 13, false)]
-	[InlineData(12, 12, true)]
+	[InlineData(12, 12, false)]
+	[InlineData(11, 12, true)]
 	public void OnlyAHeightAboveTheStoredBestIsARecord(int stored, int kept, bool record)
 	{
 		PrefsWriter.SetValueCSPM<int>("LevelHighScore_8", stored);
