@@ -360,11 +360,14 @@ public class PopUpSystem : MonoBehaviour {
 	public void HideStatusMessage(bool restoreTimeScale)
 	{
 		popupStatusMessage.SetActive(false);
-		backgroundGrey.gameObject.SetActiveRecursively(false);
-		BlockButtons = false;
+		// If a queued message is still up, its grey background, blocked buttons, pause and control
+		// stay as they are; otherwise time only resumes when the caller asks.
+		if (!ShowingMessage)
+		{
+			backgroundGrey.gameObject.SetActiveRecursively(false);
+			BlockButtons = false;
+		}
 		
-		// If a queued message is still up, the pause and control stay as they are; otherwise time
-		// only resumes when the caller asks.
 		if (!ShowingMessage && restoreTimeScale)
 		{
 			Time.timeScale = 1;

@@ -78,7 +78,10 @@ public class PopUpWindow : MonoBehaviour {
 	}
 	public virtual void OnScaleChangeFinished (object sender, System.EventArgs args)
 	{
-		backgroundButton.ComputeRectangleBoundaries(); //because is idiot for some reason size gets changed
+		if (backgroundButton)
+		{
+			backgroundButton.ComputeRectangleBoundaries(); //because is idiot for some reason size gets changed
+		}
 	}
 	
 	/// <summary>

@@ -43,6 +43,8 @@ public class PopUpTests : GameTest
 	{
 		string tapped = "";
 		Texture thumb = new Texture();
+		// a window may have no background button
+		popUps.popupWithThreeButtons.backgroundButton = null;
 		popUps.AddLevelUnlockWithButtonsMessage(thumb, "go?", "Forest", (s, e) => { tapped += "yes "; popUps.HidePopUpMessage(); }, (s, e) => tapped += "no ", popUps.popupWithThumbAndConfirmButtons, null);
 		popUps.AddPopupWithButtonsMessage("pick", new EventHandler[] { null, (s, e) => { tapped += "second "; popUps.HidePopUpMessage(); }, null }, popUps.popupWithThreeButtons, null);
 		popUps.AddLevelUnlockedMessage(thumb, "Castle", (s, e) => popUps.HidePopUpMessage(), popUps.popupLevelUnlocked, popUps.soundUnlock);
@@ -106,5 +108,15 @@ public class PopUpTests : GameTest
 		Do("click PopupStatusDisconnect");
 		Assert.False(popUps.popupStatusMessage.gameObject.active);
 		Assert.Equal(1f, Time.timeScale);
+
+		// closed over a message, it leaves the message its grey background and blocked buttons
+		popUps.AddSimpleMessage("first", (s, e) => popUps.HidePopUpMessage(), popUps.popupSimple, false);
+		popUps.ShowAllMessages();
+		popUps.ShowStatusMessage("Waiting");
+		Do("tick 16", "click PopupStatusDisconnect");
+		Assert.True(popUps.backgroundGrey.gameObject.active);
+		Assert.True(popUps.BlockButtons);
+		Do("click PopupSimpleButton", "tick 1");
+		Assert.False(popUps.backgroundGrey.gameObject.active);
 	}
 }
