@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 internal class MultiPlayerCOOPGC : MultiPlayerGC
 {
@@ -43,7 +44,7 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 		{ return; }
 		if(!IsValidIndex(spawnPointIndex, inst.muffinSpawnPositions.Items.Count))
 		{ return; }
-		PlayerTouchedMuffinRPC(pID, int.Parse(operators[1]),  float.Parse(operators[2]), float.Parse(operators[3]), float.Parse(operators[4]), int.Parse(operators[5]),  newCharacter,  spawnPointIndex );
+		PlayerTouchedMuffinRPC(pID, int.Parse(operators[1]),  float.Parse(operators[2], CultureInfo.InvariantCulture), float.Parse(operators[3], CultureInfo.InvariantCulture), float.Parse(operators[4], CultureInfo.InvariantCulture), int.Parse(operators[5]),  newCharacter,  spawnPointIndex );
 	}
 	
 	private static bool IsValidIndex(int index, int count)

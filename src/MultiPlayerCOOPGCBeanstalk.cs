@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
@@ -28,7 +29,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	public override void PlayerTouchedMuffinGC(byte[] bytes)
 	{
 		string[] stringParamsFromBytes = StringUtils.GetStringParamsFromBytes(bytes);
-		this.PlayerTouchedMuffinRPC(int.Parse(stringParamsFromBytes[0]), int.Parse(stringParamsFromBytes[1]), float.Parse(stringParamsFromBytes[2]), float.Parse(stringParamsFromBytes[3]), float.Parse(stringParamsFromBytes[4]), int.Parse(stringParamsFromBytes[5]), int.Parse(stringParamsFromBytes[6]), int.Parse(stringParamsFromBytes[7]));
+		this.PlayerTouchedMuffinRPC(int.Parse(stringParamsFromBytes[0]), int.Parse(stringParamsFromBytes[1]), float.Parse(stringParamsFromBytes[2], CultureInfo.InvariantCulture), float.Parse(stringParamsFromBytes[3], CultureInfo.InvariantCulture), float.Parse(stringParamsFromBytes[4], CultureInfo.InvariantCulture), int.Parse(stringParamsFromBytes[5]), int.Parse(stringParamsFromBytes[6]), int.Parse(stringParamsFromBytes[7]));
 	}
 
 	[RPC]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -386,7 +387,7 @@ public class MultiPlayerGC : MultiPlayerVersus
 		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
 		if (networkPlayerSyncGCForRemotePlayer)
 		{
-			networkPlayerSyncGCForRemotePlayer.ReceivePosition(new Vector3(float.Parse(strings[0]), float.Parse(strings[1]), float.Parse(strings[2])));
+			networkPlayerSyncGCForRemotePlayer.ReceivePosition(new Vector3(float.Parse(strings[0], CultureInfo.InvariantCulture), float.Parse(strings[1], CultureInfo.InvariantCulture), float.Parse(strings[2], CultureInfo.InvariantCulture)));
 		}
 	}
 
@@ -426,14 +427,14 @@ public class MultiPlayerGC : MultiPlayerVersus
 	public void SpawnMuffinGC(byte[] bytes)
 	{
 		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
-		SpawnMuffinRPC(int.Parse(strings[0]), int.Parse(strings[1]), float.Parse(strings[2]), float.Parse(strings[3]), float.Parse(strings[4]), int.Parse(strings[5]));
+		SpawnMuffinRPC(int.Parse(strings[0]), int.Parse(strings[1]), float.Parse(strings[2], CultureInfo.InvariantCulture), float.Parse(strings[3], CultureInfo.InvariantCulture), float.Parse(strings[4], CultureInfo.InvariantCulture), int.Parse(strings[5]));
 	}
 
 	/// <summary>Versus: player, muffin, x, y, z, new muffin, new character.</summary>
 	public virtual void PlayerTouchedMuffinGC(byte[] bytes)
 	{
 		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
-		PlayerTouchedMuffinRPC(int.Parse(strings[0]), int.Parse(strings[1]), float.Parse(strings[2]), float.Parse(strings[3]), float.Parse(strings[4]), int.Parse(strings[5]), int.Parse(strings[6]));
+		PlayerTouchedMuffinRPC(int.Parse(strings[0]), int.Parse(strings[1]), float.Parse(strings[2], CultureInfo.InvariantCulture), float.Parse(strings[3], CultureInfo.InvariantCulture), float.Parse(strings[4], CultureInfo.InvariantCulture), int.Parse(strings[5]), int.Parse(strings[6]));
 	}
 	#endregion
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class MultiPlayerGCBeanstalk : MultiPlayerGC
@@ -36,7 +37,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 	{
 		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
 		
-		this.SetRemoteHeightRPC(float.Parse(strings[0]));
+		this.SetRemoteHeightRPC(float.Parse(strings[0], CultureInfo.InvariantCulture));
 	}
 	
 
@@ -100,7 +101,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 		{
 			// The death and its final height are broadcast and then applied locally, so both peers
 			// run the same branch in PlayerDiedBSRPC.
-			TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("PlayerDiedBSGC", StringUtils.GetBytesFromParams(new object[] { aPC.PlayerID.ToString(), this.heightReachedPerPlayer[aPC].ToString() }), true);
+			TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("PlayerDiedBSGC", StringUtils.GetBytesFromParams(new object[] { aPC.PlayerID.ToString(), this.heightReachedPerPlayer[aPC].ToString(CultureInfo.InvariantCulture) }), true);
 			this.PlayerDiedBSRPC(aPC.PlayerID, this.heightReachedPerPlayer[aPC]);
 		}
 	}
@@ -109,7 +110,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 	{
 		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
 
-		this.PlayerDiedBSRPC(int.Parse(strings[0]), float.Parse(strings[1]));
+		this.PlayerDiedBSRPC(int.Parse(strings[0]), float.Parse(strings[1], CultureInfo.InvariantCulture));
 	}
 
 	[RPC]
@@ -570,7 +571,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 									// Only the local peer sends its height, so the other client
 									// can record it through SetRemoteHeightGC and end the round
 									// too.
-									TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("SetRemoteHeightGC", StringUtils.GetBytesFromString(this.heightReachedPerPlayer[pc].ToString()), true); //set RemoteHeightOnTheOtherClient	
+									TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("SetRemoteHeightGC", StringUtils.GetBytesFromString(this.heightReachedPerPlayer[pc].ToString(CultureInfo.InvariantCulture)), true); //set RemoteHeightOnTheOtherClient	
 									DebugMuffin.LogSelneren("Deactivating player because it reached higher than the other dead player");
 								}
 								

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -381,7 +382,7 @@ public class MultiPlayerVersus : BaseGameMode
 			{
 				enemies.AddRange(new object[] { enemy.EnemyType(), enemy.PoolIndex, enemy.XForm.position.x, enemy.XForm.position.y, enemy.direction });
 			}
-			string text = string.Join(" ", enemies);
+			string text = string.Join(" ", enemies.ConvertAll(value => Convert.ToString(value, CultureInfo.InvariantCulture)));
 			if (text != sent)
 			{
 				SendRPC("SyncEnemiesRPC", RPCMode.Others, text);
@@ -400,7 +401,7 @@ public class MultiPlayerVersus : BaseGameMode
 		for (int i = 0; i + 4 < strings.Length; i += 5)
 		{
 			EnemyModel enemy = inst.enemyPools[int.Parse(strings[i])][int.Parse(strings[i + 1])];
-			enemy.XForm.position = new Vector3(float.Parse(strings[i + 2]), float.Parse(strings[i + 3]), enemy.XForm.position.z);
+			enemy.XForm.position = new Vector3(float.Parse(strings[i + 2], CultureInfo.InvariantCulture), float.Parse(strings[i + 3], CultureInfo.InvariantCulture), enemy.XForm.position.z);
 			if (!enemy.gameObject.active)
 			{
 				enemy.Spawn(int.Parse(strings[i + 4]), false);

@@ -19,7 +19,7 @@ public static class StringUtils
 		string[] texts = new string[values.Length];
 		for (int i = 0; i < values.Length; i++)
 		{
-			texts[i] = Convert.ToString(values[i], CultureInfo.CurrentCulture);
+			texts[i] = Convert.ToString(values[i], CultureInfo.InvariantCulture);
 		}
 		return GetBytesFromString(string.Join(separator.ToString(), texts));
 	}

@@ -249,6 +249,8 @@ public class GameCenterTests : GameTest
 	[Fact]
 	public void AfterTheOpponentDiesClimbingPastTheirBestWinsTheRoundOnBothDevices()
 	{
+		// a device that writes decimals with a comma sends them with a point
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		StartRound("versus-gc-beanstalk", 10);
 		Do("click ButtonJump");
 		Climb("Player", 3f);
@@ -256,8 +258,8 @@ public class GameCenterTests : GameTest
 		Assert.Contains("Notification: Your opponent died! / Go higher than your opponent!", Printed);
 		Climb("Player", 5f);
 		Assert.False(gc.pauseMenuController.perkSelectionMenu.active);
-		Climb("Player", 7f);
-		Assert.Contains("peer: SetRemoteHeightGC 7", Printed);
+		Climb("Player", 7.5f);
+		Assert.Contains("peer: SetRemoteHeightGC 7.5", Printed);
 		Assert.Contains("peer: DeactivatePlayerGC 0", Printed);
 		Assert.Contains("CurrentScore: Round 2   You: 1", Printed);
 	}
