@@ -75,7 +75,7 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 	[RPC]
 	public virtual void SetRemoteHeightRPC(float height)
 	{
-		this.heightReachedPerPlayer[this.RemotePlayerController] = height;
+		this.heightReachedPerPlayer[this.RemotePlayerController] = Mathf.Max(this.heightReachedPerPlayer[this.RemotePlayerController], height);
 		
 		this.UpdateInGameMuffinCount();
 		

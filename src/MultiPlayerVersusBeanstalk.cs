@@ -134,8 +134,8 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 	[RPC]
 	public void SetRemoteHeightRPC(float height)
 	{
-		// Unlike the death sync, this overwrites the remote height without comparing it.
-		this.heightReachedPerPlayer[this.RemotePlayerController] = height;
+		// As in the death sync, the remote height can only be raised here.
+		this.heightReachedPerPlayer[this.RemotePlayerController] = Mathf.Max(this.heightReachedPerPlayer[this.RemotePlayerController], height);
 		this.UpdateInGameMuffinCount();
 		if (this.maxHeightReached < height)
 		{

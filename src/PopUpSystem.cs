@@ -210,9 +210,8 @@ public class PopUpSystem : MonoBehaviour {
 		message1.onBackgroundButtonPressed = onBackgroundButtonPressed;
 		message1.popUpWindow = window;
 		message1.soundAppear = sound;
-		// The stars go on the shared window at queue time, not when the message is shown, so a
-		// later high score message queued first overwrites them.
-		window.SetStars(starsToShow);
+		// The stars go on the shared window when this message is shown, not at queue time.
+		message1.onMessageShow = delegate { window.SetStars(starsToShow); };
 		
 		messageList.Add (message1);
 	}
