@@ -223,7 +223,10 @@ public class SinglePlayer : BaseGameMode
 		// A perk slowdown still running at death is reset to normal speed here, because stopping
 		// its coroutine skips the code that would restore speed and pitch.
 		gc.StopCoroutine("DisplayPerkButtonWhenSlowdownIsAvailableAgain");
-		base.StopCoroutine("ChangeGameSpeedCR");
+		if (slowdownCoroutine != null)
+		{
+			base.StopCoroutine(slowdownCoroutine);
+		}
 		if (inSlowDownByPerk)
 		{
 			gc.SetGlobalEnemyAnimationSpeed(1f, inSlowDownByPerk);
@@ -1032,13 +1035,15 @@ public class SinglePlayer : BaseGameMode
 	}
 
 
+	protected Coroutine slowdownCoroutine;
+
 	/// <summary>
-	/// Each slowdown runs as its own coroutine; OnPlayerDied stops them by name to cancel them.
+	/// Each slowdown runs as its own coroutine; OnPlayerDied stops it through its handle to cancel it.
 	/// </summary>
 	public override void ChangeGameSpeed (float slowdownTime, float enemySlowSpeed, bool slowedDownByPerk, int playerID = 0)
 	{
 		
-		base.StartCoroutine (ChangeGameSpeedCR (slowdownTime, enemySlowSpeed, slowedDownByPerk));
+		slowdownCoroutine = base.StartCoroutine (ChangeGameSpeedCR (slowdownTime, enemySlowSpeed, slowedDownByPerk));
 	}
 
 

@@ -99,7 +99,10 @@ public class SinglePlayerBeanstalk : SinglePlayer
 	public override void OnPlayerDied(PlayerController aPC)
 	{
         gc.StopCoroutine("DisplayPerkButtonWhenSlowdownIsAvailableAgain");
-        StopCoroutine("ChangeGameSpeedCR");
+        if (slowdownCoroutine != null)
+        {
+            StopCoroutine(slowdownCoroutine);
+        }
 		// Undo the perk slowdown first so the death screen runs at normal enemy speed and music
 		// pitch.
 		if (inSlowDownByPerk)

@@ -549,6 +549,11 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			routine.done = true;
+		}
 	}
 
 	/// <summary>Finds and calls the engine's messages (Awake, Update, OnTriggerEnter...) by name, private ones included.</summary>
