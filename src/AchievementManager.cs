@@ -128,103 +128,103 @@ public class AchievementManager
     {
         // The total-kill tiers are updated first, using the same partial count.
         AchTotalKillCount(pt.STATS_KILL_COUNT);
-        int num = 0;
-        string text = string.Empty;
-        string text2 = string.Empty;
+        int killCount = 0;
+        string id = string.Empty;
+        string name = string.Empty;
         switch (pt.PlayerCharacterType)
         {
             case PlayerType.CharacterType.Knight:
-                text = "1196512";
-                text2 = "Champion";
+                id = Achievements.ID_KILL_NR_KNIGHT;
+                name = "Champion";
                 break;
             case PlayerType.CharacterType.Mage:
-                text = "1196522";
-                text2 = "BattleMage";
+                id = Achievements.ID_KILL_NR_MAGE;
+                name = "BattleMage";
                 break;
             case PlayerType.CharacterType.Gnome:
-                text = "1196532";
-                text2 = "Home-made Shotgun";
+                id = Achievements.ID_KILL_NR_GNOME;
+                name = "Home-made Shotgun";
                 break;
             case PlayerType.CharacterType.Archer:
-                text = "1196542";
-                text2 = "Robbing Hood";
+                id = Achievements.ID_KILL_NR_ARCHER;
+                name = "Robbing Hood";
                 break;
             case PlayerType.CharacterType.Cyclops:
-                text = "1196552";
-                text2 = "Killer Look";
+                id = Achievements.ID_KILL_NR_CYCLOPS;
+                name = "Killer Look";
                 break;
             case PlayerType.CharacterType.NinjaKitty:
-                text = "1196562";
-                text2 = "NinjaStyle";
+                id = Achievements.ID_KILL_NR_NINJAKITTY;
+                name = "NinjaStyle";
                 break;
             case PlayerType.CharacterType.Dragon:
-                text = "1196572";
-                text2 = "Barbeque";
+                id = Achievements.ID_KILL_NR_DRAGON;
+                name = "Barbeque";
                 break;
             case PlayerType.CharacterType.Monkey:
-                text = "1196582";
-                text2 = "Mad in the Jungle";
+                id = Achievements.ID_KILL_NR_MONKEY;
+                name = "Mad in the Jungle";
                 break;
             case PlayerType.CharacterType.Unicorn:
-                text = "1196592";
-                text2 = "Candy Mountains";
+                id = Achievements.ID_KILL_NR_UNICORN;
+                name = "Candy Mountains";
                 break;
             case PlayerType.CharacterType.Zombie:
-                text = "1196602";
-                text2 = "Candy Rivers";
+                id = Achievements.ID_KILL_NR_ZOMBIE;
+                name = "Candy Rivers";
                 break;
             case PlayerType.CharacterType.Grizzly:
-                text = "1196612";
-                text2 = "The Chopper";
+                id = Achievements.ID_KILL_NR_GRIZZLY;
+                name = "The Chopper";
                 break;
             case PlayerType.CharacterType.Bird:
-                text = "1196622";
-                text2 = "Mighty Eggs";
+                id = Achievements.ID_KILL_NR_BIRD;
+                name = "Mighty Eggs";
                 break;
             case PlayerType.CharacterType.Frog:
-                text = "1196632";
-                text2 = "Swamp Thing";
+                id = Achievements.ID_KILL_NR_FROG;
+                name = "Swamp Thing";
                 break;
             case PlayerType.CharacterType.RainbowMan:
-                text = "1196642";
-                text2 = "HappyLand";
+                id = Achievements.ID_KILL_NR_RAINBOWMAN;
+                name = "HappyLand";
                 break;
             case PlayerType.CharacterType.Bull:
-                text = "1196652";
-                text2 = "El Toro";
+                id = Achievements.ID_KILL_NR_BULL;
+                name = "El Toro";
                 break;
             case PlayerType.CharacterType.PumpKing:
-                text = "1290802";
-                text2 = "Bowler";
+                id = Achievements.ID_KILL_NR_PUMPKING;
+                name = "Bowler";
                 break;
             case PlayerType.CharacterType.Panda:
-                text = "1322332";
-                text2 = "Wrestlemania";
+                id = Achievements.ID_KILL_NR_PANDA;
+                name = "Wrestlemania";
                 break;
             case PlayerType.CharacterType.Yeti:
-                text = "1397872";
-                text2 = "Frosty";
+                id = Achievements.ID_FREEZE_NR_YETI;
+                name = "Frosty";
                 break;
         }
 
         // The counter only grows while the achievement is unposted. After posting, later kills no
         // longer reach this counter.
-        if (text.Length > 0 && text2.Length > 0 && pt.STATS_KILL_COUNT > 0 && !PrefsWriter.GetValue(text + "_POSTED", false))
+        if (id.Length > 0 && name.Length > 0 && pt.STATS_KILL_COUNT > 0 && !PrefsWriter.GetValue(id + "_POSTED", false))
         {
             // The stored counter plus this run's kills. For example, 60 stored plus 45 new gives
             // 105, so the achievement posts.
-            num = PrefsWriter.GetValue(text, 0) + pt.STATS_KILL_COUNT;
-            if (num >= 100)
+            killCount = PrefsWriter.GetValue(id, 0) + pt.STATS_KILL_COUNT;
+            if (killCount >= 100)
             {
-                PostAchivement(text, text2, 100f, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, 100f, killCount);
+                PrefsWriter.SetValue(id, killCount);
                 PopUpPostedAchivements();
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
+                PrefsWriter.SetValue(id, killCount);
                 // Percent is the counter scaled to 0-100. For example, 37 kills gives 37.
-                CacheAchivement(text, Mathf.Clamp01((float)num / 100f) * 100f, num);
+                CacheAchivement(id, Mathf.Clamp01(killCount / 100f) * 100f, killCount);
             }
         }
     }
@@ -236,44 +236,44 @@ public class AchievementManager
     /// </summary>
     public static void AchTotalMuffinsCollected(int muffinCount)
     {
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string id = string.Empty;
+        string name = string.Empty;
         if (muffinCount >= 1000 && muffinCount < 3000)
         {
-            text = "1196762";
-            text2 = "Kitchen Helper";
+            id = Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L1;
+            name = "Kitchen Helper";
         }
         else if (muffinCount >= 3000 && muffinCount < 5000)
         {
-            text = "1196772";
-            text2 = "Master Chef";
+            id = Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L2;
+            name = "Master Chef";
         }
         else if (muffinCount >= 5000)
         {
-            text = "1196782";
-            text2 = "Hardcore Cook";
+            id = Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L3;
+            name = "Hardcore Cook";
         }
 
         // Progress is cached for every unposted tier before posting. Posting then removes the
         // posted tier's own cache entry.
-        if (!PrefsWriter.GetValue("1196762_POSTED", false))
+        if (!PrefsWriter.GetValue(Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L1 + "_POSTED", false))
         {
-            CacheAchivement("1196762", Mathf.Clamp01((float)muffinCount / 1000f) * 100f, muffinCount);
+            CacheAchivement(Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L1, Mathf.Clamp01(muffinCount / 1000f) * 100f, muffinCount);
         }
 
-        if (!PrefsWriter.GetValue("1196772_POSTED", false))
+        if (!PrefsWriter.GetValue(Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L2 + "_POSTED", false))
         {
-            CacheAchivement("1196772", Mathf.Clamp01((float)muffinCount / 3000f) * 100f, muffinCount);
+            CacheAchivement(Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L2, Mathf.Clamp01(muffinCount / 3000f) * 100f, muffinCount);
         }
 
-        if (!PrefsWriter.GetValue("1196782_POSTED", false))
+        if (!PrefsWriter.GetValue(Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L3 + "_POSTED", false))
         {
-            CacheAchivement("1196782", Mathf.Clamp01((float)muffinCount / 5000f) * 100f, muffinCount);
+            CacheAchivement(Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L3, Mathf.Clamp01(muffinCount / 5000f) * 100f, muffinCount);
         }
 
-        if (text.Length > 0 && text2.Length > 0 && !PrefsWriter.GetValue(text + "_POSTED", false))
+        if (id.Length > 0 && name.Length > 0 && !PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            PostAchivement(text, text2, 100f, muffinCount);
+            PostAchivement(id, name, 100f, muffinCount);
             PopUpPostedAchivements();
         }
     }
@@ -284,63 +284,63 @@ public class AchievementManager
     /// </summary>
     public static void AchLevelHighscoreCheck(int lvlNr, int highscore)
     {
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string id = string.Empty;
+        string name = string.Empty;
         switch (lvlNr)
         {
             case 3:
-                text = "1196712";
-                text2 = "Forest Ranger";
+                id = Achievements.ID_COLLECT_NR_MUFFIN_FOREST;
+                name = "Forest Ranger";
                 break;
             case 8:
-                text = "1430542";
-                text2 = "Ho Ho Ho";
+                id = Achievements.ID_COLLECT_NR_MUFFIN_CHRISTMAS;
+                name = "Ho Ho Ho";
                 break;
             case 4:
-                text = "1295242";
-                text2 = "Trick or Treat";
+                id = Achievements.ID_COLLECT_NR_MUFFIN_GRAVEYARD;
+                name = "Trick or Treat";
                 break;
             case 5:
-                text = "1196722";
-                text2 = "Blowing in the Wind";
+                id = Achievements.ID_COLLECT_NR_MUFFIN_WINDMILL;
+                name = "Blowing in the Wind";
                 break;
             case 6:
-                text = "1196732";
-                text2 = "Castle Crasher";
+                id = Achievements.ID_COLLECT_NR_MUFFIN_CASTLE;
+                name = "Castle Crasher";
                 break;
             case 7:
-                text = "1196742";
-                text2 = "Ghost Buster";
+                id = Achievements.ID_COLLECT_NR_MUFFIN_GHOSTTOWN;
+                name = "Ghost Buster";
                 break;
             case 10:
-                text = "1430552";
-                text2 = "Night Sky";
+                id = Achievements.ID_REACH_NIGHTSKY_HEIGHT_BEANSTALK;
+                name = "Night Sky";
                 break;
         }
 
-        if (text.Length > 0 && text2.Length > 0 && !PrefsWriter.GetValue(text + "_POSTED", false) && highscore > 0)
+        if (id.Length > 0 && name.Length > 0 && !PrefsWriter.GetValue(id + "_POSTED", false) && highscore > 0)
         {
             if (lvlNr != 10)
             {
                 if (highscore >= 50)
                 {
-                    PostAchivement(text, text2, 100f, highscore);
+                    PostAchivement(id, name, 100f, highscore);
                     PopUpPostedAchivements();
                 }
                 else
                 {
                     // For example, a highscore of 25 on a threshold of 50 caches 50 percent.
-                    CacheAchivement(text, Mathf.Clamp01((float)highscore / 50f) * 100f, highscore);
+                    CacheAchivement(id, Mathf.Clamp01(highscore / 50f) * 100f, highscore);
                 }
             }
             else if (highscore >= 1000)
             {
-                PostAchivement(text, text2, 100f, highscore);
+                PostAchivement(id, name, 100f, highscore);
                 PopUpPostedAchivements();
             }
             else
             {
-                CacheAchivement(text, Mathf.Clamp01((float)highscore / 1000f) * 100f, highscore);
+                CacheAchivement(id, Mathf.Clamp01(highscore / 1000f) * 100f, highscore);
             }
         }
     }
@@ -352,53 +352,53 @@ public class AchievementManager
     /// </summary>
     public static void AchTotalKillCount(int partialkillCount)
     {
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string id = string.Empty;
+        string name = string.Empty;
         // The new total is computed here but written back only at the end of the method, after the
         // tiers have been checked against it.
-        int num = PrefsWriter.GetValue("ACH_TOTAL_KILL", 0) + partialkillCount;
+        int killCount = PrefsWriter.GetValue("ACH_TOTAL_KILL", 0) + partialkillCount;
         if (partialkillCount > 0)
         {
             // The tiers are 2000, 3000 and 10000. For example, a total of 3500 posts The Big Hunt,
             // caches Weekend Hunter at 100 and Heavy Industry at 35.
-            if (num >= 2000 && num < 3000)
+            if (killCount >= 2000 && killCount < 3000)
             {
-                text = "1196792";
-                text2 = "Weekend Hunter";
+                id = Achievements.ID_KILL_NR_MONSTERS_TOTAL_L1;
+                name = "Weekend Hunter";
             }
-            else if (num >= 3000 && num < 10000)
+            else if (killCount >= 3000 && killCount < 10000)
             {
-                text = "1196802";
-                text2 = "The Big Hunt";
+                id = Achievements.ID_KILL_NR_MONSTERS_TOTAL_L2;
+                name = "The Big Hunt";
             }
-            else if (num >= 10000)
+            else if (killCount >= 10000)
             {
-                text = "1196812";
-                text2 = "Heavy Industry";
+                id = Achievements.ID_KILL_NR_MONSTERS_TOTAL_L3;
+                name = "Heavy Industry";
             }
 
-            if (text.Length > 0 && text2.Length > 0 && !PrefsWriter.GetValue(text + "_POSTED", false))
+            if (id.Length > 0 && name.Length > 0 && !PrefsWriter.GetValue(id + "_POSTED", false))
             {
-                PostAchivement(text, text2, 100f, num);
+                PostAchivement(id, name, 100f, killCount);
                 PopUpPostedAchivements();
             }
 
-            if (!PrefsWriter.GetValue("1196792_POSTED", false))
+            if (!PrefsWriter.GetValue(Achievements.ID_KILL_NR_MONSTERS_TOTAL_L1 + "_POSTED", false))
             {
-                CacheAchivement("1196792", Mathf.Clamp01((float)num / 2000f) * 100f, num);
+                CacheAchivement(Achievements.ID_KILL_NR_MONSTERS_TOTAL_L1, Mathf.Clamp01(killCount / 2000f) * 100f, killCount);
             }
 
-            if (!PrefsWriter.GetValue("1196802_POSTED", false))
+            if (!PrefsWriter.GetValue(Achievements.ID_KILL_NR_MONSTERS_TOTAL_L2 + "_POSTED", false))
             {
-                CacheAchivement("1196802", Mathf.Clamp01((float)num / 3000f) * 100f, num);
+                CacheAchivement(Achievements.ID_KILL_NR_MONSTERS_TOTAL_L2, Mathf.Clamp01(killCount / 3000f) * 100f, killCount);
             }
 
-            if (!PrefsWriter.GetValue("1196812_POSTED", false))
+            if (!PrefsWriter.GetValue(Achievements.ID_KILL_NR_MONSTERS_TOTAL_L3 + "_POSTED", false))
             {
-                CacheAchivement("1196812", Mathf.Clamp01((float)num / 10000f) * 100f, num);
+                CacheAchivement(Achievements.ID_KILL_NR_MONSTERS_TOTAL_L3, Mathf.Clamp01(killCount / 10000f) * 100f, killCount);
             }
 
-            PrefsWriter.SetValue("ACH_TOTAL_KILL", num);
+            PrefsWriter.SetValue("ACH_TOTAL_KILL", killCount);
         }
     }
 
@@ -407,11 +407,11 @@ public class AchievementManager
     /// </summary>
     public static void AchLavabossDead()
     {
-        string text = "1196752";
+        string id = Achievements.ID_BEAT_DIABLO;
         string name = "Lord of Destruction";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            PostAchivement(text, name, 0);
+            PostAchivement(id, name, 0);
             PopUpPostedAchivements();
         }
     }
@@ -423,59 +423,59 @@ public class AchievementManager
     /// </summary>
     public static void AchKillSpecificEnemy()
     {
-        int num = 0;
-        string text = "1196822";
+        int killCount = 0;
+        string id = Achievements.ID_KILL_NR_SMALL_MONSTERS;
         string name = "Serial Killer";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && STATS_DEAD_COUNT_ENEMY_SMALL > 0)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && STATS_DEAD_COUNT_ENEMY_SMALL > 0)
         {
-            num = PrefsWriter.GetValue(text, 0) + STATS_DEAD_COUNT_ENEMY_SMALL;
-            if (num >= 1000)
+            killCount = PrefsWriter.GetValue(id, 0) + STATS_DEAD_COUNT_ENEMY_SMALL;
+            if (killCount >= 1000)
             {
                 // The counter is stored under the achievement id even after posting, so it stays
                 // available to ForceRepostAllAchievemnts.
-                PostAchivement(text, name, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, killCount);
+                PrefsWriter.SetValue(id, killCount);
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 1000f) * 100f, num);
+                PrefsWriter.SetValue(id, killCount);
+                CacheAchivement(id, Mathf.Clamp01(killCount / 1000f) * 100f, killCount);
             }
         }
 
-        num = 0;
-        text = "1196842";
+        killCount = 0;
+        id = Achievements.ID_KILL_NR_LARGE_MONSTER;
         name = "Bloody Mary";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && STATS_DEAD_COUNT_ENEMY_LARGE > 0)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && STATS_DEAD_COUNT_ENEMY_LARGE > 0)
         {
-            num = PrefsWriter.GetValue(text, 0) + STATS_DEAD_COUNT_ENEMY_LARGE;
-            if (num >= 500)
+            killCount = PrefsWriter.GetValue(id, 0) + STATS_DEAD_COUNT_ENEMY_LARGE;
+            if (killCount >= 500)
             {
-                PostAchivement(text, name, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, killCount);
+                PrefsWriter.SetValue(id, killCount);
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 500f) * 100f, num);
+                PrefsWriter.SetValue(id, killCount);
+                CacheAchivement(id, Mathf.Clamp01(killCount / 500f) * 100f, killCount);
             }
         }
 
-        num = 0;
-        text = "1196832";
+        killCount = 0;
+        id = Achievements.ID_KILL_NR_FLYING_MONSTER;
         name = "Airstrike";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && STATS_DEAD_COUNT_ENEMY_FLYING > 0)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && STATS_DEAD_COUNT_ENEMY_FLYING > 0)
         {
-            num = PrefsWriter.GetValue(text, 0) + STATS_DEAD_COUNT_ENEMY_FLYING;
-            if (num >= 200)
+            killCount = PrefsWriter.GetValue(id, 0) + STATS_DEAD_COUNT_ENEMY_FLYING;
+            if (killCount >= 200)
             {
-                PostAchivement(text, name, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, killCount);
+                PrefsWriter.SetValue(id, killCount);
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 200f) * 100f, num);
+                PrefsWriter.SetValue(id, killCount);
+                CacheAchivement(id, Mathf.Clamp01(killCount / 200f) * 100f, killCount);
             }
         }
 
@@ -484,11 +484,11 @@ public class AchievementManager
 
     public static void AchPrestigeCheck()
     {
-        string text = "1196882";
+        string id = Achievements.ID_PRESTIGE_MODE;
         string name = "Dynasty";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            PostAchivement(text, name, 0);
+            PostAchivement(id, name, 0);
             PopUpPostedAchivements();
         }
     }
@@ -499,19 +499,19 @@ public class AchievementManager
     /// </summary>
     public static void AchPlayerLvlNrCheck(int currentPlayerLevel)
     {
-        string text = "1196872";
+        string id = Achievements.ID_REACH_CHARACTERLEVEL_NR;
         string name = "1196872";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
             if (currentPlayerLevel >= 40)
             {
                 DebugMuffin.LogSelneren("Plevel: " + currentPlayerLevel);
-                PostAchivement(text, name, currentPlayerLevel);
+                PostAchivement(id, name, currentPlayerLevel);
                 PopUpPostedAchivements();
             }
             else
             {
-                CacheAchivement(text, Mathf.Clamp01((float)currentPlayerLevel / 40f) * 100f, currentPlayerLevel);
+                CacheAchivement(id, Mathf.Clamp01(currentPlayerLevel / 40f) * 100f, currentPlayerLevel);
             }
         }
     }
@@ -523,27 +523,27 @@ public class AchievementManager
     /// </summary>
     public static void AchCheckFullHouse(ObjectPool<CharacterCard> characterUpgradeMenus)
     {
-        string text = "1196862";
+        string id = Achievements.ID_UPGRADE_ALL_CHARACTERS;
         string name = "Full House";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            bool flag = true;
-            int valueCS = PrefsWriter.GetValueCS("PlayerMode", 0);
+            bool allUpgraded = true;
+            int playerMode = PrefsWriter.GetValueCS("PlayerMode", 0);
             // The upper bound 18 is tied to the current CharacterType enum layout. New character
             // types would need this bound changed.
             for (int i = 0; i <= 18; i++)
             {
                 PlayerType.CharacterType characterType = (PlayerType.CharacterType)i;
-                if (!characterType.Equals(PlayerType.CharacterType.Health) && !characterType.Equals(PlayerType.CharacterType.PerkSlots) && !characterType.Equals(PlayerType.CharacterType.Unknown) && PrefsWriter.GetValueCSPM(characterType.ToString(), 0, valueCS) != 2)
+                if (!characterType.Equals(PlayerType.CharacterType.Health) && !characterType.Equals(PlayerType.CharacterType.PerkSlots) && !characterType.Equals(PlayerType.CharacterType.Unknown) && PrefsWriter.GetValueCSPM(characterType.ToString(), 0, playerMode) != 2)
                 {
-                    flag = false;
+                    allUpgraded = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (allUpgraded)
             {
-                PostAchivement(text, name, 0);
+                PostAchivement(id, name, 0);
                 PopUpPostedAchivements();
             }
         }
@@ -554,45 +554,45 @@ public class AchievementManager
     /// </summary>
     public static void AchFeltInFireCheck(int deadCountL)
     {
-        string text = "1196892";
+        string id = Achievements.ID_DIE_NR_IN_FIRE;
         string name = "Consolation Prize";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && deadCountL > 0)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && deadCountL > 0)
         {
-            int num = PrefsWriter.GetValue(text, 0) + deadCountL;
-            if (num >= 100)
+            int deadCount = PrefsWriter.GetValue(id, 0) + deadCountL;
+            if (deadCount >= 100)
             {
-                PostAchivement(text, name, 100f, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, 100f, deadCount);
+                PrefsWriter.SetValue(id, deadCount);
                 PopUpPostedAchivements();
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 100f) * 100f, num);
+                PrefsWriter.SetValue(id, deadCount);
+                CacheAchivement(id, Mathf.Clamp01(deadCount / 100f) * 100f, deadCount);
             }
         }
     }
 
     /// <summary>
-    /// Accumulates p into a counter persisted under the id, and posts at 100.
+    /// Accumulates kills into a counter persisted under the id, and posts at 100.
     /// </summary>
-    public static void AchMonsterHopperKillCheck(int p)
+    public static void AchMonsterHopperKillCheck(int kills)
     {
-        string text = "1196662";
+        string id = Achievements.ID_KILL_NR_MONSTERHOPPER;
         string name = "It's a me";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && p > 0)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && kills > 0)
         {
-            int num = PrefsWriter.GetValue(text, 0) + p;
-            if (num >= 100)
+            int killCount = PrefsWriter.GetValue(id, 0) + kills;
+            if (killCount >= 100)
             {
-                PostAchivement(text, name, 100f, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, 100f, killCount);
+                PrefsWriter.SetValue(id, killCount);
                 PopUpPostedAchivements();
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 100f) * 100f, num);
+                PrefsWriter.SetValue(id, killCount);
+                CacheAchivement(id, Mathf.Clamp01(killCount / 100f) * 100f, killCount);
             }
         }
     }
@@ -603,11 +603,11 @@ public class AchievementManager
     /// </summary>
     internal static void AchBlackHoleKillsInOneCheck(int kills)
     {
-        string text = "1196672";
+        string id = Achievements.ID_SUCK_NR_BALCKHOLE;
         string name = "Other Realm";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && kills >= 5)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && kills >= 5)
         {
-            PostAchivement(text, name, 100f, kills);
+            PostAchivement(id, name, 100f, kills);
             PopUpPostedAchivements();
         }
     }
@@ -617,11 +617,11 @@ public class AchievementManager
     /// </summary>
     internal static void AchPumpkinKillsInOneCheck(int kills)
     {
-        string text = "1290812";
+        string id = Achievements.ID_KILL_NR_PUMPKIN_STRIKE;
         string name = "Rollin";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && kills >= 6)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && kills >= 6)
         {
-            PostAchivement(text, name, kills);
+            PostAchivement(id, name, kills);
             PopUpPostedAchivements();
         }
     }
@@ -631,11 +631,11 @@ public class AchievementManager
     /// </summary>
     public static void AchTongueKillInOneCheck(int kills)
     {
-        string text = "1196682";
+        string id = Achievements.ID_KILL_NR_FROGTONGUE;
         string name = "Quad Prey";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && kills >= 4)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && kills >= 4)
         {
-            PostAchivement(text, name, 100f, kills);
+            PostAchivement(id, name, 100f, kills);
             PopUpPostedAchivements();
         }
     }
@@ -645,11 +645,11 @@ public class AchievementManager
     /// </summary>
     public static void AchPoopKillInOneCheck(int kills)
     {
-        string text = "1196692";
+        string id = Achievements.ID_KILL_NR_UNICRONPOOP;
         string name = "Stinky Business";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && kills >= 5)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && kills >= 5)
         {
-            PostAchivement(text, name, 100f, kills);
+            PostAchivement(id, name, 100f, kills);
             PopUpPostedAchivements();
         }
     }
@@ -659,11 +659,11 @@ public class AchievementManager
     /// </summary>
     public static void AchNukeKillInOne(int kills)
     {
-        string text = "1196702";
+        string id = Achievements.ID_KILL_NR_NUKE;
         string name = "Pyrotechnics";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && kills >= 10)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && kills >= 10)
         {
-            PostAchivement(text, name, 100f, kills);
+            PostAchivement(id, name, 100f, kills);
             PopUpPostedAchivements();
         }
     }
@@ -673,11 +673,11 @@ public class AchievementManager
     /// </summary>
     public static void AchMuffinsWihoutKillsCheck(int muffinsGathered)
     {
-        string text = "1196912";
+        string id = Achievements.ID_COLLECT_NR_MUFFINS_WITHOUT_ENEMY_KILLS;
         string name = "Flawless Victory";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && muffinsGathered >= 10)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && muffinsGathered >= 10)
         {
-            PostAchivement(text, name, 100f, muffinsGathered);
+            PostAchivement(id, name, 100f, muffinsGathered);
             PopUpPostedAchivements();
         }
     }
@@ -688,32 +688,32 @@ public class AchievementManager
     /// </summary>
     public static void AchDoubleJumpCountCheck(int jumps)
     {
-        string text = "1196932";
+        string id = Achievements.ID_DO_NR_DOUBLE_JUMPS;
         string name = "JackRabbit";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false) && jumps > 0)
+        if (!PrefsWriter.GetValue(id + "_POSTED", false) && jumps > 0)
         {
-            int num = PrefsWriter.GetValue(text, 0) + jumps;
-            if (num >= 500)
+            int jumpCount = PrefsWriter.GetValue(id, 0) + jumps;
+            if (jumpCount >= 500)
             {
-                PrefsWriter.SetValue(text, num);
-                PostAchivement(text, name, 100f, num);
+                PrefsWriter.SetValue(id, jumpCount);
+                PostAchivement(id, name, 100f, jumpCount);
                 PopUpPostedAchivements();
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 500f) * 100f, num);
+                PrefsWriter.SetValue(id, jumpCount);
+                CacheAchivement(id, Mathf.Clamp01(jumpCount / 500f) * 100f, jumpCount);
             }
         }
     }
 
     public static void AchDropPoopCheck()
     {
-        string text = "1196902";
+        string id = Achievements.ID_DROP_POOP_ENEMY_HEAD;
         string name = "Death from Above";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            PostAchivement(text, name, 0);
+            PostAchivement(id, name, 0);
             PopUpPostedAchivements();
         }
     }
@@ -724,20 +724,20 @@ public class AchievementManager
     /// </summary>
     public static void AchConsecutiveVersusCheck(int wins)
     {
-        string text = "0";
+        string id = Achievements.ID_WIN_NR_CONSECUTIVE_ONLINE_VERSUS;
         string name = "Hard to Kill";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            int num = PrefsWriter.GetValue(text, 0) + wins;
-            if (num >= 10)
+            int winCount = PrefsWriter.GetValue(id, 0) + wins;
+            if (winCount >= 10)
             {
-                PostAchivement(text, name, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, winCount);
+                PrefsWriter.SetValue(id, winCount);
                 PopUpPostedAchivements();
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
+                PrefsWriter.SetValue(id, winCount);
             }
         }
     }
@@ -748,26 +748,26 @@ public class AchievementManager
     /// </summary>
     public static int AchTotalVersusCheck(int wins)
     {
-        string text = "1196852";
+        string id = Achievements.ID_WIN_NR_ONLINE_VERSUS_TOTAL;
         string name = "King of the Hill";
-        int num = PrefsWriter.GetValue(text, 0) + wins;
-        PrefsWriter.SetValue(text, num);
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        int winCount = PrefsWriter.GetValue(id, 0) + wins;
+        PrefsWriter.SetValue(id, winCount);
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            if (num >= 100)
+            if (winCount >= 100)
             {
-                PostAchivement(text, name, num);
-                PrefsWriter.SetValue(text, num);
+                PostAchivement(id, name, winCount);
+                PrefsWriter.SetValue(id, winCount);
                 PopUpPostedAchivements();
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 100f) * 100f, num);
+                PrefsWriter.SetValue(id, winCount);
+                CacheAchivement(id, Mathf.Clamp01(winCount / 100f) * 100f, winCount);
             }
         }
 
-        return num;
+        return winCount;
     }
 
     /// <summary>
@@ -775,32 +775,32 @@ public class AchievementManager
     /// </summary>
     public static void AchTotalOnlineCheck(int plays)
     {
-        string text = "5";
+        string id = Achievements.ID_PLAY_NR_ONLINE_MATCHES;
         string name = "Mercenary";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            int num = PrefsWriter.GetValue(text, 0) + plays;
-            if (num >= 300)
+            int playCount = PrefsWriter.GetValue(id, 0) + plays;
+            if (playCount >= 300)
             {
-                PostAchivement(text, name, num);
+                PostAchivement(id, name, playCount);
                 PopUpPostedAchivements();
-                PrefsWriter.SetValue(text, num);
+                PrefsWriter.SetValue(id, playCount);
             }
             else
             {
-                PrefsWriter.SetValue(text, num);
-                CacheAchivement(text, Mathf.Clamp01((float)num / 300f) * 100f, num);
+                PrefsWriter.SetValue(id, playCount);
+                CacheAchivement(id, Mathf.Clamp01(playCount / 300f) * 100f, playCount);
             }
         }
     }
 
     public static void AchFirstMuffinVersusCheck()
     {
-        string text = "1196922";
+        string id = Achievements.ID_GET_FIRST_MUFFIN_IN_ONLINE_VERSUS;
         string name = "First Blood";
-        if (!PrefsWriter.GetValue(text + "_POSTED", false))
+        if (!PrefsWriter.GetValue(id + "_POSTED", false))
         {
-            PostAchivement(text, name, 0);
+            PostAchivement(id, name, 0);
             PopUpPostedAchivements();
         }
     }
@@ -810,7 +810,7 @@ public class AchievementManager
     /// </summary>
     public static void AchConsecutiveVersusCheckReset()
     {
-        PrefsWriter.SetValue("0", 0);
+        PrefsWriter.SetValue(Achievements.ID_WIN_NR_CONSECUTIVE_ONLINE_VERSUS, 0);
     }
 
     /// <summary>
@@ -852,14 +852,14 @@ public class AchievementManager
             cachedAchivements = new Dictionary<string, KeyValuePair<float, int>>();
         }
 
-        KeyValuePair<float, int> keyValuePair = new KeyValuePair<float, int>(percent, counter);
+        KeyValuePair<float, int> progress = new KeyValuePair<float, int>(percent, counter);
         if (cachedAchivements.ContainsKey(id))
         {
-            cachedAchivements[id] = keyValuePair;
+            cachedAchivements[id] = progress;
         }
         else
         {
-            cachedAchivements.Add(id, keyValuePair);
+            cachedAchivements.Add(id, progress);
         }
     }
 
@@ -940,7 +940,7 @@ public class AchievementManager
     /// </summary>
     public void ForceRepostAllAchievemnts()
     {
-        string id = "1196512";
+        string id = Achievements.ID_KILL_NR_KNIGHT;
         string name = "Champion";
         int value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -948,7 +948,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196522";
+        id = Achievements.ID_KILL_NR_MAGE;
         name = "BattleMage";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -956,7 +956,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196532";
+        id = Achievements.ID_KILL_NR_GNOME;
         name = "Home-made Shotgun";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -964,7 +964,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196542";
+        id = Achievements.ID_KILL_NR_ARCHER;
         name = "Robbing Hood";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -972,7 +972,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196552";
+        id = Achievements.ID_KILL_NR_CYCLOPS;
         name = "Killer Look";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -980,7 +980,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196562";
+        id = Achievements.ID_KILL_NR_NINJAKITTY;
         name = "NinjaStyle";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -988,7 +988,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196572";
+        id = Achievements.ID_KILL_NR_DRAGON;
         name = "Barbeque";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -996,7 +996,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196582";
+        id = Achievements.ID_KILL_NR_MONKEY;
         name = "Mad in the Jungle";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1004,7 +1004,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196592";
+        id = Achievements.ID_KILL_NR_UNICORN;
         name = "Candy Mountains";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1012,7 +1012,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196602";
+        id = Achievements.ID_KILL_NR_ZOMBIE;
         name = "Candy Rivers";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1020,7 +1020,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196612";
+        id = Achievements.ID_KILL_NR_GRIZZLY;
         name = "The Chopper";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1028,7 +1028,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196622";
+        id = Achievements.ID_KILL_NR_BIRD;
         name = "Mighty Eggs";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1036,7 +1036,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196632";
+        id = Achievements.ID_KILL_NR_FROG;
         name = "Swamp Thing";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1044,7 +1044,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196642";
+        id = Achievements.ID_KILL_NR_RAINBOWMAN;
         name = "HappyLand";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1052,7 +1052,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196652";
+        id = Achievements.ID_KILL_NR_BULL;
         name = "El Toro";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1060,7 +1060,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1290802";
+        id = Achievements.ID_KILL_NR_PUMPKING;
         name = "Bowler";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1068,7 +1068,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1322332";
+        id = Achievements.ID_KILL_NR_PANDA;
         name = "Wrestlemania";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1076,7 +1076,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1397872";
+        id = Achievements.ID_FREEZE_NR_YETI;
         name = "Frosty";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 100)
@@ -1085,58 +1085,58 @@ public class AchievementManager
         }
 
         // The muffin tiers read TOTAL_COUNT through GetValueCSPM rather than a plain prefs key.
-        int valueCSPM = PrefsWriter.GetValueCSPM("TOTAL_COUNT", 0);
-        id = "1196762";
+        int muffinCount = PrefsWriter.GetValueCSPM("TOTAL_COUNT", 0);
+        id = Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L1;
         name = "Kitchen Helper";
-        if (valueCSPM >= 1000)
+        if (muffinCount >= 1000)
         {
-            PostAchivement(id, name, valueCSPM);
+            PostAchivement(id, name, muffinCount);
         }
 
-        id = "1196772";
+        id = Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L2;
         name = "Master Chef";
-        if (valueCSPM >= 3000)
+        if (muffinCount >= 3000)
         {
-            PostAchivement(id, name, valueCSPM);
+            PostAchivement(id, name, muffinCount);
         }
 
-        id = "1196782";
+        id = Achievements.ID_COLLECT_NR_MUFFINS_TOTAL_L3;
         name = "Hardcore Cook";
-        if (valueCSPM >= 5000)
+        if (muffinCount >= 5000)
         {
-            PostAchivement(id, name, valueCSPM);
+            PostAchivement(id, name, muffinCount);
         }
 
         value = PrefsWriter.GetValue("ACH_TOTAL_KILL", 0);
-        id = "1196792";
+        id = Achievements.ID_KILL_NR_MONSTERS_TOTAL_L1;
         name = "Weekend Hunter";
         if (value >= 2000)
         {
             PostAchivement(id, name, value);
         }
 
-        id = "1196802";
+        id = Achievements.ID_KILL_NR_MONSTERS_TOTAL_L2;
         name = "The Big Hunt";
         if (value >= 3000)
         {
             PostAchivement(id, name, value);
         }
 
-        id = "1196812";
+        id = Achievements.ID_KILL_NR_MONSTERS_TOTAL_L3;
         name = "Heavy Industry";
         if (value >= 10000)
         {
             PostAchivement(id, name, value);
         }
 
-        id = "1196882";
+        id = Achievements.ID_PRESTIGE_MODE;
         name = "Dynasty";
         if (PrefsWriter.GetValueCS("PrestigeMode", 0) > 0)
         {
             PostAchivement(id, name, PrefsWriter.GetValueCS("PrestigeMode", 0));
         }
 
-        id = "1196822";
+        id = Achievements.ID_KILL_NR_SMALL_MONSTERS;
         name = "Serial Killer";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 1000)
@@ -1144,7 +1144,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196842";
+        id = Achievements.ID_KILL_NR_LARGE_MONSTER;
         name = "Bloody Mary";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 500)
@@ -1152,7 +1152,7 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196832";
+        id = Achievements.ID_KILL_NR_FLYING_MONSTER;
         name = "Airstrike";
         value = PrefsWriter.GetValue(id, 0);
         if (value >= 200)
@@ -1160,26 +1160,26 @@ public class AchievementManager
             PostAchivement(id, name, value);
         }
 
-        id = "1196752";
+        id = Achievements.ID_BEAT_DIABLO;
         name = "Lord of Destruction";
         if (PrefsWriter.GetValueCS("R.I.P.", false))
         {
             PostAchivement(id, name, 1);
         }
 
-        id = "1196872";
+        id = Achievements.ID_REACH_CHARACTERLEVEL_NR;
         name = "1196872";
         if (PrefsWriter.GetValueCSPM("PLAYER_LEVEL", 0) >= 40)
         {
             PostAchivement(id, name, PrefsWriter.GetValueCSPM("PLAYER_LEVEL", 0));
         }
 
-        id = "1196932";
+        id = Achievements.ID_DO_NR_DOUBLE_JUMPS;
         name = "JackRabbit";
-        int value2 = PrefsWriter.GetValue(id, 0);
-        if (value2 >= 500)
+        int jumpCount = PrefsWriter.GetValue(id, 0);
+        if (jumpCount >= 500)
         {
-            PostAchivement(id, name, value2);
+            PostAchivement(id, name, jumpCount);
         }
 
         postedArchivementsNames.Clear();
@@ -1235,32 +1235,32 @@ public class AchievementManager
     {
         if (monstersS != -1)
         {
-            int valueCSPM = PrefsWriter.GetValueCSPM("KilledBy_" + (MonsterType)monstersS, 0);
-            int valueCSPM2 = PrefsWriter.GetValueCSPM("DyingWithAnger_" + (MonsterType)monstersS, 0);
-            int valueCSPM3 = PrefsWriter.GetValueCSPM("OwnedIt_" + (MonsterType)monstersS, 0);
-            PrefsWriter.SetValueCSPM("KilledBy_" + (MonsterType)monstersS, valueCSPM + STATS_DEAD_COUNT_ENEMY_SMALL - STATS_DEAD_COUNT_ENEMY_SMALL_ANGRY);
-            PrefsWriter.SetValueCSPM("DyingWithAnger_" + (MonsterType)monstersS, valueCSPM2 + STATS_DEAD_COUNT_ENEMY_SMALL_ANGRY);
-            PrefsWriter.SetValueCSPM("OwnedIt_" + (MonsterType)monstersS, valueCSPM3 + STATS_KILL_COUNT_ENEMY_SMALL);
+            int killedBy = PrefsWriter.GetValueCSPM("KilledBy_" + (MonsterType)monstersS, 0);
+            int dyingWithAnger = PrefsWriter.GetValueCSPM("DyingWithAnger_" + (MonsterType)monstersS, 0);
+            int ownedIt = PrefsWriter.GetValueCSPM("OwnedIt_" + (MonsterType)monstersS, 0);
+            PrefsWriter.SetValueCSPM("KilledBy_" + (MonsterType)monstersS, killedBy + STATS_DEAD_COUNT_ENEMY_SMALL - STATS_DEAD_COUNT_ENEMY_SMALL_ANGRY);
+            PrefsWriter.SetValueCSPM("DyingWithAnger_" + (MonsterType)monstersS, dyingWithAnger + STATS_DEAD_COUNT_ENEMY_SMALL_ANGRY);
+            PrefsWriter.SetValueCSPM("OwnedIt_" + (MonsterType)monstersS, ownedIt + STATS_KILL_COUNT_ENEMY_SMALL);
         }
 
         if (monstersL != -1)
         {
-            int valueCSPM4 = PrefsWriter.GetValueCSPM("KilledBy_" + (MonsterType)monstersL, 0);
-            int valueCSPM5 = PrefsWriter.GetValueCSPM("DyingWithAnger_" + (MonsterType)monstersL, 0);
-            int valueCSPM6 = PrefsWriter.GetValueCSPM("OwnedIt_" + (MonsterType)monstersL, 0);
-            PrefsWriter.SetValueCSPM("KilledBy_" + (MonsterType)monstersL, valueCSPM4 + STATS_DEAD_COUNT_ENEMY_LARGE - STATS_DEAD_COUNT_ENEMY_LARGE_ANGRY);
-            PrefsWriter.SetValueCSPM("DyingWithAnger_" + (MonsterType)monstersL, valueCSPM5 + STATS_DEAD_COUNT_ENEMY_LARGE_ANGRY);
-            PrefsWriter.SetValueCSPM("OwnedIt_" + (MonsterType)monstersL, valueCSPM6 + STATS_KILL_COUNT_ENEMY_LARGE);
+            int killedBy = PrefsWriter.GetValueCSPM("KilledBy_" + (MonsterType)monstersL, 0);
+            int dyingWithAnger = PrefsWriter.GetValueCSPM("DyingWithAnger_" + (MonsterType)monstersL, 0);
+            int ownedIt = PrefsWriter.GetValueCSPM("OwnedIt_" + (MonsterType)monstersL, 0);
+            PrefsWriter.SetValueCSPM("KilledBy_" + (MonsterType)monstersL, killedBy + STATS_DEAD_COUNT_ENEMY_LARGE - STATS_DEAD_COUNT_ENEMY_LARGE_ANGRY);
+            PrefsWriter.SetValueCSPM("DyingWithAnger_" + (MonsterType)monstersL, dyingWithAnger + STATS_DEAD_COUNT_ENEMY_LARGE_ANGRY);
+            PrefsWriter.SetValueCSPM("OwnedIt_" + (MonsterType)monstersL, ownedIt + STATS_KILL_COUNT_ENEMY_LARGE);
         }
 
         if (monstersF != -1)
         {
-            int valueCSPM7 = PrefsWriter.GetValueCSPM("KilledBy_" + (MonsterType)monstersF, 0);
-            int valueCSPM8 = PrefsWriter.GetValueCSPM("DyingWithAnger_" + (MonsterType)monstersF, 0);
-            int valueCSPM9 = PrefsWriter.GetValueCSPM("OwnedIt_" + (MonsterType)monstersF, 0);
-            PrefsWriter.SetValueCSPM("KilledBy_" + (MonsterType)monstersF, valueCSPM7 + STATS_DEAD_COUNT_ENEMY_FLYING - STATS_DEAD_COUNT_ENEMY_FLYING_ANGRY);
-            PrefsWriter.SetValueCSPM("DyingWithAnger_" + (MonsterType)monstersF, valueCSPM8 + STATS_DEAD_COUNT_ENEMY_FLYING_ANGRY);
-            PrefsWriter.SetValueCSPM("OwnedIt_" + (MonsterType)monstersF, valueCSPM9 + STATS_KILL_COUNT_ENEMY_FlYING);
+            int killedBy = PrefsWriter.GetValueCSPM("KilledBy_" + (MonsterType)monstersF, 0);
+            int dyingWithAnger = PrefsWriter.GetValueCSPM("DyingWithAnger_" + (MonsterType)monstersF, 0);
+            int ownedIt = PrefsWriter.GetValueCSPM("OwnedIt_" + (MonsterType)monstersF, 0);
+            PrefsWriter.SetValueCSPM("KilledBy_" + (MonsterType)monstersF, killedBy + STATS_DEAD_COUNT_ENEMY_FLYING - STATS_DEAD_COUNT_ENEMY_FLYING_ANGRY);
+            PrefsWriter.SetValueCSPM("DyingWithAnger_" + (MonsterType)monstersF, dyingWithAnger + STATS_DEAD_COUNT_ENEMY_FLYING_ANGRY);
+            PrefsWriter.SetValueCSPM("OwnedIt_" + (MonsterType)monstersF, ownedIt + STATS_KILL_COUNT_ENEMY_FlYING);
         }
 
         // The reset runs even when all three slots are -1, so that session's angry and kill counts
@@ -1279,14 +1279,14 @@ public class AchievementManager
     /// </summary>
     public static void PlayerDeadLoadingTipsUpdate(PlayerType pt)
     {
-        int valueCSPM = PrefsWriter.GetValueCSPM("deadManWalking_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], 0);
-        PrefsWriter.SetValueCSPM("deadManWalking_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], valueCSPM + 1);
+        int deadCount = PrefsWriter.GetValueCSPM("deadManWalking_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], 0);
+        PrefsWriter.SetValueCSPM("deadManWalking_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], deadCount + 1);
     }
 
     public static void PlayerUsedLoadingTipsUpdate(PlayerType pt)
     {
-        int valueCSPM = PrefsWriter.GetValueCSPM("UserUsed_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], 0);
-        PrefsWriter.SetValueCSPM("UserUsed_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], valueCSPM + 1);
+        int usedCount = PrefsWriter.GetValueCSPM("UserUsed_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], 0);
+        PrefsWriter.SetValueCSPM("UserUsed_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], usedCount + 1);
     }
 
     /// <summary>
@@ -1295,7 +1295,7 @@ public class AchievementManager
     /// </summary>
     public static void PlayerKillLoadingTipsUpdate(PlayerType pt)
     {
-        int valueCSPM = PrefsWriter.GetValueCSPM("KillerOnTheRoad_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], 0);
-        PrefsWriter.SetValueCSPM("KillerOnTheRoad_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], valueCSPM + pt.STATS_KILL_COUNT);
+        int killCount = PrefsWriter.GetValueCSPM("KillerOnTheRoad_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], 0);
+        PrefsWriter.SetValueCSPM("KillerOnTheRoad_" + GConst.CHARACTER_NAMES[(int)pt.PlayerCharacterType], killCount + pt.STATS_KILL_COUNT);
     }
 }
