@@ -292,8 +292,8 @@ public class MultiPlayerGCBeanstalk : MultiPlayerGC
 
 						AchievementManager.AchConsecutiveVersusCheck(1);
 
-						int versusWins = AchievementManager.AchTotalVersusCheck(1);
-						Achievements.PostLeaderboardResult(Achievements.Leaderboard.TotalOnlineVersusWins, versusWins);
+						int totalVersusWins = AchievementManager.AchTotalVersusCheck(1);
+						Achievements.PostLeaderboardResult(Achievements.Leaderboard.TotalOnlineVersusWins, totalVersusWins);
 					}
 					else
 					{

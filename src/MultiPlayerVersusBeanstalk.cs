@@ -50,19 +50,19 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 		this.UpdateInGameMuffinCount();
 		while (base.gameObject.active)
 		{
-			foreach (PlayerController playerController2 in this.playerControllers)
+			foreach (PlayerController playerController in this.playerControllers)
 			{
-				if (playerController2.HadFirstJumped)
+				if (playerController.HadFirstJumped)
 				{
 					// Height is measured from the spawn height, so a player standing at spawn
 					// reads 0. For example, y = 10.5915878 gives 10.0 m.
-					float num = playerController2.XForm.position.y - 0.5915878f;
-					if (num > this.heightReachedPerPlayer[playerController2])
+					float height = playerController.XForm.position.y - initialHeight;
+					if (height > this.heightReachedPerPlayer[playerController])
 					{
-						this.heightReachedPerPlayer[playerController2] = num;
-						if (this.maxHeightReached < num)
+						this.heightReachedPerPlayer[playerController] = height;
+						if (this.maxHeightReached < height)
 						{
-							this.maxHeightReached = num;
+							this.maxHeightReached = height;
 							// A player has already died and this climber has just passed the best
 							// height. That decides the round, so the round is ended here on every
 							// machine.
@@ -70,26 +70,26 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 							{
 								// Only the owner of this player sends its height. The server sends
 								// to the clients, and a client sends to the server.
-								if (!playerController2.IsRemote)
+								if (!playerController.IsRemote)
 								{
 									if (Network.isServer)
 									{
 										this.NView.RPC("SetRemoteHeightRPC", RPCMode.Others, new object[]
 										{
-											this.heightReachedPerPlayer[playerController2]
+											this.heightReachedPerPlayer[playerController]
 										});
 									}
 									else
 									{
 										this.NView.RPC("SetRemoteHeightRPC", RPCMode.Server, new object[]
 										{
-											this.heightReachedPerPlayer[playerController2]
+											this.heightReachedPerPlayer[playerController]
 										});
 									}
 								}
 								this.NView.RPC("DeactivatePlayerRPC", RPCMode.All, new object[]
 								{
-									playerController2.PlayerID
+									playerController.PlayerID
 								});
 								this.ShowDeathScreen();
 							}
@@ -117,10 +117,10 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 		{
 			// Only the server chooses a module (passing -1). The index it gets back is sent to the
 			// others, so every machine spawns the same section.
-			int num = this.gc.LevelModuleController.SpawnModule(-1);
+			int index = this.gc.LevelModuleController.SpawnModule(-1);
 			this.NView.RPC("SpawnPlatformRPC", RPCMode.Others, new object[]
 			{
-				num
+				index
 			});
 		}
 	}
@@ -234,11 +234,11 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 		// Everyone is deactivated and the round ends.
 		if (this.heightReachedPerPlayer[playerController] < this.maxHeightReached)
 		{
-			foreach (PlayerController playerController2 in this.playerControllers)
+			foreach (PlayerController p in this.playerControllers)
 			{
-				this.DeactivatePlayerRPC(playerController2.PlayerID);
-				playerController2.DetonateEggsAndMines();
-				DebugMuffin.LogSelneren("deactivating: " + playerController2.name);
+				this.DeactivatePlayerRPC(p.PlayerID);
+				p.DetonateEggsAndMines();
+				DebugMuffin.LogSelneren("deactivating: " + p.name);
 			}
 			this.ShowDeathScreen();
 		}
@@ -283,11 +283,11 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 			this.loadedPlayers.Remove(playerController);
 			if (this.heightReachedPerPlayer[playerController] < this.maxHeightReached)
 			{
-				foreach (PlayerController playerController2 in this.playerControllers)
+				foreach (PlayerController p in this.playerControllers)
 				{
-					this.DeactivatePlayerRPC(playerController2.PlayerID);
-					playerController2.DetonateEggsAndMines();
-					DebugMuffin.LogSelneren("deactivating: " + playerController2.name);
+					this.DeactivatePlayerRPC(p.PlayerID);
+					p.DetonateEggsAndMines();
+					DebugMuffin.LogSelneren("deactivating: " + p.name);
 				}
 				this.ShowDeathScreen();
 			}
@@ -331,14 +331,14 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 
 	protected override void ComputeScore()
 	{
-		bool flag = false;
-		// On an exact tie, flag stops either player from being credited, even though both heights
+		bool isDraw = false;
+		// On an exact tie, isDraw stops either player from being credited, even though both heights
 		// equal maxHeightReached.
 		if (this.heightReachedPerPlayer[this.gc.playerController] == this.heightReachedPerPlayer[this.RemotePlayerController])
 		{
 			this.gc.popUpSystem.AddSimpleMessage(Language.Instance.GetText("DRAW"), new EventHandler(this.OnGoingSoloDismiss), this.gc.popUpSystem.popupSimple, false);
 			this.gc.popUpSystem.ShowAllMessages();
-			flag = true;
+			isDraw = true;
 		}
 		else if (this.heightReachedPerPlayer[this.gc.playerController] > this.heightReachedPerPlayer[this.RemotePlayerController])
 		{
@@ -354,26 +354,24 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 		foreach (PlayerController playerController in this.playerControllers)
 		{
 			// The round winner is the player whose height equals maxHeightReached.
-			if (!flag && this.heightReachedPerPlayer[playerController] == this.maxHeightReached)
+			if (!isDraw && this.heightReachedPerPlayer[playerController] == this.maxHeightReached)
 			{
-				Dictionary<PlayerController, int> dictionary;
-				PlayerController key;
-				(dictionary = this.versusWins)[key = playerController] = dictionary[key] + 1;
+				this.versusWins[playerController]++;
 				// Once a player reaches the match target, every win count and the round number are
 				// reset, which starts a new match.
 				if (this.versusWins[playerController] >= this.matchesNeededToWin)
 				{
-					string text = (!playerController.IsRemote) ? Language.Instance.GetText("YOU_WIN") : Language.Instance.GetText("YOU_LOSE");
-					this.gc.popUpSystem.AddPopupWithButtonsMessage(text, new EventHandler[]
+					string title = (!playerController.IsRemote) ? Language.Instance.GetText("YOU_WIN") : Language.Instance.GetText("YOU_LOSE");
+					this.gc.popUpSystem.AddPopupWithButtonsMessage(title, new EventHandler[]
 					{
 						new EventHandler(this.OnRematchClicked),
 						new EventHandler(this.OnNewStageClicked),
 						new EventHandler(this.OnbuttonQuitYesPressed)
 					}, this.gc.popUpSystem.popupWithThreeButtons, this.gc.soundPop);
 					this.gc.popUpSystem.ShowAllMessages();
-					foreach (PlayerController key2 in this.playerControllers)
+					foreach (PlayerController pp in this.playerControllers)
 					{
-						this.versusWins[key2] = 0;
+						this.versusWins[pp] = 0;
 					}
 					this.roundNumber = 1;
 				}
@@ -396,11 +394,11 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 		this.maxHeightReached = 0f;
 		this.heightReached = 0f;
 		this.maxCollectedMuffins = 0;
-		foreach (PlayerController key in this.playerControllers)
+		foreach (PlayerController pc in this.playerControllers)
 		{
-			this.heightReachedPerPlayer[key] = 0f;
-			this.muffinsPerPlayer[key] = 0;
-			this.newDiedMethodCalled[key] = false;
+			this.heightReachedPerPlayer[pc] = 0f;
+			this.muffinsPerPlayer[pc] = 0;
+			this.newDiedMethodCalled[pc] = false;
 		}
 		this.UpdateInGameMuffinCount();
 		// Only the server resets the level modules. It tells the others to reset before it
@@ -481,10 +479,10 @@ public class MultiPlayerVersusBeanstalk : MultiPlayerVersus
 	{
 		// The high score is stored as an int, so the height is floored before it is compared. For
 		// example, 12.7 does not beat a stored 12.
-		float num = (float)PrefsWriter.GetValueCSPM<int>("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), 0);
-		if (Mathf.FloorToInt(height) > num)
+		float currentHighScore = PrefsWriter.GetValueCSPM<int>("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), 0);
+		if (Mathf.FloorToInt(height) > currentHighScore)
 		{
-			num = height;
+			currentHighScore = height;
 			Achievements.PostLeaderboardResult(Achievements.Leaderboard.TotalMuffinsOnLevelBeanstalk, Mathf.FloorToInt(height));
 			PrefsWriter.SetValueCSPM<int>("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), Mathf.FloorToInt(height));
 			return true;
