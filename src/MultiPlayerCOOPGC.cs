@@ -32,19 +32,19 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 	/// </summary>
 	public override void PlayerTouchedMuffinGC(byte[] bytes)
 	{
-		string[] operators = StringUtils.GetStringParamsFromBytes(bytes);
-		if(operators == null || operators.Length < 8)
+		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
+		if(strings == null || strings.Length < 8)
 		{ return; }
-		int pID = int.Parse(operators[0]);
-		int newCharacter = int.Parse(operators[6]);
-		int spawnPointIndex = int.Parse(operators[7]);
+		int pID = int.Parse(strings[0]);
+		int newCharacter = int.Parse(strings[6]);
+		int spawnPointIndex = int.Parse(strings[7]);
 		if(!IsValidIndex(pID, playerControllers.Count))
 		{ return; }
 		if(!IsValidIndex(newCharacter, ((ICollection)playerControllers[pID].characters).Count))
 		{ return; }
 		if(!IsValidIndex(spawnPointIndex, inst.muffinSpawnPositions.Items.Count))
 		{ return; }
-		PlayerTouchedMuffinRPC(pID, int.Parse(operators[1]),  float.Parse(operators[2], CultureInfo.InvariantCulture), float.Parse(operators[3], CultureInfo.InvariantCulture), float.Parse(operators[4], CultureInfo.InvariantCulture), int.Parse(operators[5]),  newCharacter,  spawnPointIndex );
+		PlayerTouchedMuffinRPC(pID, int.Parse(strings[1]),  float.Parse(strings[2], CultureInfo.InvariantCulture), float.Parse(strings[3], CultureInfo.InvariantCulture), float.Parse(strings[4], CultureInfo.InvariantCulture), int.Parse(strings[5]),  newCharacter,  spawnPointIndex );
 	}
 	
 	private static bool IsValidIndex(int index, int count)
@@ -54,13 +54,13 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 	
 	public void PlayerTouchedGiftGCCOOP(byte[] bytes)
 	{
-		string[] operators = StringUtils.GetStringParamsFromBytes(bytes);
-		if(operators == null || operators.Length < 2)
+		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
+		if(strings == null || strings.Length < 2)
 		{ return; }
-		int pID = int.Parse(operators[0]);
+		int pID = int.Parse(strings[0]);
 		if(!IsValidIndex(pID, playerControllers.Count))
 		{ return; }
-		PlayerTouchedGiftRPC(pID,  int.Parse(operators[1]) );
+		PlayerTouchedGiftRPC(pID,  int.Parse(strings[1]) );
 	}
 	
 	[RPC] 
@@ -111,12 +111,12 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 				if(remainingMuffin.transform.parent == pc.transform)
 				{
 					MuffinSpawnPoint msp = GetValidMuffinSpawnPositionWhenDie(remainingMuffin, true );
-					Vector3 vector = GetSpawnPoint(msp);					
-					int remainingMuffinIndex = inst.GetMuffinTypeForPlayerController(pc);						
+					Vector3 spawnPointPos = GetSpawnPoint(msp);					
+					int muffinType = inst.GetMuffinTypeForPlayerController(pc);						
 					int indexOfMSP = inst.muffinSpawnPositions.Items.IndexOf(msp);					
 					TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("SpawnMuffinGC", 
-					                                                      StringUtils.GetBytesFromParams(new object[]{remainingMuffinIndex, remainingMuffin.PoolIndex, vector.x, vector.y, vector.z, indexOfMSP  }), true);
-					SpawnMuffinRPC(remainingMuffinIndex, remainingMuffin.PoolIndex, vector.x, vector.y, vector.z,indexOfMSP  );					
+					                                                      StringUtils.GetBytesFromParams(new object[]{muffinType, remainingMuffin.PoolIndex, spawnPointPos.x, spawnPointPos.y, spawnPointPos.z, indexOfMSP  }), true);
+					SpawnMuffinRPC(muffinType, remainingMuffin.PoolIndex, spawnPointPos.x, spawnPointPos.y, spawnPointPos.z,indexOfMSP  );					
 				}
 			}
 		 
@@ -265,16 +265,16 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 	{	
 		// The key is per level, so level 3 gives "OnlineCoopScore3". The stored best only ever
 		// rises, and the local player's count is used as the score.
-		string levelScore = "OnlineCoopScore" + PrefsWriter.GetValue<int>("LevelToLoad", 0);
+		string highScoreKey = "OnlineCoopScore" + PrefsWriter.GetValue<int>("LevelToLoad", 0);
 	
 		int newScore =  muffinsPerPlayer[gc.playerController];
-		if(PrefsWriter.GetValue<int>(levelScore, 0)	< newScore)	
+		if(PrefsWriter.GetValue<int>(highScoreKey, 0)	< newScore)	
 		{
-				PrefsWriter.SetValue<int>(levelScore, newScore);
+				PrefsWriter.SetValue<int>(highScoreKey, newScore);
 		} 
 	
 		gc.pauseMenuController.currentScore.SetText((Language.Instance.GetText("SCORE") + " " +  newScore + "   " +
-	                                            Language.Instance.GetText("HIGH_SCORE") + " " +  PrefsWriter.GetValue<int>(levelScore, 0) ) ,true);
+	                                            Language.Instance.GetText("HIGH_SCORE") + " " +  PrefsWriter.GetValue<int>(highScoreKey, 0) ) ,true);
 	}
 	
 	/// <summary>
@@ -391,17 +391,17 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 		InitializeMusicManager();
 		gc.pauseMenuController.ShowPerkSelectionMenu();
 		
-		string levelScore = "OnlineCoopScore" + PrefsWriter.GetValue<int>("LevelToLoad", 0);		
+		string highScoreKey = "OnlineCoopScore" + PrefsWriter.GetValue<int>("LevelToLoad", 0);		
 		int newScore = muffinsPerPlayer[gc.playerController];
 		
-		if(PrefsWriter.GetValue<int>(levelScore, 0) < newScore)	
+		if(PrefsWriter.GetValue<int>(highScoreKey, 0) < newScore)	
 		{	
-			PrefsWriter.SetValue<int>(levelScore, newScore);	
+			PrefsWriter.SetValue<int>(highScoreKey, newScore);	
 		}
 		
 		gc.pauseMenuController.scorePlayerRed.transform.parent.gameObject.SetActiveRecursively(false);	
 		gc.pauseMenuController.currentScore.SetText((Language.Instance.GetText("SCORE") + " " +  muffinsPerPlayer[gc.playerController] + "   " +
-	                                            Language.Instance.GetText("HIGH_SCORE") + " " + PrefsWriter.GetValue<int>(levelScore, 0) ) ,true);				
+	                                            Language.Instance.GetText("HIGH_SCORE") + " " + PrefsWriter.GetValue<int>(highScoreKey, 0) ) ,true);				
 		
 		gc.pauseMenuController.playerLevelText.transform.localPosition = gc.pauseMenuController.playerLevelTextPositionInMultiplayer.localPosition;
 	}
@@ -445,9 +445,9 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 		{  StartSpawningEnemies(); }
 		DeactivateEnemies ();		
 		ConfigureMuffins();
-		bool hasUnlockedNewCharacters = PrepareToEnterDeathScreen();		
+		bool newHighScore = PrepareToEnterDeathScreen();		
 		ShowPerkSelectionMenu();
-		ShowHighScoreIfNecessary(hasUnlockedNewCharacters);
+		ShowHighScoreIfNecessary(newHighScore);
 
 		if(isOnlineMultiplayerServer)
 		{ StopCoroutine("SyncEnemies"); StartCoroutine("SyncEnemies"); }
@@ -518,13 +518,13 @@ internal class MultiPlayerCOOPGC : MultiPlayerGC
 	{
 		aMuffin.gameObject.SetActiveRecursively(false);
 		MuffinSpawnPoint msp = GetValidMuffinSpawnPosition(aMuffin, pickUpItsOwn);	
-		Vector3 vector = GetSpawnPoint(msp);		
+		Vector3 spawnPointPos = GetSpawnPoint(msp);		
 		int newRandomCharacterType = (int)GetNewRandomCharacterType(aPC);
 		int newMuffinIndex = inst.muffinPools[0].GetNextObject().PoolIndex;
 		int indexOfMSP = inst.muffinSpawnPositions.Items.IndexOf(msp);
 		TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("PlayerTouchedMuffinGC", 
-		                                                      StringUtils.GetBytesFromParams(new object[]{aPC.PlayerID, aMuffin.PoolIndex, vector.x, vector.y, vector.z, newMuffinIndex, newRandomCharacterType, indexOfMSP }), true);
-		PlayerTouchedMuffinRPC(aPC.PlayerID, aMuffin.PoolIndex, vector.x, vector.y, vector.z, newMuffinIndex, newRandomCharacterType , indexOfMSP);
+		                                                      StringUtils.GetBytesFromParams(new object[]{aPC.PlayerID, aMuffin.PoolIndex, spawnPointPos.x, spawnPointPos.y, spawnPointPos.z, newMuffinIndex, newRandomCharacterType, indexOfMSP }), true);
+		PlayerTouchedMuffinRPC(aPC.PlayerID, aMuffin.PoolIndex, spawnPointPos.x, spawnPointPos.y, spawnPointPos.z, newMuffinIndex, newRandomCharacterType , indexOfMSP);
 	}	
 
 	/// <summary>

@@ -28,8 +28,8 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 
 	public override void PlayerTouchedMuffinGC(byte[] bytes)
 	{
-		string[] stringParamsFromBytes = StringUtils.GetStringParamsFromBytes(bytes);
-		this.PlayerTouchedMuffinRPC(int.Parse(stringParamsFromBytes[0]), int.Parse(stringParamsFromBytes[1]), float.Parse(stringParamsFromBytes[2], CultureInfo.InvariantCulture), float.Parse(stringParamsFromBytes[3], CultureInfo.InvariantCulture), float.Parse(stringParamsFromBytes[4], CultureInfo.InvariantCulture), int.Parse(stringParamsFromBytes[5]), int.Parse(stringParamsFromBytes[6]), int.Parse(stringParamsFromBytes[7]));
+		string[] strings = StringUtils.GetStringParamsFromBytes(bytes);
+		this.PlayerTouchedMuffinRPC(int.Parse(strings[0]), int.Parse(strings[1]), float.Parse(strings[2], CultureInfo.InvariantCulture), float.Parse(strings[3], CultureInfo.InvariantCulture), float.Parse(strings[4], CultureInfo.InvariantCulture), int.Parse(strings[5]), int.Parse(strings[6]), int.Parse(strings[7]));
 	}
 
 	[RPC]
@@ -94,7 +94,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	protected void PlayerTouchedMuffinRPC(int pID, int mID, float x, float y, float z, int newMID, int newCharacter, int spawnPointIndex)
 	{
 		PlayerController playerController = this.playerControllers[pID];
-		MuffinScript muffinForPlayerController = this.inst.GetMuffinForPlayerController(playerController);
+		MuffinScript pickedMuffin = this.inst.GetMuffinForPlayerController(playerController);
 		if (this.gc.Diablo)
 		{
 			this.gc.Diablo.OneMuffinWasPicked();
@@ -110,7 +110,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 			((Bull)playerController.CurrentPlayerType).PreviousPlayerCharacterType = (PlayerType.CharacterType)newCharacter;
 			if (playerController.IsLocal)
 			{
-				Instantiator.Instance.SpawnFloatingText(muffinForPlayerController.transform.position + Vector3.up * 2f, Language.Instance.GetText("CHARACTER_NAME_" + newCharacter));
+				Instantiator.Instance.SpawnFloatingText(pickedMuffin.transform.position + Vector3.up * 2f, Language.Instance.GetText("CHARACTER_NAME_" + newCharacter));
 			}
 		}
 		else
@@ -123,7 +123,7 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 			{
 				VoiceManager.PlayLadyTaunt(playerController.AudioSource, playerController.characters[newCharacter].soundAppear);
 			}
-			Instantiator.Instance.SpawnScoreText(muffinForPlayerController.transform.position, 30);
+			Instantiator.Instance.SpawnScoreText(pickedMuffin.transform.position, 30);
 			if (base.FirstMuffin())
 			{
 				AchievementManager.AchFirstMuffinVersusCheck();
@@ -265,18 +265,17 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 			this.deadPlayers = 0;
 			if (this.isOnlineMultiplayerServer)
 			{
-				int value = 0;
 				TestGCWithRPC.Instance.SendMessageToAllPeersWithBytes("SetScoreGC", StringUtils.GetBytesFromParams(new object[]
 				{
 					0,
-					value
+					0
 				}), true);
 			}
 			base.StopCoroutine("WaitForRemotePlayerToBeReadyToRestart");
 			base.StartCoroutine("WaitForRemotePlayerToBeReadyToRestart");
-			foreach (PlayerController key in this.playerControllers)
+			foreach (PlayerController pc in this.playerControllers)
 			{
-				this.muffinsPerPlayer[key] = 0;
+				this.muffinsPerPlayer[pc] = 0;
 			}
 		}
 	}
@@ -341,8 +340,8 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 
 	public override void ShowGUI()
 	{
-		Transform parent = this.gc.playerLivesUI[0].transform.parent;
-		parent.localPosition = this.gc.initialPlayerLivesParentPosition;
+		Transform playerLivesUIParent = this.gc.playerLivesUI[0].transform.parent;
+		playerLivesUIParent.localPosition = this.gc.initialPlayerLivesParentPosition;
 		if (this.gc.ChristmasLevelLoaded)
 		{
 			this.gc.inGameMuffinIcon.renderer.material = this.gc.muffinIconMaterials[3];
@@ -371,9 +370,9 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 		}
 		this.DeactivateEnemies();
 		this.ConfigureMuffins();
-		bool aIsForCheatMode = this.PrepareToEnterDeathScreen();
+		bool newHighScore = this.PrepareToEnterDeathScreen();
 		this.ShowPerkSelectionMenu();
-		this.ShowHighScoreIfNecessary(aIsForCheatMode);
+		this.ShowHighScoreIfNecessary(newHighScore);
 		if (this.isOnlineMultiplayerServer)
 		{
 			base.StopCoroutine("SyncEnemies");
@@ -434,18 +433,18 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	/// </summary>
 	protected override void AttachMuffinRadarDots()
 	{
-		int index;
+		int muffinsOwner;
 		if (this.isOnlineMultiplayerServer)
 		{
-			index = 0;
+			muffinsOwner = 0;
 		}
 		else
 		{
-			index = 1;
+			muffinsOwner = 1;
 		}
-		foreach (MuffinScript component in this.inst.muffinPools[index].Items)
+		foreach (MuffinScript muffin in this.inst.muffinPools[muffinsOwner].Items)
 		{
-			this.gc.AttachRadarDotToTransform(component.transform, this.gc.muffinRadarDotTransform, this.gc.muffinRadarDot);
+			this.gc.AttachRadarDotToTransform(muffin.transform, this.gc.muffinRadarDotTransform, this.gc.muffinRadarDot);
 		}
 	}
 
@@ -538,15 +537,15 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 		// the ground.
 		while (!GamePlayController.Instance.playerController.HadFirstJumped && !this.RemotePlayerController.HadFirstJumped)
 		{
-			foreach (PlayerController key in this.playerControllers)
+			foreach (PlayerController pc in this.playerControllers)
 			{
-				this.heightReachedPerPlayer[key] = 0f;
+				this.heightReachedPerPlayer[pc] = 0f;
 			}
 			yield return null;
 		}
-		foreach (PlayerController key2 in this.playerControllers)
+		foreach (PlayerController pc in this.playerControllers)
 		{
-			this.heightReachedPerPlayer[key2] = 0f;
+			this.heightReachedPerPlayer[pc] = 0f;
 			DebugMuffin.LogSelneren("Resetting height");
 		}
 		this.UpdateInGameMuffinCount();
@@ -556,15 +555,13 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 			{
 				if (playerController.HadFirstJumped)
 				{
-					float y = playerController.XForm.position.y;
-					float initialHeight = MultiPlayerGCBeanstalk.initialHeight;
-					float num = y - initialHeight;
-					if (num > this.heightReachedPerPlayer[playerController])
+					float height = playerController.XForm.position.y - MultiPlayerGCBeanstalk.initialHeight;
+					if (height > this.heightReachedPerPlayer[playerController])
 					{
-						this.heightReachedPerPlayer[playerController] = num;
-						if (this.maxHeightReached < num)
+						this.heightReachedPerPlayer[playerController] = height;
+						if (this.maxHeightReached < height)
 						{
-							this.maxHeightReached = num;
+							this.maxHeightReached = height;
 						}
 					}
 				}
@@ -613,8 +610,8 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	/// </summary>
 	protected void LocalPlayerWithIDCollectedMuffin(int muffinType, int muffinIndex, float x, float y, float z, int muffinToDeactivate, int aPlayerID, int spawnPointIndex)
 	{
-		MuffinScript muffinScript = this.inst.muffinPools[muffinType][muffinToDeactivate];
-		muffinScript.gameObject.SetActiveRecursively(false);
+		MuffinScript muffin = this.inst.muffinPools[muffinType][muffinToDeactivate];
+		muffin.gameObject.SetActiveRecursively(false);
 		if (this.firstMuffinToSpawn == null)
 		{
 			this.firstMuffinToSpawn = new MultiPlayerCOOPGCBeanstalk.MuffinToSPawn(muffinType, this.inst.muffinSpawnPositions.Items[spawnPointIndex], spawnPointIndex);
@@ -629,8 +626,8 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 		{
 			this.firstMuffinToSpawn = null;
 		}
-		PlayerController key = this.playerControllers[aPlayerID];
-		this.muffinsPerPlayer[key]++;
+		PlayerController playerToIncrease = this.playerControllers[aPlayerID];
+		this.muffinsPerPlayer[playerToIncrease]++;
 		this.UpdateInGameMuffinCount();
 	}
 
@@ -672,9 +669,9 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	protected override void ComputeScore()
 	{
 		Instantiator.Instance.ResetEnemySpawner = true;
-		foreach (PlayerController key in this.playerControllers)
+		foreach (PlayerController pc in this.playerControllers)
 		{
-			this.muffinsPerPlayer[key] = 0;
+			this.muffinsPerPlayer[pc] = 0;
 		}
 	}
 
@@ -780,8 +777,8 @@ internal class MultiPlayerCOOPGCBeanstalk : MultiPlayerGCBeanstalk
 	/// </summary>
 	private Vector3 GetSpawnPoint(MuffinSpawnPoint sp)
 	{
-		Vector3 v = UnityEngine.Random.onUnitSphere * sp.spawnPointRadius;
-		return sp.transform.position + new Vector3(v.x, v.y, 0f);
+		Vector3 randomVector = UnityEngine.Random.onUnitSphere * sp.spawnPointRadius;
+		return sp.transform.position + new Vector3(randomVector.x, randomVector.y, 0f);
 	}
 
 	public MuffinSpawnPoint GetFirstTimeValidMuffinSpawnPosition()

@@ -141,7 +141,7 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
         {
             ((Bull)pc.CurrentPlayerType).PreviousPlayerCharacterType = (PlayerType.CharacterType)newCharacter;
             if (!pc.IsRemote)
-                Instantiator.Instance.SpawnFloatingText(m.transform.position + Vector3.up * 2, Language.Instance.GetText("CHARACTER_NAME_" + (int)newCharacter));
+                Instantiator.Instance.SpawnFloatingText(m.transform.position + Vector3.up * 2, Language.Instance.GetText("CHARACTER_NAME_" + newCharacter));
         }
         else
         {
@@ -263,17 +263,17 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
         // The high score is saved per level, keyed by the LevelToLoad pref. It is only raised,
         // never lowered. The score shown is the local player's muffin count, and the aScore
         // parameter is not used.
-        string larcsKey = "LocalCoopScore" + PrefsWriter.GetValue("LevelToLoad", 0);
+        string highScoreKey = "LocalCoopScore" + PrefsWriter.GetValue("LevelToLoad", 0);
         int currCoopScore = muffinsPerPlayer[gc.playerController];
         
-		if (PrefsWriter.GetValue(larcsKey, 0) < currCoopScore)
-			PrefsWriter.SetValue(larcsKey, currCoopScore);
+		if (PrefsWriter.GetValue(highScoreKey, 0) < currCoopScore)
+			PrefsWriter.SetValue(highScoreKey, currCoopScore);
         
         gc.pauseMenuController.currentScore.SetText(
             Language.Instance.GetText("SCORE") + " " +
             currCoopScore + "   " +
             Language.Instance.GetText("HIGH_SCORE") + " " +
-			PrefsWriter.GetValue(larcsKey, 0)
+			PrefsWriter.GetValue(highScoreKey, 0)
             );
 	}
 
@@ -431,13 +431,13 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
 
         gc.pauseMenuController.ShowPerkSelectionMenu();
         
-        string larcsKey = "LocalCoopScore" + PrefsWriter.GetValue("LevelToLoad", 0);
+        string highScoreKey = "LocalCoopScore" + PrefsWriter.GetValue("LevelToLoad", 0);
         // The same high score rule as SetScoreRPC is applied when the perk menu opens between
         // lives or rounds.
         int currCoopScore = muffinsPerPlayer[gc.playerController];
         
-        if (PrefsWriter.GetValue(larcsKey, 0) < currCoopScore)
-            PrefsWriter.SetValue(larcsKey, currCoopScore);
+        if (PrefsWriter.GetValue(highScoreKey, 0) < currCoopScore)
+            PrefsWriter.SetValue(highScoreKey, currCoopScore);
         
         gc.pauseMenuController.scorePlayerRed.transform.parent.gameObject.SetActiveRecursively(false);
 
@@ -445,7 +445,7 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
             Language.Instance.GetText("SCORE") + " " +
             currCoopScore + "   " +
             Language.Instance.GetText("HIGH_SCORE") + " " +
-            PrefsWriter.GetValue(larcsKey, 0)
+            PrefsWriter.GetValue(highScoreKey, 0)
             );
         
         gc.pauseMenuController.playerLevelText.transform.localPosition = gc.pauseMenuController.playerLevelTextPositionInMultiplayer.localPosition;
@@ -512,10 +512,10 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
         ConfigureMuffins();
 
         // This must be read before ShowPerkSelectionMenu, which updates the saved high score.
-        bool enterDeathScreen = PrepareToEnterDeathScreen();
+        bool newHighScore = PrepareToEnterDeathScreen();
 
         ShowPerkSelectionMenu();
-        ShowHighScoreIfNecessary(enterDeathScreen);
+        ShowHighScoreIfNecessary(newHighScore);
 
         GeneralPurposeVariables.CanReceiveCloudUpdates = true;
     }
@@ -594,9 +594,9 @@ public class MultiPlayerCOOPLocal : MultiPlayerVersus
         if (firstMuffinToSpawn == null)
 	    { 
 	    	//obtain a refference to the first muffin
-			MuffinScript noCoinCol = inst.muffinPools[muffinType][muffinToDeactivate];
+			MuffinScript muffin = inst.muffinPools[muffinType][muffinToDeactivate];
 			
-            noCoinCol.gameObject.SetActiveRecursively(false);
+            muffin.gameObject.SetActiveRecursively(false);
             
             //save the position where the first muffin was collected
             firstMuffinToSpawn = new MuffinToSPawn(muffinType, x, y, z, inst.muffinSpawnPositions.Items[spawnPointIndex], spawnPointIndex);

@@ -130,8 +130,8 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 			pController.ChangeWeaponRPC(newCharacter);
 		}
 
-		if(!pController.IsRemote && pController.characters[(int)newCharacter].soundAppear != null) {
-			VoiceManager.PlayLadyTaunt(pController.AudioSource,pController.characters[(int)newCharacter].soundAppear);
+		if(!pController.IsRemote && pController.characters[newCharacter].soundAppear != null) {
+			VoiceManager.PlayLadyTaunt(pController.AudioSource,pController.characters[newCharacter].soundAppear);
 		}
 
 		if(!pController.IsRemote) {
@@ -234,19 +234,19 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 				aMuffin.gameObject.SetActiveRecursively(false);
 
 				MuffinSpawnPoint msp = GetValidMuffinSpawnPosition(aMuffin,true);
-				int random = (int)GetNewRandomCharacterType(aPC);
+				int newRandomCharacter = (int)GetNewRandomCharacterType(aPC);
 
-				NView.RPC("PlayerTouchedMuffinRPC",RPCMode.All,aPC.PlayerID,aMuffin.PoolIndex,0f,0f,0f,inst.muffinPools[0].GetNextObject().PoolIndex,random,inst.muffinSpawnPositions.Items.IndexOf(msp));
+				NView.RPC("PlayerTouchedMuffinRPC",RPCMode.All,aPC.PlayerID,aMuffin.PoolIndex,0f,0f,0f,inst.muffinPools[0].GetNextObject().PoolIndex,newRandomCharacter,inst.muffinSpawnPositions.Items.IndexOf(msp));
 			} else {
 				if(!aMuffin.Owner.Alive) {
 					aMuffin.gameObject.SetActiveRecursively(false);
 
 					MuffinSpawnPoint msp = GetValidMuffinSpawnPosition(aMuffin,false);
-					int random = (int)GetNewRandomCharacterType(aPC);
+					int newRandomCharacter = (int)GetNewRandomCharacterType(aPC);
 
 					// The pickup is sent under the owner's PlayerID, not the toucher's. The dead
 					// player's character and muffin count change, not the collector's.
-					NView.RPC("PlayerTouchedMuffinRPC",RPCMode.All,aMuffin.Owner.PlayerID,aMuffin.PoolIndex,0f,0f,0f,inst.muffinPools[0].GetNextObject().PoolIndex,random,inst.muffinSpawnPositions.Items.IndexOf(msp));
+					NView.RPC("PlayerTouchedMuffinRPC",RPCMode.All,aMuffin.Owner.PlayerID,aMuffin.PoolIndex,0f,0f,0f,inst.muffinPools[0].GetNextObject().PoolIndex,newRandomCharacter,inst.muffinSpawnPositions.Items.IndexOf(msp));
 					// On the Christmas level, grabbing a dead teammate's muffin respawns muffins
 					// but does not revive anyone.
 					if(!gc.ChristmasLevelLoaded) {
@@ -347,7 +347,7 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 	}
 
 	public override void ReadyToStartLevel() {
-		if((bool)gc.TutorialGUIManager) {
+		if(gc.TutorialGUIManager) {
 			gc.TutorialGUIManager.DeactivateAndDestroy();
 		}
 
@@ -364,9 +364,9 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 		ConfigureMuffins();
 
 		
-		bool anewHighScore = PrepareToEnterDeathScreen();
+		bool newHighScore = PrepareToEnterDeathScreen();
 		ShowPerkSelectionMenu();
-		ShowHighScoreIfNecessary(anewHighScore);
+		ShowHighScoreIfNecessary(newHighScore);
 		GeneralPurposeVariables.CanReceiveCloudUpdates = true;
 	}
 
@@ -399,15 +399,15 @@ public class MultiPlayerCOOPLocalBeanstalk : MultiPlayerVersusBeanstalk {
 	}
 
 	protected override void AttachMuffinRadarDots() {
-		int randomMuffinIndex;
+		int muffinsOwner;
 		// Each side attaches radar dots only to the muffin pool it owns: the server gets pool 0
 		// and the client gets pool 1.
 		if(Network.isServer)
-			randomMuffinIndex = 0;
+			muffinsOwner = 0;
 		else
-		 	randomMuffinIndex = 1;
+		 	muffinsOwner = 1;
 
-		foreach(MuffinScript m in inst.muffinPools[randomMuffinIndex].Items) {
+		foreach(MuffinScript m in inst.muffinPools[muffinsOwner].Items) {
 			gc.AttachRadarDotToTransform(m.transform,gc.muffinRadarDotTransform,gc.muffinRadarDot);
 		}
 	}
