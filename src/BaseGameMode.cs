@@ -294,8 +294,8 @@ public class BaseGameMode : MonoBehaviour
 	public virtual void OnInstantiatorSpawnedEnemy(int enemyType, int enemyPoolIndex, int spawnPointIndex, bool angryEnemy)
 	{
 		int direction;
-		int spawnpointIndex = inst.GetSpawnPointIndexAndMovementDirection(spawnPointIndex, out direction);
-		inst.SpawnEnemySimple(enemyType, enemyPoolIndex, spawnpointIndex, direction, angryEnemy);
+		int chosenSpawnPointIndex = inst.GetSpawnPointIndexAndMovementDirection(spawnPointIndex, out direction);
+		inst.SpawnEnemySimple(enemyType, enemyPoolIndex, chosenSpawnPointIndex, direction, angryEnemy);
 	}
 
 	public virtual void OnLavaBallExplode(EnemyLavaBall enemyLavaBall)
@@ -311,9 +311,9 @@ public class BaseGameMode : MonoBehaviour
 		InitializeGamePlayController(aLevelSetUp);
 	}
 
-	public virtual void OnMineExploded(PlayerController ownerID, int PoolIndex)
+	public virtual void OnMineExploded(PlayerController owner, int poolIndex)
 	{
-		ownerID.DetonateMine(PoolIndex);
+		owner.DetonateMine(poolIndex);
 	}
 
 	public virtual void OnMuffinFallThroughHole(MuffinScript muffinScript)
@@ -407,7 +407,7 @@ public class BaseGameMode : MonoBehaviour
 	{
 	}
 
-	public virtual void OnPumpkinHitCollider(Pumpkin pumpkin, float p)
+	public virtual void OnPumpkinHitCollider(Pumpkin pumpkin, float newDir)
 	{
 	}
 

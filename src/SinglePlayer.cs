@@ -177,10 +177,10 @@ public class SinglePlayer : BaseGameMode
 		
 	}
 
-	public override void OnPumpkinHitCollider (Pumpkin pumpkin, float p)
+	public override void OnPumpkinHitCollider (Pumpkin pumpkin, float newDir)
 	{
 
-		pumpkin.ChangeDirectionLocal (p);
+		pumpkin.ChangeDirectionLocal (newDir);
 	}
 
 
@@ -212,8 +212,8 @@ public class SinglePlayer : BaseGameMode
 		}
 
 		gc.pauseMenuController.ShowPerkSelectionMenu ();
-		((Transform)gc.pauseMenuController.currentScore.transform.parent).gameObject.SetActiveRecursively (false);
-		((Transform)gc.pauseMenuController.scorePlayerRed.transform.parent).gameObject.SetActiveRecursively (false);
+		gc.pauseMenuController.currentScore.transform.parent.gameObject.SetActiveRecursively (false);
+		gc.pauseMenuController.scorePlayerRed.transform.parent.gameObject.SetActiveRecursively (false);
 		gc.pauseMenuController.playerLevelText.transform.localPosition = gc.pauseMenuController.PlayerLevelTextPositionInSinglePlayer;
 	}
 
@@ -246,7 +246,7 @@ public class SinglePlayer : BaseGameMode
 		DifficultyManager.LastRunMuffinsCollected = muffinsGathered;
 		// A true result means a new level high score, which is then shown in a popup with stars
 		// below.
-		bool mustSendCloudUpdate = gc.pauseMenuController.MuffinCountSet (muffinsGathered);
+		bool newHighScore = gc.pauseMenuController.MuffinCountSet (muffinsGathered);
 		MuffinsGatheredWithoutEnemyKill = 0;
 		AchievementManager.EnemyLoadingTipsUpdate();
 		AchievementManager.PlayerDeadLoadingTipsUpdate(aPC.CurrentPlayerType);
@@ -255,12 +255,12 @@ public class SinglePlayer : BaseGameMode
 		AchievementsCheck();
 		base.StartCoroutine ("SendAchievements");
 		if (DebugMuffin.StatsDebugEnabled ()) {
-			float val = PrefsWriter.GetValue <float> ("simpleXp" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 1).ToString (), 0f);
-			PrefsWriter.SetValue <float> ("simpleXp" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 1).ToString (), val + xpGathered);
+			float xp = PrefsWriter.GetValue <float> ("simpleXp" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 1).ToString (), 0f);
+			PrefsWriter.SetValue <float> ("simpleXp" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 1).ToString (), xp + xpGathered);
 		}
 		ShowPerkSelectionMenu ();
 
-		if (mustSendCloudUpdate) {
+		if (newHighScore) {
 			
 			// Show message for new highscore:
 				int starsEarned = DifficultyManager.StarsToShowBasedOnLevelHighscore (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2, PrefsWriter.GetValueCSPM <int> ("LevelHighScore_" + (GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2), 0));
@@ -331,7 +331,7 @@ public class SinglePlayer : BaseGameMode
 	public override void OnInstantiatorSpawnedEnemy (int enemyType, int enemyPoolIndex, int spawnPointIndex, bool angryEnemy)
 	{
 		int direction = 0;
-		int spawnpointIndex = Instantiator.Instance.GetSpawnPointIndexAndMovementDirection (spawnPointIndex, out direction);
+		int chosenSpawnPointIndex = Instantiator.Instance.GetSpawnPointIndexAndMovementDirection (spawnPointIndex, out direction);
 
 
 		// On the Halloween level, and at spawn point 1 on the Christmas level, the walking
@@ -349,13 +349,13 @@ public class SinglePlayer : BaseGameMode
 		// position: index 0 when the player is left of 0, otherwise 1.
 		if (GamePlayController.Instance.HaloweenLevelLoaded) {
 				if (GamePlayController.Instance.playerController.XForm.position.x < 0f) {
-						spawnpointIndex = 0;
+						chosenSpawnPointIndex = 0;
 				} else {
-						spawnpointIndex = 1;
+						chosenSpawnPointIndex = 1;
 				}	
 		}
 		
-		Instantiator.Instance.SpawnEnemySimple (enemyType, enemyPoolIndex, spawnpointIndex, direction, angryEnemy);
+		Instantiator.Instance.SpawnEnemySimple (enemyType, enemyPoolIndex, chosenSpawnPointIndex, direction, angryEnemy);
 	}
 
 
@@ -374,10 +374,10 @@ public class SinglePlayer : BaseGameMode
 
 
 
-	public override void OnMineExploded (PlayerController ownerID, int PoolIndex)
+	public override void OnMineExploded (PlayerController owner, int poolIndex)
 	{
 		
-		ownerID.DetonateMine (PoolIndex);
+		owner.DetonateMine (poolIndex);
 	}
 
 	public override void OnPlayerHitByEnemy (EnemyModel aEnemy, PlayerController aPC)
@@ -437,7 +437,7 @@ public class SinglePlayer : BaseGameMode
 			AudioUtils.PlaySoundClip (aPC.AudioSource, aPC.transformSound);
 			
 			
-			PlayerType.CharacterType newCharacter = GetNewRandomCharacterType ((PlayerController)aPC);
+			PlayerType.CharacterType newCharacter = GetNewRandomCharacterType (aPC);
 			if (gc.ChristmasLevelLoaded)
 			{
 				aPC.ShowSantaSack(false);
@@ -523,8 +523,7 @@ public class SinglePlayer : BaseGameMode
 			gc.SantaIsComingAnime.gameObject.SetActiveRecursively(true);
 			// Spawn point names are expected to end in "_<number>"; the number selects the
 			// matching "spawn" animation, and a name without it throws.
-			string name = inst.CurrentMuffinSpawnPoint.name.Split(new Char[] {'_'})[1];
-			int spawnpoint = int.Parse(name);
+			int spawnpoint = int.Parse(inst.CurrentMuffinSpawnPoint.name.Split(new Char[] {'_'})[1]);
 			gc.SantaIsComingAnime["spawn" + spawnpoint].time = 0;
 			gc.SantaIsComingAnime.Play("spawn" + spawnpoint);
 			if (gc.SoundSantaIsComing != null)
@@ -567,29 +566,29 @@ public class SinglePlayer : BaseGameMode
 		// Each checkpoint logs once per level; the stored value replaces the -1 default, and a
 		// check only fires within the minute just before the mark.
 		if (currTime > 29 && currTime < 30 && PrefsWriter.GetValue <float> ("time30" + thisLevel, -1f) == -1f) {
-			PrefsWriter.SetValue <float> ("time30" + thisLevel, (float)(xpGathered + otherXps) / currTime);
+			PrefsWriter.SetValue <float> ("time30" + thisLevel, (xpGathered + otherXps) / currTime);
 
-			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "30", Mathf.RoundToInt ((float)(xpGathered + otherXps) / currTime));
+			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "30", Mathf.RoundToInt ((xpGathered + otherXps) / currTime));
 			
 			
 		}
 		
 		if (currTime > 59 && currTime < 60 && PrefsWriter.GetValue <float> ("time60" + thisLevel, -1f) == -1f) {
-			PrefsWriter.SetValue <float> ("time60" + thisLevel, (float)(xpGathered + otherXps) / currTime);
+			PrefsWriter.SetValue <float> ("time60" + thisLevel, (xpGathered + otherXps) / currTime);
 
-			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "60", Mathf.RoundToInt ((float)(xpGathered + otherXps) / currTime));
+			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "60", Mathf.RoundToInt ((xpGathered + otherXps) / currTime));
 		}
 		
 		if (currTime > 119 && currTime < 120 && PrefsWriter.GetValue <float> ("time120" + thisLevel, -1f) == -1f) {
-			PrefsWriter.SetValue <float> ("time120" + thisLevel, (float)(xpGathered + otherXps) / currTime);
+			PrefsWriter.SetValue <float> ("time120" + thisLevel, (xpGathered + otherXps) / currTime);
 
-			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "120", Mathf.RoundToInt ((float)(xpGathered + otherXps) / currTime));
+			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "120", Mathf.RoundToInt ((xpGathered + otherXps) / currTime));
 		}
 		
 		if (currTime > 179 && currTime < 180 && PrefsWriter.GetValue <float> ("time180" + thisLevel, -1f) == -1f) {
-			PrefsWriter.SetValue <float> ("time180" + thisLevel, (float)(xpGathered + otherXps) / currTime);
+			PrefsWriter.SetValue <float> ("time180" + thisLevel, (xpGathered + otherXps) / currTime);
 
-			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "180", Mathf.RoundToInt ((float)(xpGathered + otherXps) / currTime));
+			Analytics.logEvent ("STATS", "LEVEL" + thisLevel, "XPRATIO", "180", Mathf.RoundToInt ((xpGathered + otherXps) / currTime));
 		}
 		
 		// Muffin milestones use else-if, so at most one of them is logged per call.
@@ -763,12 +762,12 @@ public class SinglePlayer : BaseGameMode
 			// multiplied, for example 100 xp at 1.5 gives 100 and 150.
 			if (GConst.LEVEL_DIFFICULTY_XP_MULTIPLIER [GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2] < 1.0f) {
 				// added together: clamp down
-				xpForThisLevelWithBonusAdded = Mathf.CeilToInt ((float)this.XpGathered * GConst.LEVEL_DIFFICULTY_XP_MULTIPLIER [GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2]);
+				xpForThisLevelWithBonusAdded = Mathf.CeilToInt (this.XpGathered * GConst.LEVEL_DIFFICULTY_XP_MULTIPLIER [GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2]);
 				xpForThisLevel = xpForThisLevelWithBonusAdded;
 			} else {
 				// seperate values, inGame uses original value:
 				xpForThisLevel = this.XpGathered;
-				xpForThisLevelWithBonusAdded = Mathf.CeilToInt ((float)xpForThisLevel * GConst.LEVEL_DIFFICULTY_XP_MULTIPLIER [GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2]);
+				xpForThisLevelWithBonusAdded = Mathf.CeilToInt (xpForThisLevel * GConst.LEVEL_DIFFICULTY_XP_MULTIPLIER [GamePlayController.Instance.LEVEL_ACTUALLY_LOADED - 2]);
 			}
 			
 			
@@ -777,11 +776,11 @@ public class SinglePlayer : BaseGameMode
 			// a multiplier of 1.3 adds 30.
 			if (GamePlayController.Instance.playerController.PrestigeModeLevel > 0) {
 				
-				xpForThisLevelWithBonusAdded +=  Mathf.CeilToInt ((float)this.XpGathered * GConst.PRESTIGE_MODE_MULTIPLIER [GamePlayController.Instance.playerController.PrestigeModeLevel - 1] - (float)this.XpGathered);               
+				xpForThisLevelWithBonusAdded +=  Mathf.CeilToInt (this.XpGathered * GConst.PRESTIGE_MODE_MULTIPLIER [GamePlayController.Instance.playerController.PrestigeModeLevel - 1] - this.XpGathered);               
 			}
 			
 			if (GamePlayController.Handler is MultiPlayerGC) {
-				xpForThisLevelWithBonusAdded +=  Mathf.CeilToInt ((float)this.XpGathered * 1.2f - (float)this.XpGathered);               
+				xpForThisLevelWithBonusAdded +=  Mathf.CeilToInt (this.XpGathered * 1.2f - this.XpGathered);               
 			}
 			
 			// count hard values, this is used for display:
@@ -905,9 +904,9 @@ public class SinglePlayer : BaseGameMode
 		
 		// A random offset inside the spawn point radius is applied in X and Y only; Z stays at the
 		// spawn point's depth.
-		var unitX = UnityEngine.Random.onUnitSphere * inst.CurrentMuffinSpawnPoint.spawnPointRadius;
+		var randomOffset = UnityEngine.Random.onUnitSphere * inst.CurrentMuffinSpawnPoint.spawnPointRadius;
 		
-		return inst.CurrentMuffinSpawnPoint.transform.position + new Vector3 (unitX.x, unitX.y, 0);
+		return inst.CurrentMuffinSpawnPoint.transform.position + new Vector3 (randomOffset.x, randomOffset.y, 0);
 	}
 
 	protected override IEnumerator SpawnFirstMuffin ()
@@ -1012,8 +1011,8 @@ public class SinglePlayer : BaseGameMode
 
 	public override void ShowGUI ()
 	{
-		Transform tr = gc.playerLivesUI[0].transform.parent;
-		tr.localPosition = gc.initialPlayerLivesParentPosition;
+		Transform playerLivesUIParent = gc.playerLivesUI[0].transform.parent;
+		playerLivesUIParent.localPosition = gc.initialPlayerLivesParentPosition;
 		
 		if (gc.ChristmasLevelLoaded)
 		{
